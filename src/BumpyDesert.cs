@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Hilly segment of 13 control points: one flat lead-in 10 units ahead of the start, then 12 random
+/// steps of 10 to 15 units forward.
+/// </summary>
+public class BumpyDesert:GeneratedTrack{
+
+	public override void Generate(){
+		base.Generate();
+		List<Vector2> points = new List<Vector2>();
+		float diff = difficulty;
+
+		startPathPoint.inControlPoint = new Vector2(0.1f, 0.0f);
+		Vector2 point = startPathPoint.position;
+		point.x += 10;
+		points.Add(point);
+
+		// Difficulty picks how far each step may rise or fall: up to 3 units at or below 0.5, up
+		// to 5 above it.
+		if(diff <= 0.5f){
+			for(int i = 0; i < 12; i++){
+				point.x += RandomExtensions.NextFloat(random, 10, 15);
+				point.y += RandomExtensions.NextFloat(random, -3, 3);
+				points.Add(point);
+			}
+		}
+
+		if(diff > 0.5f){
+			for(int i = 0; i < 12; i++){
+				point.x += RandomExtensions.NextFloat(random, 10, 15);
+				point.y += RandomExtensions.NextFloat(random, -5, 5);
+				points.Add(point);
+			}
+		}
+
+		// Every later placement casts rays against the built ground, so the track must exist
+		// before any raycast here.
+		BuildMainTrack(points, secondTraversable:5f);
+
+		if(environment == TrackEnvironment.Desert){
+			GameObject sand = pooledResource(Resource.SandTransitionTile);
+			sand.transform.position = startPathPoint.position + new Vector2(0, 0.27f);
+		}
+
+		GameObject item = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Flag));
+		// System.Random.Next has an exclusive upper bound, so this picks one of points 4 to 7.
+		Vector2 flagOn = points[random.Next(4,8)];
+		// Casting down from TRACK_MAX_Y finds the ground surface below that x, wherever the curve
+		// ended up.
+		RaycastHit2D hit = Physics2D.Raycast(new Vector2(flagOn.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		item.transform.position = hit.point + new Vector2(0,0);
+
+		GameObject item2 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 flagOn2 = points.First();
+		RaycastHit2D hit2 = Physics2D.Raycast(new Vector2(flagOn2.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		item2.transform.position = hit2.point + new Vector2(0, 3);
+
+		GameObject item5 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 flagOn5 = points[random.Next(2,5)];
+		RaycastHit2D hit5 = Physics2D.Raycast(new Vector2(flagOn5.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		item5.transform.position = hit5.point + new Vector2(0, 2);
+		float scale = RandomExtensions.NextFloat(random, 2, 5);
+		// The Jungle rock always gets scale 2 instead of the random 2 to 5; the random draw still
+		// runs, so the seeded sequence stays the same.
+		if(environment == TrackEnvironment.Jungle){ scale = 2f; }
+		item5.transform.localScale = new Vector3(scale, scale, scale);
+
+		GameObject item6 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 flagOn6 = points[random.Next(5,9)];
+		RaycastHit2D hit6 = Physics2D.Raycast(new Vector2(flagOn6.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		item6.transform.position = hit6.point + new Vector2(0, 2);
+		scale = RandomExtensions.NextFloat(random, 3, 4);
+		if(environment == TrackEnvironment.Jungle){ scale = 2f; }
+		item6.transform.localScale = new Vector3(scale, scale, scale);
+
+		GameObject item7 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Deco2));
+		// Picks one of points 1 to 10, placed 3 units below the ground surface.
+		Vector2 flagOn7 = points[random.Next(1,11)];
+		RaycastHit2D hit7 = Physics2D.Raycast(new Vector2(flagOn7.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		item7.transform.position = hit7.point + new Vector2(0, -3);
+	}
+
+	public override PathSpriteType PathType(){
+		return GeneralTerrainType.SecondaryTrack.PathSpriteForEnvironment(environment);
+	}
+
+	/// <summary>
+	/// An interactive may be offered at each ground hit; coins along the track need more than 15
+	/// hits still to come.
+	/// </summary>
+	public override void IterateInteractiveHit(int index, int count, RaycastHit2D hit){
+		var settings = Interactive.CoinsToJumpTo | Interactive.EnemyToShoot;
+
+		var point = hit.point.intVector();
+		// Atan2(x, y) of the normal gives 0 on flat ground and grows as the slope tilts, so 0 to
+		// 60 degrees allows a jump obstacle.
+		int angle = Mathf.FloorToInt(Mathf.Atan2(hit.normal.x, hit.normal.y)*Mathf.Rad2Deg);
+		if(difficulty > 0.2f && angle >= 0 && angle <= 60){ settings = settings.SetFlags(Interactive.JumpObstacle); }
+		
+		if(count - index > 15){ settings = settings.SetFlags(Interactive.CoinsAlongTrack); }
+		var i = interactivePool.PickEntry(point.x, settings);
+		// Nothing is placed and nothing is reported to the pool when no entry was picked.
+		if(i == Interactive.None){ return; }
+		
+		interactivePool.HandledEntry(HandleInteractive(i, point));
+	}
+	public override int HandleInteractive(Interactive interactive, IntVector2 position){
+		switch(interactive){
+			case Interactive.JumpObstacle: break;
+			case Interactive.CoinsToJumpTo:
+				// ThrowDice(2) chooses between a 3 by 2 coin grid and an arc shape, both 2 units
+				// above the ground.
+				switch(random.ThrowDice(2)){
+					case 1: return AddCoinsAsGrid(position.vector2() + Vector2.up*2, 3, 2);
+					case 2:
+					default:
+						return AddCoinsInShape(position.vector2() + Vector2.up*2, "..cc....c\n.c..c..c.\nc....cc..\n");
+				}
+		}
+		return base.HandleInteractive(interactive, position);
+	}
+}

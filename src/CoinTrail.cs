@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class CoinTrail : MonoBehaviour
+{
+    public Animator[] allTrails;
+    public float offset;
+    public float scaleAdjust;
+    public ObjectFollow followScript;
+
+    private int rng;
+
+    private Vector3 target;
+    private Vector3 origin;
+    private float distance;
+    private float angle;
+    private float randomScale;
+
+    void OnEnable()
+    {
+        // One trail animator is picked per spawn, with a thickness between 0.22 and 0.5.
+        rng = Random.Range(0, allTrails.Length);
+        randomScale = Random.Range(0.22f, 0.5f);
+
+        var anim = allTrails[rng];
+
+        anim.Play("coinTrail1", -1, 0);
+    }
+
+    void Update()
+    {
+        origin = transform.position;
+        origin.z = Camera.main.nearClipPlane;
+
+        // The top-left screen corner in world space at the near plane.
+        target = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, Camera.main.nearClipPlane));
+
+        // Vector3.Angle is unsigned, 0–180 degrees, measured between the two position vectors.
+        angle = Vector3.Angle(origin, target) + offset;
+        distance = Vector3.Distance(transform.position, target);
+
+        transform.eulerAngles = new Vector3(0, 0, angle);
+        // Length stretches with distance to that corner; for example, distance 10 with scaleAdjust
+        // 5 gives x scale 2.
+        transform.localScale = new Vector3(distance / scaleAdjust, randomScale, 0.46f);
+    }
+}

@@ -1,0 +1,5 @@
+public class FireBaseFriend
+{
+    public string name;
+    public string uid;
+}
