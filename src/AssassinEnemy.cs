@@ -50,7 +50,7 @@ public class AssassinEnemy : MonoBehaviour
 
         PoolSystem.resource(Resource.Explosion, new PoolSpawnInfo(transform.position));
 
-        Game.battleSystem.Kill();
+        Game.battleSystem.Kill(null);
     }
 
     /// <summary>

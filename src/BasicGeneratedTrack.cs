@@ -80,7 +80,7 @@ public class BasicGeneratedTrack : GeneratedTrack {
 		var intVector = hit.point.intVector();
 		var x = intVector.x;
 		var pick = interactivePool.PickEntry(x, interactiveFlags);
-		if (pick != Interactive.Null) {
+		if (pick != Interactive.None) {
 			// 3. Now that we know which interactive to spawn, we have to take care of spawning
 			int handledX = HandleInteractive(pick, intVector);
 			

@@ -100,7 +100,7 @@ public class BattleSystem : MonoBehaviour
 			// zoom.
 			initialBattleAreaRect.center = cameraTarget.transform.position;
 
-			var distanceOutsideOfRange = initialBattleAreaRect.ClosestDistanceFromWithinRect(battleTarget.transform.position);
+			var distanceOutsideOfRange = Utils.ClosestDistanceFromWithinRect(initialBattleAreaRect, battleTarget.transform.position);
 
 			// Outside distance is doubled and clamped to 0..1, so 0.5 units outside already
 			// reaches full zoom-out.

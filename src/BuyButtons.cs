@@ -11,7 +11,7 @@ public class BuyButtons : MonoBehaviour
 	/// </summary>
 	public bool visible;
 	
-	public FreeGiftAdButton freeGiftAdButton;
+	public FreeGiftButtonUI freeGiftAdButton;
 	public MenuScaleTween freeGiftButton;
 	
 	public MenuScaleTween lootBoxButton;

@@ -115,7 +115,7 @@ public class CheckPointUI : MonoBehaviour
 		if (!unlocked)
 		{
 			Game.singleton.inGameUI.piggyBankUI.ShowPiggyBank(false);
-			Game.singleton.inGameUI.endBuyPanel.freeGiftAdButton.ResetWatchAdForCoins();
+			Game.singleton.inGameUI.endBuyPanel.freeGiftAdButton.MakeGiftAvailable();
 
 			foreach (var menuItem in menuItems)
 			{

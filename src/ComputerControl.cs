@@ -222,7 +222,7 @@ public class ComputerControl : MonoBehaviour
 			if (difficulty > 0.8f) {
 				car.throttleHold = 1f;
 			}
-			car.DisablePhysics();
+			car.DisablePhysics(disable : false);
 			if (firstBoost) {
 				firstBoost = false;
 				car.RedirectVelocityAlongTrackWithSpeed(car.motorspeedValue / 400f);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.UI;
 

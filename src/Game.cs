@@ -108,7 +108,7 @@ public class Game : MonoBehaviour
 
         // The tutorial track runs until the meta tutorial reaches EnterName; only the chosen
         // generator stays active.
-        tutorial = UserData.MetaTutorialStepProgress < MetaTutorialStep.EnterName;
+        tutorial = UserData.MetaTutorialStepProgress < UserData.MetaTutorialStep.EnterName;
         if (tutorial)
         {
             trackGen = tutorialTrackGen;

@@ -68,7 +68,7 @@ public class GameTrackGenerator : TrackGenerator
             // One is taken off because DecideNextTrackPart increments before returning the
             // checkpoint again.
             checkpointIndex = UserData.SavedCheckpoint.index - 1;
-            currentMaxX = UserData.SavedCheckpoint.savedMaxX;
+            currentMaxX = (int)UserData.SavedCheckpoint.savedMaxX;
             coinIndex = UserData.SavedCheckpoint.coinIndex;
             if (Game.singleton != null)
             {

@@ -115,14 +115,14 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     }
 
     /// <summary>
-    /// Turns bare points into path points with flat tangents of ±controlPointDistance. With 10, a
+    /// Turns bare points into path points with flat tangents of ±secondTraversable. With 10, a
     /// point at (5,2) gets in (-10,0) and out (10,0).
     /// </summary>
-    public void BuildMainTrack(List<Vector2> trackPoints, float controlPointDistance = 10) {
+    public void BuildMainTrack(List<Vector2> trackPoints, float secondTraversable = 10) {
         List<PathPoint> pathPoints = new List<PathPoint>();
         foreach (var p in trackPoints)
         {
-            pathPoints.Add(new PathPoint(p,new Vector2(-controlPointDistance,0),new Vector2(controlPointDistance,0)));
+            pathPoints.Add(new PathPoint(p,new Vector2(-secondTraversable,0),new Vector2(secondTraversable,0)));
         }
         BuildMainTrack(pathPoints);
     }

@@ -39,7 +39,7 @@ public class HandMadeGeneratedTrack : GeneratedTrack
                 // Every marked x asks the pool. A pick is honoured only for spawns that have a hit
                 // point at that same x.
                 var entry = interactivePool.PickEntry(startOffset+i, interactive);
-                if (entry != Interactive.NONE)
+                if (entry != Interactive.None)
                 {
                     foreach (var interactiveSpawn in interactiveSpawns[(int)entry])
                     {

@@ -65,3 +65,19 @@ public static class InteractiveExtensions
         }
     }
 }
+
+/// <summary>
+/// Bit tests on the game's [Flags] enums. Generic, so PriorityPool can use them on its T.
+/// </summary>
+public static class EnumFlagExtensions
+{
+    public static bool IsFlagSet<T>(this T value, T flag) where T : struct
+    {
+        return (System.Convert.ToInt64(value) & System.Convert.ToInt64(flag)) != 0;
+    }
+
+    public static T SetFlags<T>(this T value, T flags) where T : struct
+    {
+        return (T)System.Enum.ToObject(typeof(T), System.Convert.ToInt64(value) | System.Convert.ToInt64(flags));
+    }
+}

@@ -88,10 +88,6 @@ public enum InAppPurchase
 	FreeCheckpoints24Offer
 }
 
-public enum EngineSound {
-	None, Start, NoThrottle, Continue, Idle,
-}
-
 /// <summary>
 /// Values follow declaration order, so inserting a key shifts every later key's number, while
 /// appending keeps existing numbers.
@@ -223,7 +219,9 @@ public enum LocaleKey {
 	FriendAddedModalTitle,
 	FriendAddedModalBody,
 	GeneralErrorMessage,
-	GetMorePartsButtonTitle
+	GetMorePartsButtonTitle,
+	MiniLeaderboardsTitle,
+	MiniLeaderboardsTitleFriends
 }
 
 public enum Weather { Clear, Rain, Snow, SandStorm, GodRays }
@@ -324,6 +322,8 @@ public enum Resource {
 	JungleVines,
 	JungleFinish
 };
+
+public enum DriverSpriteResource { Vono };
 
 public enum TransitionDirection { Up, Down, Left, Right };
 

@@ -17,7 +17,7 @@ public class Obstacle : MonoBehaviour {
         if (car.breaksRock) {
             Break();
 
-            if (!car.isCPU) SplashLabel.SplashText(Localisation.StringForKey(LocaleKey.SplashLabelBreaksRock));
+            if (!car.isCPU) SplashLabel.SplashText(Localisation.StringForKey(LocaleKey.SplashLabelBreaksRock), false);
         }
     }
 

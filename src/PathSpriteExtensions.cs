@@ -56,6 +56,11 @@ public static class PathSpriteExtensions
         }
 	}
 
+	public static Resource ResourceForEnvironment(this TrackEnvironment environment, GeneralResourceType resourceType)
+	{
+		return resourceType.ResourceForEnvironment(environment);
+	}
+
 	public static Resource ResourceForEnvironment(this GeneralResourceType resourceType, TrackEnvironment environment)
 	{
 		switch (resourceType)

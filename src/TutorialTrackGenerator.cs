@@ -182,9 +182,9 @@ public class TutorialTrackGenerator : TrackGenerator {
 		PoolSystem.ResetBasePrefabs(trackEnvironment);
 		BackgroundSystem.singleton.SetBackground("Sand1");
 		interactivePool = new PriorityPool<Interactive>(new List<PriorityPoolEntry<Interactive>> {
-			new PriorityPoolEntry<Interactive>(Interactive.CoinsAlongTrack, difficultyPriority:	100, lowerBound: 50),
-			new PriorityPoolEntry<Interactive>(Interactive.CoinsToJumpTo, difficultyPriority: 200),
-			new PriorityPoolEntry<Interactive>(Interactive.EnemyToShoot, difficultyPriority: 100, maxUsageCount: 2, lockInBounds: true)
+			new PriorityPoolEntry<Interactive>(Interactive.CoinsAlongTrack, 100, 50),
+			new PriorityPoolEntry<Interactive>(Interactive.CoinsToJumpTo, 200),
+			new PriorityPoolEntry<Interactive>(Interactive.EnemyToShoot, 100, -100, 2, true)
 		}, rng.Range(0, int.MaxValue));
 	}
 
@@ -578,37 +578,3 @@ public class TutorialTrackGenerator : TrackGenerator {
 	}
 	
 }
-
-#region Tutorial Steps
-
-// Each of these steps must be completed for the overall tutorial to finish
-// Note: that each step is implicitly complete when the next is started
-public enum TutorialStep {
-	// About 10 seconds of track after the player gets the tutorial message 
-	// until the tutorial tooltip blocks their screen
-	Jump,
-	JumpObstacle, // Preceds actual jump obstacle. Controls are enabled
-	JumpObstacleWait, // Preceds actual jump obstacle. Controls are disabled
-	// This TutorialStep is needed because Jump has no way of knowing when 
-	// they have completed the jump, when the touch icon should hide, and when we should
-	// show the next dialog without going into the next tutorial step
-	JumpComplete, // Externaly we want Jump to end as soon as we land
-	JumpObstacleComplete, // Externaly we want Jump to end as soon as we land
-					 
-	Flip, // Flipping over a ramp track
-	FlipComplete, // Just plays the ramp track
-	
-	Combat,
-	CombatWait,
-	CombatComplete,
-	
-	Checkpoint, // Reaching  checkpoint track
-	CheckpointArrived,
-	CheckpointUnlocked, // Player can close dialog (through unlock btn)
-	
-	Race, // Proceeding to race 
-	
-	Finish, 
-}
-
-#endregion

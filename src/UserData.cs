@@ -55,10 +55,15 @@ public class UserData {
 	public enum MetaTutorialStep {
 		Intro,
 		Checkpoint,
+		Start,
+		EnterName,
 		Finish,
 		Ship1,
+		Race1,
 		Garage,
 		Ship2,
+		ShipFirstView,
+		Ship6,
 		Done
 	}
 
@@ -74,7 +79,7 @@ public class UserData {
 	{
 		var userId = ObscuredPrefs.GetString(USER_ID);
 
-		if (userId == null) {
+		if (string.IsNullOrEmpty(userId)) {
 			userId = Guid.NewGuid().ToString();
 			ObscuredPrefs.SetString(USER_ID, userId);
 			ObscuredPrefs.Save();

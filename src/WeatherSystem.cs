@@ -54,12 +54,12 @@ public class WeatherSystem : BaseBehavior
             Destroy(currentWeather);
         }
 
-        // None leaves the scene with no weather object.
-        if (weather == Weather.None)
+        // Clear leaves the scene with no weather object.
+        if (weather == Weather.Clear)
         {
             return;
         }
-        // The prefab path is the enum name, so each non-None value needs a matching prefab with an
+        // The prefab path is the enum name, so each non-Clear value needs a matching prefab with an
         // ObjectFollow component.
         currentWeather = Instantiate(Resources.Load("Prefabs/Weather/" + weather)) as GameObject;
         currentWeather.GetComponent<ObjectFollow>().followTarget = Camera.main.transform;

@@ -40,4 +40,8 @@ public static class _Utils_Transform {
     public static Vector3 left (this Transform t) {
         return -t.right;
     }
+
+    public static RectTransform rectTransform (this Component c) {
+        return c.transform as RectTransform;
+    }
 }

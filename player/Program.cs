@@ -1,0 +1,93 @@
+// The start of the game here: what the engine's host does in Unity. It registers the scene table,
+// loads the first scene, turns the arguments into touches, keys and button presses, and runs the
+// player loop on fixed steps of game time. No game logic lives here.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    const string Usage = "usage: player [--scene NAME] [--seconds N] [--data DIR] [T:tap|T:down|T:up|T:key=Escape|T:Type.Method ...]";
+
+    public static int Main(string[] args)
+    {
+        string scene = k.Scenes.BRAVELOR_SPLASH;
+        float seconds = 30f;
+        string data = Path.Combine(Directory.GetCurrentDirectory(), "saved-data");
+        var steps = new List<(float time, string what)>();
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--scene": scene = args[++i]; break;
+                case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
+                case "--data": data = args[++i]; break;
+                case "-h": case "--help": Console.WriteLine(Usage); return 0;
+                default:
+                    int colon = args[i].IndexOf(':');
+                    if (colon < 1) { Console.Error.WriteLine(Usage); return 2; }
+                    steps.Add((float.Parse(args[i].Substring(0, colon), CultureInfo.InvariantCulture), args[i].Substring(colon + 1)));
+                    break;
+            }
+        }
+        Directory.CreateDirectory(data);
+        Engine.Reset(data);
+        SceneTable.RegisterAll();
+        SceneManager.LoadScene(scene);
+        steps = steps.OrderBy(s => s.time).ToList();
+        int next = 0;
+        while (Time.unscaledTime < seconds && !Application.quitRequested)
+        {
+            while (next < steps.Count && steps[next].time <= Time.unscaledTime)
+                Perform(steps[next++].what);
+            Engine.Step();
+        }
+        Console.WriteLine("[Player] stopped at " + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + " s in " + SceneManager.GetActiveScene().name);
+        return 0;
+    }
+
+    static readonly List<Action> afterNextFrame = new List<Action>();
+
+    /// <summary>Turns one step of the arguments into what a player's finger or the scene's button does.</summary>
+    static void Perform(string what)
+    {
+        Console.WriteLine("[Player] " + what);
+        var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        if (what == "tap") { HedgehogTeam.EasyTouch.EasyTouch.Touch(centre); Engine.AfterUpdate += ReleaseOnce; }
+        else if (what == "down") HedgehogTeam.EasyTouch.EasyTouch.Touch(centre);
+        else if (what == "up") HedgehogTeam.EasyTouch.EasyTouch.Release();
+        else if (what.StartsWith("key=")) Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), what.Substring(4)));
+        else Press(what);
+    }
+
+    static int tapFrames;
+    static void ReleaseOnce()
+    {
+        // A tap is a touch held for two frames, then released.
+        if (++tapFrames < 2) return;
+        tapFrames = 0;
+        Engine.AfterUpdate -= ReleaseOnce;
+        HedgehogTeam.EasyTouch.EasyTouch.Release();
+    }
+
+    /// <summary>Presses the button whose handler is Type.Method on the scene's active component of that type.</summary>
+    static void Press(string handler)
+    {
+        int dot = handler.LastIndexOf('.');
+        var type = typeof(Game).Assembly.GetType(handler.Substring(0, dot));
+        var target = type == null ? null : UnityEngine.Object.FindObjectOfType(type) as Component;
+        var method = type?.GetMethod(handler.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
+        if (target == null || method == null)
+        {
+            Debug.LogWarning("[Player] no active " + handler);
+            return;
+        }
+        var parameters = method.GetParameters();
+        method.Invoke(target, parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the player does: a fresh engine with its own saved-data folder and the scene table.</summary>
+public static class Harness
+{
+    public static string DataDir { get; private set; }
+
+    /// <summary>A new engine with no saved data (or the folder given, to keep a previous run's data).</summary>
+    public static void Fresh(string dataDir = null)
+    {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataDir);
+        Engine.Reset(DataDir);
+        SceneTable.RegisterAll();
+    }
+
+    /// <summary>Loads a scene and runs the given seconds of game time.</summary>
+    public static void Load(string scene, float seconds = 0.5f)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Step();
+        Engine.Run(seconds);
+    }
+
+    /// <summary>A tap as the player's argument `tap` gives it: a touch held for two frames, then released.</summary>
+    public static void Tap()
+    {
+        HedgehogTeam.EasyTouch.EasyTouch.Touch(Vector2.zero);
+        Engine.Step();
+        Engine.Step();
+        HedgehogTeam.EasyTouch.EasyTouch.Release();
+        Engine.Step();
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    /// <summary>Sends an engine message (a trigger, a collision...) to a component, as the engine would.</summary>
+    public static void Send(Component target, string message, params object[] args)
+    {
+        var method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        method.Invoke(target, args);
+    }
+
+    /// <summary>The log lines that report an exception or error.</summary>
+    public static string[] Errors() => Debug.Lines.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")).ToArray();
+}
