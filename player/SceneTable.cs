@@ -2,12 +2,12 @@
 // not here. Each entry builds the scene's root components; every serialized reference left null gets
 // a placeholder when the scene is built (shared/DESIGN.md). Where a scene must hold values that the
 // code needs, the table gives the plainest values that let its jobs run, and says so.
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class SceneTable
+public static partial class SceneTable
 {
+    /// <summary>Registers the scenes in the build order of k.Scenes, and the prefabs the game loads by path.</summary>
     public static void RegisterAll()
     {
         SceneManager.Register(k.Scenes.BRAVELOR_SPLASH, () =>
@@ -22,20 +22,28 @@ public static class SceneTable
             // turtleSplash takes its two wooshes from the first two AudioSources on its object.
             Root<turtleSplash>().gameObject.AddComponents<AudioSource>(2);
         });
-        SceneManager.Register(k.Scenes.TITLE_SCREEN, () => { Camera(); Root<titlescreenUI>(); });
-        SceneManager.Register(k.Scenes.PLAYER_SHIP, () => { Camera(); Root<PlayerShipEvents>(); });
-        SceneManager.Register(k.Scenes.GAME, () => { Camera(); Root<Game>(); });
-        SceneManager.Register(k.Scenes.GARAGE, () => { Camera(); Root<GarageEvents>(); });
-        SceneManager.Register(k.Scenes.SHOP, () => { Camera(); Root<Shop>(); });
-        SceneManager.Register(k.Scenes.TAVERN, () => { Camera(); Root<Tavern>(); });
-        SceneManager.Register(k.Scenes.SETTINGS, () => { Camera(); Root<SettingsEvents>(); });
-        SceneManager.Register(k.Scenes.DESCENT, () => { Camera(); Root<Descent>(); });
-        SceneManager.Register(k.Scenes.CREDITS, () => { Camera(); Root<CreditsEvents>(); });
+        SceneManager.Register(k.Scenes.TITLE_SCREEN, BuildTitleScreen);
+        SceneManager.Register(k.Scenes.PLAYER_SHIP, BuildPlayerShip);
+        SceneManager.Register(k.Scenes.GAME, BuildGame);
+        SceneManager.Register(k.Scenes.GARAGE, BuildGarage);
+        SceneManager.Register(k.Scenes.SHOP, BuildShop);
+        SceneManager.Register(k.Scenes.TAVERN, BuildTavern);
+        SceneManager.Register(k.Scenes.SETTINGS, BuildSettings);
+        SceneManager.Register(k.Scenes.DESCENT, BuildDescent);
+        SceneManager.Register(k.Scenes.CREDITS, BuildCredits);
+        RegisterPrefabs();
     }
 
     static T Root<T>() where T : Component
     {
         return new GameObject(typeof(T).Name).AddComponent<T>();
+    }
+
+    static T Child<T>(this Component parent, string name = null) where T : Component
+    {
+        var go = new GameObject(name ?? typeof(T).Name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
     }
 
     static void AddComponents<T>(this GameObject go, int count) where T : Component

@@ -543,7 +543,7 @@ public static class LeanTween
             {
                 // As Unity logs an exception thrown by a callback and goes on with the frame.
                 t.Kill();
-                Debug.LogError(e.ToString());
+                Debug.LogException(e);
             }
         }
         tweens.RemoveAll(t => t.finished);
