@@ -7,6 +7,7 @@ using Debug = System.Diagnostics.Debug;
 /// Saved checkpoint state; numeric fields are written in their obscured encrypted form, not as
 /// plain values.
 /// </summary>
+[System.Serializable]
 public class CheckpointData : System.Runtime.Serialization.ISerializable
 {
 	public ObscuredInt index { get; set; }
@@ -23,6 +24,30 @@ public class CheckpointData : System.Runtime.Serialization.ISerializable
 
 	private string serializedInteractivePool;
 	private string serializedTrackPartPool;
+
+	public CheckpointData()
+	{
+	}
+
+	// Deserialization constructor: reads back the keys GetObjectData writes.
+	CheckpointData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+	{
+		index = ObscuredInt.FromEncrypted(info.GetInt32(indexKey));
+		randomIndex = ObscuredInt.FromEncrypted(info.GetInt32(randomIndexKey));
+		checkpointStartPosition = ObscuredVector2.FromEncrypted((ObscuredVector2.RawEncryptedVector2)info.GetValue(checkpointStartPositionKey, typeof(ObscuredVector2.RawEncryptedVector2)));
+		checkPointTime = ObscuredFloat.FromEncrypted(info.GetInt32(checkpointTimeKey));
+		savedMaxX = ObscuredInt.FromEncrypted(info.GetInt32(savedMaxXKey));
+		coinIndex = ObscuredInt.FromEncrypted(info.GetInt32(coinIndexKey));
+		seed = ObscuredString.FromEncrypted(info.GetString(seedKey));
+		revivesUsed = ObscuredInt.FromEncrypted(info.GetInt32(revivesUsedKey));
+
+		serializedInteractivePool = info.GetString(interactivePoolKey);
+		serializedTrackPartPool = info.GetString(trackPartPoolKey);
+		interactivePool = JsonConvert.DeserializeObject<PriorityPool<Interactive>>(serializedInteractivePool);
+		trackPartPool = JsonConvert.DeserializeObject<PriorityPool<TrackPart>>(serializedTrackPartPool);
+
+		splitTimes = (long[])info.GetValue(splitTimesKey, typeof(long[]));
+	}
 
 	public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 	{

@@ -106,7 +106,7 @@ public class MiniLeaderboardsUI : MonoBehaviour {
         wheelLoader.startTween();
         leaderboardTitleLabel.text = Localisation.StringForKey(social ? LocaleKey.MiniLeaderboardsTitle : LocaleKey.MiniLeaderboardsTitleFriends);
         // The race seed picks the day's board; the reply comes back through ScoresListLoaded.
-        FBProxy.singleton.GetLeaderboardResults(RaceManager.singleton.seed, social);
+        FBProxy.singleton.GetLeaderboardResults(RaceManager.singleton.seed, !social);
     }
 
     /// <summary>
@@ -183,9 +183,7 @@ public class MiniLeaderboardsUI : MonoBehaviour {
 	        entry.timeSTM.color = Color.yellow;
 	        entry.rankSTM.text = "--";
             var today = RaceManager.singleton.RaceDayDataToday();
-            // Here today.time is used directly as ticks, unlike the rows above which convert
-            // milliseconds.
-            var span = new TimeSpan(today.time);
+            var span = new TimeSpan(today.time * TimeSpan.TicksPerMillisecond);
             entry.timeSTM.text = today.time != long.MaxValue ? string.Format("{0:00}:{1:00}.{2:000}", span.Minutes, span.Seconds, span.Milliseconds) : "--:--:---";
         }
     }

@@ -9,6 +9,7 @@ using System.Runtime.Serialization;
 /// Chooses the next event. Priorities grow with distance travelled, and a cooldown blocks picks
 /// after each handled one.
 /// </summary>
+[Serializable]
 public class PriorityPool<T> : ISerializable where T : struct
 {
     readonly List<PriorityPoolEntry<T>> _entries;

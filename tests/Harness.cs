@@ -19,6 +19,9 @@ public static class Harness
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
         Engine.Reset(DataDir);
+        // A new run starts with the game's static caches empty.
+        UserData.ResetCache();
+        TrackPartExtensions.ClearCache();
         SceneTable.RegisterAll();
     }
 

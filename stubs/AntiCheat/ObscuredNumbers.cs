@@ -48,6 +48,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return value ^ ObscuredKey.Int;
         }
 
+        /// <summary>The value whose encoded form GetEncrypted gave.</summary>
+        public static ObscuredInt FromEncrypted(int encrypted)
+        {
+            return new ObscuredInt(encrypted ^ ObscuredKey.Int);
+        }
+
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.value; }
         public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt(unchecked(input.value + 1)); }
@@ -77,6 +83,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int GetEncrypted()
         {
             return BitConverter.SingleToInt32Bits(value) ^ ObscuredKey.Int;
+        }
+
+        /// <summary>The value whose encoded form GetEncrypted gave.</summary>
+        public static ObscuredFloat FromEncrypted(int encrypted)
+        {
+            return new ObscuredFloat(BitConverter.Int32BitsToSingle(encrypted ^ ObscuredKey.Int));
         }
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }

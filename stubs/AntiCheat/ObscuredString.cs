@@ -30,6 +30,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return result.ToString();
         }
 
+        /// <summary>The value whose encoded form GetEncrypted gave (the same XOR undoes it).</summary>
+        public static ObscuredString FromEncrypted(string encrypted)
+        {
+            return new ObscuredString(new ObscuredString(encrypted).GetEncrypted());
+        }
+
         public static implicit operator ObscuredString(string value)
         {
             return value == null ? null : new ObscuredString(value);

@@ -31,6 +31,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return raw;
         }
 
+        /// <summary>The value whose encoded form GetEncrypted gave.</summary>
+        public static ObscuredVector2 FromEncrypted(RawEncryptedVector2 encrypted)
+        {
+            return new ObscuredVector2(new Vector2(
+                BitConverter.Int32BitsToSingle(encrypted.x ^ ObscuredKey.Int),
+                BitConverter.Int32BitsToSingle(encrypted.y ^ ObscuredKey.Int)));
+        }
+
         public static implicit operator ObscuredVector2(Vector2 value) { return new ObscuredVector2(value); }
         public static implicit operator Vector2(ObscuredVector2 value) { return value.value; }
 

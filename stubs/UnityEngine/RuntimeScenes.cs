@@ -473,7 +473,11 @@ namespace UnityEngine
                 {
                     GameObject prefab = Placeholders.NewPrefabTemplate(assetName);
                     if (s_Prefabs.TryGetValue(clean, out Action<GameObject> fill))
+                    {
                         fill(prefab);
+                        // What the registration left null gets a placeholder, as in a scene.
+                        Placeholders.Fill(new List<Component>(prefab.GetComponentsInChildren<Component>(true)));
+                    }
                     result = prefab;
                 }
                 else if (typeof(Component).IsAssignableFrom(t))
