@@ -1,11 +1,131 @@
-// The Game scene of the scene table (see SceneTable.cs).
+// The Game scene of the scene table (see SceneTable.cs): the race. Its roots are the game itself, the
+// player's car with the camera rig that follows it, the two track generators, the pool, weather,
+// background, audio and battle systems, and the race interface.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneTable
 {
     static void BuildGame()
     {
-        Camera();
-        Root<Game>();
+        var game = Root<Game>();
+        // The layers Game.Revive scans for ground to land on.
+        game.repairRaycastLayerMask = R.Layer.GroundMask;
+
+        var car = game.playerCar = Car(new GameObject("PlayerCar"), true);
+        game.playerCamera = CameraRig(car);
+
+        Root<BattleSystem>();
+        FillPoolSystem(Root<PoolSystem>());
+
+        var weather = Root<WeatherSystem>();
+        // Stands for the scene's weather weights: clear or the environment's own weather, equally likely.
+        weather.weatherWeights = new Dictionary<TrackEnvironment, Dictionary<Weather, int>>
+        {
+            [TrackEnvironment.Desert] = new Dictionary<Weather, int> { [Weather.Clear] = 1, [Weather.SandStorm] = 1, [Weather.GodRays] = 1 },
+            [TrackEnvironment.Snow] = new Dictionary<Weather, int> { [Weather.Clear] = 1, [Weather.Snow] = 1 },
+            [TrackEnvironment.Jungle] = new Dictionary<Weather, int> { [Weather.Clear] = 1, [Weather.Rain] = 1 },
+        };
+
+        var background = Root<BackgroundSystem>();
+        // Stands for the scene's sky colours per environment.
+        background.colors = new Dictionary<TrackEnvironment, Color>
+        {
+            [TrackEnvironment.Desert] = new Color(0.98f, 0.8f, 0.55f),
+            [TrackEnvironment.Snow] = new Color(0.8f, 0.9f, 1f),
+            [TrackEnvironment.Jungle] = new Color(0.6f, 0.85f, 0.6f),
+        };
+
+        var audio = game.audioSystem = Root<AudioSystem>();
+        // Stands for the scene's playlist: race music, the tutorial track (1) and the action track (2).
+        audio.playlist = Blank<AudioClip>(3);
+
+        // Stands for the scene's start spots behind the rivals' grid: the race drops the car from 340
+        // above the entry piece (a replay of the same seed starts it 340 lower), the tutorial sets
+        // it on the ground.
+        game.gameTrackGen = TrackGenerator<GameTrackGenerator>(car, new Vector3(10f, 341f));
+        // Stands for the scene's checkpoint curve: checkpoints evenly spread over the track.
+        game.gameTrackGen.checkpointCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        game.tutorialTrackGen = TrackGenerator<TutorialTrackGenerator>(car, new Vector3(10f, 1f));
+
+        game.inGameUI = RaceInterface();
+        var lakitu = game.gameTrackGen.lakitu = game.inGameUI.Child<Laki2UI>("Lakitu");
+        // Stands for the announcer's one panel (HideLakitu reverses the first item).
+        lakitu.menuItems = new[] { lakitu.Child<MenuScaleTween>("Panel") };
+    }
+
+    static T TrackGenerator<T>(CarControl car, Vector3 start) where T : TrackGenerator
+    {
+        var generator = Root<T>();
+        generator.playerCar = car;
+        generator.playerStartTransform = Node(generator.gameObject, "PlayerStart").transform;
+        generator.playerStartTransform.position = start;
+        generator.trackParent = new GameObject("Track");
+        return generator;
+    }
+
+    /// <summary>The camera rig: a parent that follows the car, the kickback offset, the speed-following camera, the main camera.</summary>
+    static PlayerCamera CameraRig(CarControl car)
+    {
+        var rig = Root<PlayerCamera>();
+        rig.gameObject.name = "CameraParent";
+        rig.carToFollow = car;
+        rig.cameraObjectFollow = rig.gameObject.AddComponent<ObjectFollow>();
+        rig.cameraObjectFollow.keepCurrentOffset = true;
+        rig.kickbackTarget = Node(rig.gameObject, "Kickback");
+        rig.carFollowCamera = Node(rig.kickbackTarget, "CarFollow").AddComponent<CarFollowCamera>();
+        rig.carFollowCamera.heightRaycastLayers = R.Layer.GroundMask;
+        var cam = Node(rig.carFollowCamera.gameObject, "Main Camera");
+        cam.tag = R.Tag.MainCamera;
+        rig.cam = cam.AddComponent<Camera>();
+        rig.mainCameraGameParent = rig.carFollowCamera.transform;
+        car.parentCamera = rig.gameObject;
+        return rig;
+    }
+
+    /// <summary>The race interface and the values its panels index.</summary>
+    static IngameUI RaceInterface()
+    {
+        var ui = Root<IngameUI>();
+        // IngameUI.Start takes its two wooshes from the first two AudioSources on its object.
+        ui.gameObject.AddComponents<AudioSource>(2);
+
+        var gameplay = ui.gameplayPanel = ui.Child<GameplayUI>("GameplayPanel");
+        // Stands for the clock's seven digit images (mm:ss.mmm) and the ten digit sprites.
+        gameplay.times = Enumerable.Range(0, 7).Select(i => gameplay.Child<Image>("Digit " + i)).ToArray();
+        gameplay.numbers = Blank<Sprite>(10);
+
+        var pause = ui.pausePanel = ui.Child<PauzeContentUI>("PausePanel");
+        // Stands for the pause panel's items (HidePauzeUI waits for the third to slide out).
+        pause.menuItems = Enumerable.Range(1, 3).Select(i => pause.Child<MenuTween>("Item " + i)).ToArray();
+
+        var photo = ui.photoModeUI = ui.Child<PhotoModeUI>("PhotoModePanel");
+        // Stands for the photo mode panel's item (HidePhotoModeUI reverses the first).
+        photo.menuItems = new[] { photo.Child<MenuTween>("Buttons") };
+
+        var progress = ui.lvlProgressPanel = ui.Child<LevelProgressUI>("LevelProgressPanel");
+        // Stands for the progress bar's width in the canvas, and its sliding panel.
+        progress.barWidth = 600f;
+        progress.menuItems = new[] { progress.Child<MenuTween>("Bar") };
+
+        var warning = ui.warningUI = ui.Child<WarningUI>("WarningPanel");
+        // Stands for the warning's sign (HideWarning disables the panel when it has slid out).
+        warning.menuItems = new[] { warning.Child<MenuTween>("Sign") };
+
+        var piggyBank = ui.piggyBankUI = ui.Child<PiggyBankUI>("PiggyBankPanel");
+        // Stands for the piggy bank's panel (HidePiggyBank disables it when it has slid out).
+        piggyBank.menuItems = new[] { piggyBank.Child<MenuTween>("Bank") };
+
+        var bar = ui.progressBarPanel = ui.Child<ProgressBarUI>("ProgressBarPanel");
+        // Stands for the checkpoint progress bar's two items (ShowProgressBar indexes the second).
+        bar.menuItems = Enumerable.Range(1, 2).Select(i => bar.Child<MenuScaleTween>("Item " + i)).ToArray();
+
+        var checkpoint = ui.checkpointUI = ui.Child<CheckPointUI>("CheckpointPanel");
+        // Stands for the checkpoint panel's three items and five unlock items that it indexes.
+        checkpoint.menuItems = Enumerable.Range(1, 3).Select(i => checkpoint.Child<MenuTween>("Item " + i)).ToArray();
+        checkpoint.unlockItems = Enumerable.Range(1, 5).Select(i => checkpoint.Child<MenuTween>("Unlock " + i)).ToArray();
+        return ui;
     }
 }

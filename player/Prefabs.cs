@@ -18,6 +18,8 @@ public static partial class SceneTable
             resources.trophyColors = Enumerable.Repeat(Color.white, trophies).ToArray();
             resources.engineClips = Blank<AudioClip>(5);
             resources.driverSprites = Blank<Sprite>(Math.Max(2, Enum.GetValues(typeof(DriverSpriteResource)).Length));
+            // The loot crate's prefab (ShipScenes.cs).
+            resources.lootChest = Resources.Load<GameObject>("Loot Chest");
         });
         Resources.Register("UI Modal", go =>
         {
@@ -25,7 +27,18 @@ public static partial class SceneTable
             // HideModal waits for the first item's tween, so the dialog holds one.
             modal.menuItems = new[] { modal.Child<MenuScaleTween>("Panel") };
             modal.panel = modal.menuItems[0].gameObject;
+            // The dialog's title, body and confirm label, and the dimmer behind it (a canvas group
+            // with its pattern image), which ShowModal and HideModal fade.
+            modal.modalTitle = modal.panel.transform.Child<TMPro.TextMeshProUGUI>("Title");
+            modal.modalBody = modal.panel.transform.Child<TMPro.TextMeshProUGUI>("Body");
+            modal.confirmLabel = modal.panel.transform.Child<TMPro.TextMeshProUGUI>("Confirm Label");
+            modal.dimmerPanel = modal.Child<DimmerPanel>("Dimmer");
+            modal.dimmerPanel.dimmer = modal.dimmerPanel.gameObject.AddComponent<CanvasGroup>();
+            modal.dimmerPanel.pattern = modal.dimmerPanel.Child<UnityEngine.UI.Image>("Pattern");
         });
+        RegisterShipPrefabs();
+        RegisterCarPrefabs();
+        RegisterTrackPrefabs();
     }
 
     static T[] Blank<T>(int count) where T : UnityEngine.Object, new()

@@ -309,7 +309,7 @@ public class CalendarUI : MonoBehaviour {
 
 					// The level rises and its reward is chosen before the overview plays; the gift
 					// animation runs only after the overview's done callback.
-					if (toTrophies >= trophiesRequired) 
+					if (trophiesRequired != -1 && toTrophies >= trophiesRequired) 
 					{
 						UserData.TrophyLevel += 1;
 
@@ -320,7 +320,7 @@ public class CalendarUI : MonoBehaviour {
 
 					Game.singleton.inGameUI.trophyProgress.ShowTrophyOverview(fromTrophies, toTrophies, () => 
 					{
-						if (toTrophies >= trophiesRequired) 
+						if (trophiesRequired != -1 && toTrophies >= trophiesRequired) 
 						{
 							StartCoroutine(UnlockGiftAnimation(reward));
 						}

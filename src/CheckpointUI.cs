@@ -53,8 +53,8 @@ public class CheckPointUI : MonoBehaviour
 	
 	private void OnPurchaseFlowFinishedAction (UM_PurchaseResult result)
 	{
-		// Only the free-checkpoints product unlocks; other purchases are ignored here.
-		if (result.product.id == InAppPurchase.FreeCheckpoints.id())
+		// Only a successful purchase of the free-checkpoints product unlocks; other results are ignored here.
+		if (result.isSuccess && result.product.id == InAppPurchase.FreeCheckpoints.id())
 		{
 			Unlock();
 		}

@@ -97,9 +97,11 @@ namespace UnityEngine
             get => m_SharedMaterials.Length > 0 ? m_SharedMaterials[0] : null;
             set
             {
-                if (m_SharedMaterials.Length == 0)
-                    m_SharedMaterials = new Material[1];
-                m_SharedMaterials[0] = value;
+                // A new array each time: an Instantiate copy may share the old one.
+                var materials = new Material[Math.Max(1, m_SharedMaterials.Length)];
+                Array.Copy(m_SharedMaterials, materials, m_SharedMaterials.Length);
+                materials[0] = value;
+                m_SharedMaterials = materials;
                 m_Instance = null;
             }
         }

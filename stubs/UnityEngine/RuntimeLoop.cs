@@ -321,11 +321,16 @@ namespace UnityEngine
 
         private static void RunMessage(int index)
         {
-            int n = s_Behaviours.Count;
-            for (int i = 0; i < n; i++)
+            // As in Unity, a behaviour enabled during the pass joins at the next pass, not this one.
+            List<MonoBehaviour> due = new List<MonoBehaviour>();
+            foreach (MonoBehaviour b in s_Behaviours)
             {
-                MonoBehaviour b = s_Behaviours[i];
                 if (b.m_IsOn && b.m_Started && !b.m_Destroyed && b.m_Messages.Methods[index] != null)
+                    due.Add(b);
+            }
+            foreach (MonoBehaviour b in due)
+            {
+                if (b.m_IsOn && !b.m_Destroyed)
                     Call(b, index);
             }
         }
