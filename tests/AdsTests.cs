@@ -117,6 +117,10 @@ public class AdsTests
         float point = GameValues.CHECKPOINT_COUNT + 1f;
         DriveTo(game.gameTrackGen.checkpointCurve.Evaluate(1.6f / point) * GameValues.TRACK_SIZE);
         game.playerCar.combatTarget.Crash(DamageSource.Obstacle);
+        string seed = game.trackGen.seed;
+        AssertSent("checkpoint_unlock type=ad checkpoint=1 seed=" + seed, "checkpoint_unlock {type=ad,checkpoint=1,seed=" + seed + "}");
+        Assert.EndsWith(" seed=" + seed + " checkpoint=1 source=Obstacle", FirebaseEvents.Events.Last().ToString());
+        Assert.EndsWith(",seed=" + seed + ",checkpoint=1,source=Obstacle}", UnityEvents.Events.Last().ToString());
         Engine.Run(2.5f);
         Assert.Equal(1, Ads.AdNetwork.Shown);
         game.inGameUI.reviveUI.RevivePlayer();
@@ -193,7 +197,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void ALootCrateFromTheShopReachesBothAnalyticsAndItsOpeningReachesTenjin()
+    public void ALootCrateAndAPurchaseInTheShopReachBothAnalyticsAndTheCratesOpeningReachesTenjin()
     {
         Harness.Fresh();
         UserData.Coins = (int)GameValues.LOOTCRATE_COST;
@@ -202,6 +206,8 @@ public class AdsTests
         Harness.Find<Shop>().BuyLootBox();
         AssertSent("coin_sink seed= coins=" + (int)GameValues.LOOTCRATE_COST, "coin_sink {seed=,coins=" + (int)GameValues.LOOTCRATE_COST + "}");
         AssertSent("lootcrate_bought seed= location=shop", "lootcrate_bought {seed=,location=shop}");
+        UnityEngine.Object.FindObjectsOfType<IAPButton>().First(b => b.iap == InAppPurchase.CoinPack1).button.OnPointerClick(null);
+        AssertSent("purchase seed= type=CoinPack1 location=Shop", "purchase {seed=,type=CoinPack1,location=Shop}");
 
         Engine.Run(1.5f);
         for (int i = 0; i < 4; i++)
