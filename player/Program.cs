@@ -51,8 +51,6 @@ public static class Program
         return 0;
     }
 
-    static readonly List<Action> afterNextFrame = new List<Action>();
-
     /// <summary>Turns one step of the arguments into what a player's finger or the scene's button does.</summary>
     static void Perform(string what)
     {
@@ -88,6 +86,14 @@ public static class Program
             return;
         }
         var parameters = method.GetParameters();
-        method.Invoke(target, parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+        try
+        {
+            method.Invoke(target, parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+        }
+        catch (TargetInvocationException e)
+        {
+            // As the engine does with a button handler that throws: logged, and the game goes on.
+            Debug.LogException(e.InnerException);
+        }
     }
 }

@@ -27,9 +27,10 @@ public static partial class SceneTable
         ship.clockPanel = ShipClock(ship);
         ship.piggyPanel = ship.Child<PiggyBankUI>().OwnTweens();
         ship.calendarPanel = SceneCalendar(ship, false);
-        // Stands for the scene's limited offer: HideModal waits for its first item's tween.
+        // Stands for the scene's limited offer: HideModal waits for its first item's tween and
+        // disables the panel when the others end, so it holds two.
         ship.specialOfferUI = ship.Child<SpecialOfferUI>("Special Offer");
-        ship.specialOfferUI.menuItems = new[] { ship.specialOfferUI.Child<MenuScaleTween>("Panel") };
+        ship.specialOfferUI.menuItems = new[] { ship.specialOfferUI.Child<MenuScaleTween>("Panel"), ship.specialOfferUI.Child<MenuScaleTween>("Buy") };
         // Stands for the scene's buttons and the handlers they call.
         ship.garageButton = UiButton(ship, "Garage", ship.startGarage);
         ship.playButton = UiButton(ship, "Play", ship.startRace);
@@ -45,6 +46,9 @@ public static partial class SceneTable
         descent.transitionPanel = SceneTransition(descent);
         // Stands for the scene's calendar: the one where a day is picked.
         descent.calendarPanel = SceneCalendar(descent, true);
+        // Stands for the scene's leaderboard panel: HideLeaderboard disables it when its second item's tween ends.
+        descent.leaderboardPanel = descent.Child<MiniLeaderboardsUI>().OwnTweens();
+        descent.leaderboardPanel.menuItems = new[] { descent.leaderboardPanel.Child<MenuTween>("Title"), descent.leaderboardPanel.Child<MenuTween>("Board") };
         // Stands for the scene's buttons and the handlers they call.
         descent.nextButton = UiButton(descent, "Next", descent.GoToGame);
         descent.nextAdButton = UiButton(descent, "Next Ad", descent.GoToDate).gameObject;
@@ -84,45 +88,17 @@ public static partial class SceneTable
 
     /// <summary>
     /// The loot crate's prefab, as ResourceSystem.lootChest holds it: the crate on a child of the
-    /// prefab's root (which it destroys when done), its lid pieces, effects, sounds and panels, its
-    /// own junk bank and tap hand, and the equip button. A prefab template gets no placeholders,
-    /// so each reference the crate uses is given here.
+    /// prefab's root, which it destroys when done, with tweens, a junk bank, a tap hand and a camera
+    /// wiggle of its own (a prefab holds no scene objects). The rest is left to the placeholders.
     /// </summary>
     static void LootChest(GameObject root)
     {
         var crate = Node(root, "Chest").AddComponent<LootCrate>().OwnTweens();
         crate.parentPrefab = root;
-        crate.menuTweens = new MenuTween[0];
-        crate.statWeights = new SuperTextMesh[0];
-        crate.wiggleCam = Node(root, "Loot Camera Wiggle").AddComponent<WiggleMotion>();
+        crate.junkBank = Node(root, "Junk Bank").AddComponent<JunkBankUI>();
+        crate.touchHand = Node(root, "Touch Hand").AddComponent<TouchIcons>();
+        crate.wiggleCam = Node(root, "Loot Camera").AddComponent<WiggleMotion>();
         crate.LootCamera = crate.wiggleCam.gameObject;
-        crate.bg = Node(root, "Background");
-        crate.topLeft = Node(crate.gameObject, "Top Left");
-        crate.topRight = Node(crate.gameObject, "Top Right");
-        crate.bottomLeft = Node(crate.gameObject, "Bottom Left");
-        crate.bottomRight = Node(crate.gameObject, "Bottom Right");
-        crate.audioSource = crate.gameObject.AddComponent<AudioSource>();
-        crate.scrapSound = crate.gameObject.AddComponent<AudioSource>();
-        var effects = new ParticleSystem[8];
-        for (int i = 0; i < effects.Length; i++) effects[i] = Effect(crate.gameObject, "Effect " + i);
-        crate.SakugaStar = effects[0]; crate.Burst = effects[1]; crate.BurstSoft = effects[2]; crate.Sparkles = effects[3];
-        crate.Ring = effects[4]; crate.Flash = effects[5]; crate.Debris = effects[6]; crate.ScrapParts = effects[7];
-        crate.LootUICanvas = Node(root, "Loot UI Canvas");
-        crate.LootUI = Node(crate.LootUICanvas, "Loot UI");
-        crate.UIShine1 = Node(crate.LootUI, "Shine 1");
-        crate.UIShine2 = Node(crate.LootUI, "Shine 2");
-        crate.UILootObject = Node(crate.LootUI, "Loot");
-        crate.UILootObject.AddComponent<Image>();
-        crate.LootText = crate.LootUI.AddComponent<TMPro.TextMeshProUGUI>();
-        crate.equipButton = Node(crate.LootUI, "Equip").AddComponent<Button>();
-        var junk = crate.junkBank = Node(crate.LootUICanvas, "Junk Bank").AddComponent<JunkBankUI>();
-        junk.junkBankText = junk.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-        junk.operationText = Node(junk.gameObject, "Operation").AddComponent<TMPro.TextMeshProUGUI>();
-        junk.wigglyParent = Node(junk.gameObject, "Wiggle");
-        junk.menuItems = new MenuTween[0];
-        var hand = crate.touchHand = Node(crate.LootUICanvas, "Touch Hand").AddComponent<TouchIcons>();
-        hand.myRectum = hand.rectTransform();
-        hand.animator = hand.gameObject.AddComponent<Animator>();
     }
 
     /// <summary>
@@ -151,12 +127,12 @@ public static partial class SceneTable
     /// Stands for the scene's tutorial hand (the scene's panels take it as their placeholder): it
     /// sits on the UI canvas, whose camera it measures the buttons it points at with.
     /// </summary>
-    static TouchIcons SceneTouchHand(Camera camera)
+    static void SceneTouchHand(Camera camera)
     {
         var canvas = Root<Canvas>();
         canvas.worldCamera = camera;
         canvas.rectTransform().sizeDelta = new Vector2(Screen.width, Screen.height);
-        return canvas.Child<TouchIcons>("Touch Hand");
+        canvas.Child<TouchIcons>("Touch Hand");
     }
 
     /// <summary>Stands for the scene's transition panel, which slides on a tween of its own.</summary>

@@ -4,18 +4,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class GarageTests : System.IDisposable
+public class GarageTests
 {
-    /// <summary>The game's saved-data caches are static: they are emptied for the next test's fresh start.</summary>
-    public void Dispose() => UserData.ResetCache();
-
-    /// <summary>A fresh start; the game's saved-data caches are static, so they are emptied as a new run would have them.</summary>
-    internal static void Fresh()
-    {
-        Harness.Fresh();
-        UserData.ResetCache();
-    }
-
     /// <summary>Opens the garage for a player past the tutorial (after Harness.Fresh and any setup).</summary>
     static GarageEvents OpenGarage(int coins = 0, int junk = 0)
     {
@@ -39,7 +29,7 @@ public class GarageTests : System.IDisposable
     [Fact]
     public void ATabShowsItsUnlockedPartsAndEquippingOneRebuildsTheCar()
     {
-        Fresh();
+        Harness.Fresh();
         Unlocked.UnlockPart(Parts.Front.Drill);
         var garage = OpenGarage();
         Assert.True(garage.notificationIconsPartTypeOrder[PartType.Front - PartType.Back].enabled);
@@ -76,7 +66,7 @@ public class GarageTests : System.IDisposable
     [Fact]
     public void AnUpgradeTakesCoinsAndJunkOnlyWhenBothSufficeUpToTheMaximum()
     {
-        Fresh();
+        Harness.Fresh();
         var garage = OpenGarage(coins: 300, junk: 500);
         // The back tab opens on the race back (all stats 0).
         garage.ShowUpgradeModal();
@@ -111,7 +101,7 @@ public class GarageTests : System.IDisposable
     [Fact]
     public void ALootCrateCostsCoinsOpensOnTapsAndScrapsADuplicateForJunk()
     {
-        Fresh();
+        Harness.Fresh();
         Unlocked.UnlockEverything();
         var garage = OpenGarage(coins: (int)GameValues.LOOTCRATE_COST + 50);
         Click(Cells(garage).Last().button);
@@ -129,6 +119,7 @@ public class GarageTests : System.IDisposable
         Engine.Run(4f);
         Assert.InRange(UserData.Junk, (int)GameValues.SALVAGE_JUNK_MIN, (int)GameValues.SALVAGE_JUNK_MAX - 1);
         Assert.True(crate == null);
+        Assert.Empty(Harness.Errors());
 
         // Too few coins for the next: refused, and the garage sends the player to the shop.
         Click(Cells(garage).Last().button);
@@ -141,7 +132,7 @@ public class GarageTests : System.IDisposable
     [Fact]
     public void TheBanksRefuseToSpendMoreThanTheBalance()
     {
-        Fresh();
+        Harness.Fresh();
         var garage = OpenGarage(coins: 40, junk: 10);
         garage.piggyBankUI.AddCoins(60);
         Assert.False(garage.piggyBankUI.SpendCoins(101));

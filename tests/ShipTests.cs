@@ -5,18 +5,15 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShipTests : System.IDisposable
+public class ShipTests
 {
-    /// <summary>The game's saved-data caches are static: they are emptied for the next test's fresh start.</summary>
-    public void Dispose() => UserData.ResetCache();
-
     static string Scene => SceneManager.GetActiveScene().name;
     static UserData.MetaTutorialStep Step => UserData.MetaTutorialStepProgress;
     static DateTime Today => DateTime.UtcNow.Date;
 
     static void FreshAt(UserData.MetaTutorialStep step)
     {
-        GarageTests.Fresh();
+        Harness.Fresh();
         UserData.MetaTutorialStepProgress = step;
     }
 
