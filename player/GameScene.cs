@@ -126,6 +126,32 @@ public static partial class SceneTable
         // Stands for the checkpoint panel's three items and five unlock items that it indexes.
         checkpoint.menuItems = Enumerable.Range(1, 3).Select(i => checkpoint.Child<MenuTween>("Item " + i)).ToArray();
         checkpoint.unlockItems = Enumerable.Range(1, 5).Select(i => checkpoint.Child<MenuTween>("Unlock " + i)).ToArray();
+        CourseInterface(ui);
         return ui;
+    }
+
+    /// <summary>
+    /// The race's course: the parts of the race interface that the checkpoints, the finish, the battles and
+    /// the tutorial reach.
+    /// </summary>
+    static void CourseInterface(IngameUI ui)
+    {
+        // Stands for the race interface's canvas (portrait), drawn by the UI camera: TouchIcons.ForceButton
+        // places the tutorial's pointing hand over a button through it.
+        var canvas = ui.gameObject.AddComponent<Canvas>();
+        canvas.worldCamera = Node(ui.gameObject, "UI Camera").AddComponent<Camera>();
+        canvas.rectTransform().sizeDelta = new Vector2(1080f, 1920f);
+        ui.touchIcon = ui.Child<TouchIcons>("TouchIcons");
+
+        // Stands for the end leaderboard's two items (HideLeaderboard indexes the second).
+        var leaderboard = ui.minileaderboardUI = ui.Child<MiniLeaderboardsUI>("MiniLeaderboardPanel");
+        leaderboard.menuItems = Enumerable.Range(1, 2).Select(i => leaderboard.Child<MenuTween>("Item " + i)).ToArray();
+
+        // Stands for the splash label (kills, boosts, broken rocks) that SplashLabel.SplashText reaches, its
+        // text carrying the wave and jitter that animate it.
+        var splash = ui.Child<SplashLabel>("SplashLabel");
+        splash.textLabel = splash.Child<TMPro.TextMeshProUGUI>("Text");
+        splash.wave = splash.textLabel.gameObject.AddComponent<VertexWave>();
+        splash.jitter = splash.textLabel.gameObject.AddComponent<VertexJitter>();
     }
 }

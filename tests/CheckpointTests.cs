@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class CheckpointTests
@@ -49,6 +52,95 @@ public class CheckpointTests
         Assert.Equal(saved.splitTimes, read.splitTimes);
         Assert.Equal(Draw(interactives, 600, 3000), Draw(read.interactivePool, 600, 3000));
         Assert.Equal(Draw(parts, 600, 3000), Draw(read.trackPartPool, 600, 3000));
+    }
+
+    [Fact]
+    public void ARestartResumesAtTheUnlockedCheckpointAndTheFinishClearsIt()
+    {
+        Harness.Fresh();
+        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.EnterName;
+        var probeDay = Environment.GetEnvironmentVariable("PROBE_DAY"); if (probeDay != null) RaceManager.singleton.SetDate(0, int.Parse(probeDay));
+        Harness.Load(k.Scenes.GAME, 10f);
+        var game = Game.singleton;
+        Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
+        var pieces = new List<string>();
+        DriveTo(GameValues.TRACK_SIZE, pieces, () => Harness.Find<Checkpoint>() != null);
+        var checkpoint = Harness.Find<Checkpoint>();
+        DriveTo(checkpoint.transform.position.x, pieces);
+        Harness.Send(checkpoint, "OnTriggerEnter2D", CarCollider);
+        Engine.Run(6f);
+        game.revivesUsed = 1; // as a revive earlier in the race leaves it
+        game.inGameUI.checkpointUI.UnlockByAd();
+        var time = game.time;
+        var splits = game.splitTimes.ToArray();
+        Engine.Run(2f);
+        game.inGameUI.checkpointUI.EndCheckPoint();
+        Engine.Step();
+        Harness.Send(checkpoint, "OnTriggerExit2D", CarCollider);
+        // On to short of the midway to checkpoint 2, past which a crash would offer a revive.
+        var ahead = 0.29f * GameValues.TRACK_SIZE;
+        DriveTo(ahead, pieces);
+        var built = pieces.SkipWhile(p => !p.StartsWith("CheckpointTrack")).ToList();
+
+        // The crash ends the race and the game restarts the scene.
+        game.playerCar.combatTarget.Crash(DamageSource.Ground);
+        Engine.Run(8f);
+        Assert.NotSame(game, Game.singleton);
+        game = Game.singleton;
+        var again = new List<string>();
+        Record(again);
+        var resumed = game.trackGen.activeGeneratedTracks[0].GetComponent<CheckpointTrack>();
+        Assert.Equal(1, resumed.index);
+        Assert.Equal(resumed.checkpoint.targetStop.position.x, game.playerCar.position.x, 1);
+        Assert.Equal(time, game.time);
+        Assert.Equal(splits, game.splitTimes);
+        Assert.Equal(1, (int)game.revivesUsed);
+        Harness.Send(resumed.checkpoint, "OnTriggerEnter2D", CarCollider);
+        Engine.Run(2f);
+        game.inGameUI.checkpointUI.EndCheckPoint();
+        Engine.Step();
+        Harness.Send(resumed.checkpoint, "OnTriggerExit2D", CarCollider);
+        DriveTo(ahead, again);
+        Assert.Equal(built, again);
+
+        DriveTo(GameValues.TRACK_SIZE + 300f, again, () => game.finished);
+        Assert.True(game.finished);
+        Assert.Null(UserData.SavedCheckpoint);
+        SceneManager.LoadScene(k.Scenes.GAME);
+        Engine.Run(1f);
+        Assert.IsType<EntryTrack>(Game.singleton.trackGen.activeGeneratedTracks[0]);
+        Assert.Equal(0f, Game.singleton.time);
+        Assert.Equal(Game.singleton.trackGen.playerStartTransform.position.x, Game.singleton.playerCar.position.x, 1);
+        System.IO.File.WriteAllLines("/tmp/cp-probe.txt", Debug.Lines);
+        Assert.Empty(Harness.Errors());
+    }
+
+    static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
+
+    /// <summary>Adds the pieces built since the last call: their kind and where they start and end.</summary>
+    static void Record(List<string> pieces)
+    {
+        foreach (var t in Game.singleton.trackGen.activeGeneratedTracks)
+        {
+            var piece = t.GetType().Name + " " + t.startPathPoint.position + " " + t.endPoint.position + string.Join("", t.GetComponentsInChildren<Collectable>()
+                .Select(c => " coin" + c.transform.position).Concat(t.GetComponentsInChildren<Obstacle>().Select(o => " rock" + o.transform.position)));
+            if (!pieces.Contains(piece)) pieces.Add(piece);
+        }
+    }
+
+    /// <summary>Carries the car along the ground to x, as the physics engine would move it, keeping the pieces built.</summary>
+    static void DriveTo(float x, List<string> pieces, Func<bool> until = null)
+    {
+        var car = Game.singleton.playerCar;
+        Record(pieces);
+        while (car.position.x < x)
+        {
+            var ground = Physics2D.Raycast(new Vector2(Mathf.Min(x, car.position.x + 4f), 100f), Vector2.down, 500f, R.Layer.GroundMask);
+            car.body.transform.position = ground.point + Vector2.up * 0.5f;
+            Engine.Step();
+            Record(pieces);
+            if (until != null && until()) return;
+        }
     }
 
     // The picks along the track, each handled where it is picked: the drawn cooldown decides the next pick.

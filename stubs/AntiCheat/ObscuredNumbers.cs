@@ -7,7 +7,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     internal static class ObscuredKey
     {
         internal const int Int = 0x5A3C96E1;
-        internal const long Long = 0x3E7B5D21C94F0A87L;
         internal const string Text = "rW4r!0rs";
     }
 
@@ -64,7 +63,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int CompareTo(ObscuredInt other) { return value.CompareTo(other.value); }
         public int CompareTo(object obj) { return obj is ObscuredInt other ? CompareTo(other) : value.CompareTo(obj); }
         public override string ToString() { return value.ToString(); }
-        public string ToString(string format) { return value.ToString(format); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 
@@ -100,7 +98,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int CompareTo(ObscuredFloat other) { return value.CompareTo(other.value); }
         public int CompareTo(object obj) { return obj is ObscuredFloat other ? CompareTo(other) : value.CompareTo(obj); }
         public override string ToString() { return value.ToString(); }
-        public string ToString(string format) { return value.ToString(format); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 
@@ -124,7 +121,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int CompareTo(ObscuredLong other) { return value.CompareTo(other.value); }
         public int CompareTo(object obj) { return obj is ObscuredLong other ? CompareTo(other) : value.CompareTo(obj); }
         public override string ToString() { return value.ToString(); }
-        public string ToString(string format) { return value.ToString(format); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 }

@@ -31,16 +31,6 @@ namespace Firebase
         public bool IsCanceled { get { return canceled; } }
         public AggregateException Exception { get { return exception; } }
 
-        public FirebaseTask ContinueWith(Action<FirebaseTask> continuation)
-        {
-            return ContinueWith(continuation, CancellationToken.None);
-        }
-
-        public FirebaseTask ContinueWith(Action<FirebaseTask> continuation, CancellationToken cancellationToken)
-        {
-            return Run(() => continuation(this), cancellationToken);
-        }
-
         internal static FirebaseTask Run(Action body, CancellationToken cancellationToken)
         {
             if (cancellationToken.IsCancellationRequested)

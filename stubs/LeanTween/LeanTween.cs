@@ -377,22 +377,6 @@ public static class LeanTween
         Engine.Resetting += Clear;
     }
 
-    // Host helpers: how many tweens are running, and whether an object has one.
-    public static int tweensRunning
-    {
-        get { return tweens.Count; }
-    }
-
-    public static bool isTweening(GameObject gameObject)
-    {
-        if (ReferenceEquals(gameObject, null))
-            return false;
-        foreach (var t in tweens)
-            if (!t.finished && ReferenceEquals(t.target, gameObject))
-                return true;
-        return false;
-    }
-
     // ---- Transform tweens ----------------------------------------------------------------
 
     public static LTDescr move(GameObject gameObject, Vector2 to, float time)

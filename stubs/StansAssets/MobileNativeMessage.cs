@@ -3,13 +3,8 @@ using UnityEngine;
 
 public class MobileNativeMessage
 {
-    public string Title { get; private set; }
-    public string Message { get; private set; }
-
     public MobileNativeMessage(string title, string message)
     {
-        Title = title;
-        Message = message;
         Debug.Log("[NativePopup] " + title + ": " + message);
     }
 }

@@ -13,8 +13,6 @@ public class UM_NotificationController : Singleton<UM_NotificationController>
     /// <summary>One scheduled local notification.</summary>
     public class ScheduledNotification
     {
-        public int Id { get; internal set; }
-        public string Title { get; internal set; }
         public string Message { get; internal set; }
         public int Seconds { get; internal set; }
     }
@@ -35,7 +33,7 @@ public class UM_NotificationController : Singleton<UM_NotificationController>
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
         lastId++;
-        Scheduled.Add(new ScheduledNotification { Id = lastId, Title = title, Message = message, Seconds = seconds });
+        Scheduled.Add(new ScheduledNotification { Message = message, Seconds = seconds });
         Debug.Log("[Notifications] scheduled #" + lastId + " in " + seconds + " s: " + title + ": " + message);
         return lastId;
     }

@@ -38,8 +38,6 @@ namespace TMPro
 
     public struct TMP_CharacterInfo
     {
-        public char character;
-        public int index;                  // index in the source text, tags included
         public bool isVisible;             // a glyph (not white space) within maxVisibleCharacters
         public int materialReferenceIndex; // always 0: one font material
         public float pointSize;
@@ -49,7 +47,6 @@ namespace TMPro
     public struct TMP_MeshInfo
     {
         public Mesh mesh;
-        public int vertexCount;
         public Vector3[] vertices;
     }
 
@@ -59,10 +56,6 @@ namespace TMPro
         public int characterCount;
         public TMP_CharacterInfo[] characterInfo = new TMP_CharacterInfo[0];
         public TMP_MeshInfo[] meshInfo = new TMP_MeshInfo[0];
-
-        public TMP_TextInfo()
-        {
-        }
 
         public TMP_TextInfo(TMP_Text textComponent)
         {
@@ -76,7 +69,6 @@ namespace TMPro
             for (int i = 0; i < meshInfo.Length; i++)
             {
                 copy[i].mesh = meshInfo[i].mesh;
-                copy[i].vertexCount = meshInfo[i].vertexCount;
                 copy[i].vertices = meshInfo[i].vertices != null
                     ? (Vector3[])meshInfo[i].vertices.Clone()
                     : new Vector3[0];
@@ -103,18 +95,6 @@ namespace TMPro
                 if (value == m_text && m_textInfo != null && m_textInfo.textComponent == this)
                     return;
                 m_text = value;
-                Rebuild();
-            }
-        }
-
-        public float fontSize
-        {
-            get { return m_fontSize; }
-            set
-            {
-                if (value == m_fontSize)
-                    return;
-                m_fontSize = value;
                 Rebuild();
             }
         }
@@ -180,8 +160,6 @@ namespace TMPro
                 char c = chars[i].Key;
                 info.characterInfo[i] = new TMP_CharacterInfo
                 {
-                    character = c,
-                    index = chars[i].Value,
                     isVisible = !char.IsWhiteSpace(c) && i < m_maxVisibleCharacters,
                     materialReferenceIndex = 0,
                     pointSize = m_fontSize,
@@ -195,7 +173,6 @@ namespace TMPro
             }
 
             info.meshInfo[0].vertices = vertices;
-            info.meshInfo[0].vertexCount = vertices.Length;
             info.meshInfo[0].mesh.vertices = vertices;
 
             TMPro_EventManager.TEXT_CHANGED_EVENT.Call(this);

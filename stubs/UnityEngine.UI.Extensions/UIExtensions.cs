@@ -33,11 +33,6 @@ namespace UnityEngine.UI.Extensions
             set { _screensContainer = value; }
         }
 
-        public int CurrentPage
-        {
-            get { return _currentPage; }
-        }
-
         // Number of pages: the container's children.
         public int ChildObjectCount
         {

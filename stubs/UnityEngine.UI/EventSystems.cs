@@ -27,12 +27,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -46,7 +40,5 @@ namespace UnityEngine.EventSystems
 
         // A touch or a left click unless the caller says otherwise.
         public InputButton button { get; set; } = InputButton.Left;
-
-        public Vector2 position { get; set; }
     }
 }

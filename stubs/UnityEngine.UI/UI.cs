@@ -40,13 +40,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 
     public class Image : MaskableGraphic
@@ -87,12 +80,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
         [SerializeField] private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
 
         public virtual bool IsInteractable()
         {
@@ -145,19 +132,12 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private bool m_IsOn;
-        [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged
         {
             get { return m_OnValueChanged ?? (m_OnValueChanged = new ToggleEvent()); }
             set { m_OnValueChanged = value; }
-        }
-
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set { m_Group = value; }
         }
 
         // As in Unity, a change of value calls onValueChanged; setting the same value does not.
@@ -185,43 +165,15 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
-
-        public bool allowSwitchOff
-        {
-            get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
-        }
     }
 
     // ---- Scrolling and layout (no layout is computed) -------------------------------------
 
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
-
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
-        public bool vertical
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = value; }
-        }
-
         // 0 is the left/bottom end and 1 the right/top end; a new scroll view shows the top-left.
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set { m_NormalizedPosition = value; }
-        }
-
         public float horizontalNormalizedPosition
         {
             get { return m_NormalizedPosition.x; }
@@ -245,20 +197,9 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] private float m_Spacing;
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
     }
 }

@@ -9,17 +9,11 @@ namespace UnityEngine
     {
         private bool m_IsPlaying;
 
-        public AudioSource()
-        {
-        }
-
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float pitch { get; set; } = 1f;
         public float volume { get; set; } = 1f;
         public float time { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying => m_IsPlaying;
 
         public void Play() => m_IsPlaying = true;
@@ -32,35 +26,17 @@ namespace UnityEngine
         }
 
         public void Pause() => m_IsPlaying = false;
-        public void UnPause() => m_IsPlaying = true;
 
         public void PlayOneShot(AudioClip clip)
         {
         }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
     }
 
-    /// <summary>No animation: Play records the state asked for.</summary>
+    /// <summary>No animation: Play does nothing.</summary>
     public class Animator : Behaviour
     {
-        public Animator()
-        {
-        }
-
-        /// <summary>Stand-in only: the state name of the last Play call (null before any).</summary>
-        public string playedState { get; private set; }
-        public int playedLayer { get; private set; }
-        public float playedNormalizedTime { get; private set; }
-        public float speed { get; set; } = 1f;
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            playedState = stateName;
-            playedLayer = layer;
-            playedNormalizedTime = normalizedTime;
         }
     }
 
@@ -74,13 +50,8 @@ namespace UnityEngine
         [NonSerialized]
         private Material m_Instance;
 
-        public Renderer()
-        {
-        }
-
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public Material[] sharedMaterials
         {
@@ -153,10 +124,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public MeshRenderer()
-        {
-        }
-
         protected override Bounds? LocalBounds()
         {
             var filter = GetComponent<MeshFilter>();
@@ -168,14 +135,8 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public SpriteRenderer()
-        {
-        }
-
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         protected override Bounds? LocalBounds()
         {
@@ -187,36 +148,12 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public TrailRenderer()
-        {
-        }
-
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-
-        public void Clear()
-        {
-        }
     }
 
     public class MeshFilter : Component
     {
-        public MeshFilter()
-        {
-        }
-
         public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (sharedMesh == null)
-                    sharedMesh = new Mesh();
-                return sharedMesh;
-            }
-            set => sharedMesh = value;
-        }
     }
 
     /// <summary>No particles are simulated; Emit adds to particleCount and the emission settings are kept.</summary>
@@ -224,10 +161,6 @@ namespace UnityEngine
     {
         private bool m_EmissionEnabled = true;
         private MinMaxCurve m_RateOverTime = new MinMaxCurve(10f);
-
-        public ParticleSystem()
-        {
-        }
 
         public EmissionModule emission => new EmissionModule(this);
 
@@ -265,31 +198,11 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            private float m_ConstantMin;
             private float m_ConstantMax;
 
             public MinMaxCurve(float constant)
             {
-                m_ConstantMin = 0f;
                 m_ConstantMax = constant;
-            }
-
-            public MinMaxCurve(float min, float max)
-            {
-                m_ConstantMin = min;
-                m_ConstantMax = max;
-            }
-
-            public float constant
-            {
-                get => m_ConstantMax;
-                set => m_ConstantMax = value;
-            }
-
-            public float constantMin
-            {
-                get => m_ConstantMin;
-                set => m_ConstantMin = value;
             }
 
             public float constantMax
@@ -309,10 +222,6 @@ namespace UnityEngine
     /// </summary>
     public class Rigidbody2D : Component
     {
-        public Rigidbody2D()
-        {
-        }
-
         public Vector2 velocity { get; set; }
         /// <summary>Degrees per second.</summary>
         public float angularVelocity { get; set; }
@@ -320,10 +229,6 @@ namespace UnityEngine
         public float gravityScale { get; set; } = 1f;
         public Vector2 centerOfMass { get; set; }
         public bool simulated { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool freezeRotation { get; set; }
 
         /// <summary>Rotational inertia (here taken equal to the mass).</summary>
         public float inertia => mass;
@@ -380,30 +285,15 @@ namespace UnityEngine
         public void WakeUp()
         {
         }
-
-        public void Sleep()
-        {
-        }
     }
 
     public class Joint2D : Behaviour
     {
-        public Joint2D()
-        {
-        }
-
         public Rigidbody2D connectedBody { get; set; }
-        public bool enableCollision { get; set; }
-        public float breakForce { get; set; } = float.PositiveInfinity;
-        public float breakTorque { get; set; } = float.PositiveInfinity;
     }
 
     public class AnchoredJoint2D : Joint2D
     {
-        public AnchoredJoint2D()
-        {
-        }
-
         public Vector2 anchor { get; set; }
         public Vector2 connectedAnchor { get; set; }
         public bool autoConfigureConnectedAnchor { get; set; } = true;
@@ -411,76 +301,35 @@ namespace UnityEngine
 
     public class HingeJoint2D : AnchoredJoint2D
     {
-        public HingeJoint2D()
-        {
-        }
-
-        public bool useMotor { get; set; }
-        public JointMotor2D motor { get; set; }
-        public bool useLimits { get; set; }
     }
 
     public class WheelJoint2D : AnchoredJoint2D
     {
-        public WheelJoint2D()
-        {
-        }
-
-        public bool useMotor { get; set; }
         public JointMotor2D motor { get; set; }
     }
 
     public class TargetJoint2D : Joint2D
     {
-        public TargetJoint2D()
-        {
-        }
-
         public Vector2 target { get; set; }
-        public float maxForce { get; set; } = 1000f;
     }
 
     public class Effector2D : Behaviour
     {
-        public Effector2D()
-        {
-        }
-
-        public bool useColliderMask { get; set; }
-        public int colliderMask { get; set; } = -1;
     }
 
     public class PlatformEffector2D : Effector2D
     {
-        public PlatformEffector2D()
-        {
-        }
-
-        public bool useOneWay { get; set; } = true;
-        public float surfaceArc { get; set; } = 180f;
-        public float rotationalOffset { get; set; }
     }
 
     public class Canvas : Behaviour
     {
-        public Canvas()
-        {
-        }
-
         public float scaleFactor { get; set; } = 1f;
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
     }
 
     public class CanvasGroup : Behaviour
     {
-        public CanvasGroup()
-        {
-        }
-
         public float alpha { get; set; } = 1f;
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
             set => m_Vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0];
         }
 
-        public int vertexCount => m_Vertices.Length;
-
         public Vector2[] uv
         {
             get => (Vector2[])m_UV.Clone();
@@ -78,28 +76,12 @@ namespace UnityEngine
             set => m_Bounds = value;
         }
 
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0];
-            m_UV = new Vector2[0];
-            m_SubMeshes.Clear();
-            m_SubMeshes.Add(new int[0]);
-            m_Bounds = new Bounds();
-        }
-
         public void SetVertices(List<Vector3> inVertices) => vertices = inVertices?.ToArray();
 
         public void SetUVs(int channel, List<Vector2> uvs)
         {
             if (channel == 0)
                 uv = uvs?.ToArray();
-        }
-
-        public void GetUVs(int channel, List<Vector2> uvs)
-        {
-            uvs.Clear();
-            if (channel == 0)
-                uvs.AddRange(m_UV);
         }
 
         public void SetTriangles(List<int> inTriangles, int submesh) =>
@@ -114,8 +96,6 @@ namespace UnityEngine
             m_SubMeshes[submesh] = inTriangles != null ? (int[])inTriangles.Clone() : new int[0];
             RecalculateBounds();
         }
-
-        public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
 
         public void RecalculateBounds()
         {
@@ -209,7 +189,6 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
         public Material()
         {
@@ -232,8 +211,6 @@ namespace UnityEngine
             color = source.color;
             foreach (var kv in source.m_Floats)
                 m_Floats[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Colors)
-                m_Colors[kv.Key] = kv.Value;
         }
 
         public Shader shader { get; set; }
@@ -243,19 +220,11 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
 
         public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetColor(string name, Color value) => m_Colors[name] = value;
-        public Color GetColor(string name) => m_Colors.TryGetValue(name, out var v) ? v : Color.clear;
-        public bool HasProperty(string name) => m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name);
     }
 
     /// <summary>A blank texture is 100x100; nothing is stored in it.</summary>
     public class Texture : Object
     {
-        public Texture()
-        {
-        }
-
         public virtual int width { get; set; } = 100;
         public virtual int height { get; set; } = 100;
     }
@@ -275,10 +244,7 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
             : this(width, height)
         {
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
         /// <summary>No pixels here; reading from the screen or RenderTexture.active does nothing.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -300,37 +266,14 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
-
-        public int depth { get; set; }
 
         public static RenderTexture active { get; set; }
-
-        public void Release()
-        {
-        }
     }
 
     /// <summary>A blank sprite is 100x100 pixels at 100 pixels per unit: one unit square, centred.</summary>
     public class Sprite : Object
     {
-        public Sprite()
-        {
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-        {
-            return new Sprite
-            {
-                texture = texture,
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit
-            };
-        }
-
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; } = new Rect(0f, 0f, 100f, 100f);
         /// <summary>In pixels from the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; } = new Vector2(50f, 50f);
@@ -350,28 +293,11 @@ namespace UnityEngine
     /// <summary>No sound data; a blank clip lasts 0 seconds unless code or a scene sets its length.</summary>
     public class AudioClip : Object
     {
-        public AudioClip()
-        {
-        }
-
         public float length { get; set; }
     }
 
     public class GUIContent
     {
-        public GUIContent()
-        {
-        }
-
-        public GUIContent(string text)
-        {
-            this.text = text;
-        }
-
-        public static GUIContent none => new GUIContent("");
-
-        public string text { get; set; }
-        public string tooltip { get; set; }
     }
 
     public static class Gizmos
@@ -379,14 +305,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
 
         public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
 

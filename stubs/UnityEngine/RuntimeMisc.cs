@@ -17,8 +17,6 @@ namespace UnityEngine
         /// <summary>False, as in a release build (settable here, not in Unity).</summary>
         public static bool isDebugBuild { get; set; }
 
-        public static bool developerConsoleVisible { get; set; }
-
         internal static void Write(string line)
         {
             lock (Lines)
@@ -48,17 +46,7 @@ namespace UnityEngine
             Write(Text(message));
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write(Text(message));
-        }
-
         public static void LogFormat(string format, params object[] args)
-        {
-            Write(Format(format, args));
-        }
-
-        public static void LogFormat(Object context, string format, params object[] args)
         {
             Write(Format(format, args));
         }
@@ -68,29 +56,9 @@ namespace UnityEngine
             Write("Warning: " + Text(message));
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning: " + Text(message));
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write("Warning: " + Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             Write("Error: " + Text(message));
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            Write("Error: " + Text(message));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write("Error: " + Format(format, args));
         }
 
         /// <summary>"Exception: Type: message at first-stack-frame" on one line (the first frame in the game's code where there is one).</summary>
@@ -113,40 +81,7 @@ namespace UnityEngine
             Write(line.Replace("\r", string.Empty).Replace("\n", " "));
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void Break()
         {
         }
     }
@@ -162,16 +97,6 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(Path.GetTempPath(), "unity-standin-cache"); }
-        }
-
         public static bool isEditor
         {
             get { return false; }
@@ -182,17 +107,10 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
         /// <summary>English unless a test sets another (settable here, not in Unity).</summary>
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         /// <summary>Host API: set by Quit(); Engine.Run stops when it is true.</summary>
         public static bool quitRequested { get; set; }
@@ -206,11 +124,6 @@ namespace UnityEngine
         {
             quitRequested = true;
             Debug.Log("[Application] Quit");
-        }
-
-        public static void Quit(int exitCode)
-        {
-            Quit();
         }
 
         internal static void ResetState()
@@ -240,8 +153,6 @@ namespace UnityEngine
 
         /// <summary>-1 never sleep, -2 system setting (Unity's SleepTimeout values).</summary>
         public static int sleepTimeout { get; set; } = -2;
-
-        public static bool fullScreen { get; set; } = true;
     }
 
     /// <summary>Keys pressed by the host (Input.PressKey): GetKeyDown is true during the next frame only.</summary>
@@ -249,7 +160,6 @@ namespace UnityEngine
     {
         private static HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
         /// <summary>Host API: the key goes down at the next frame and up the frame after.</summary>
         public static void PressKey(KeyCode key)
@@ -259,7 +169,6 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            s_Up = s_Down;
             s_Down = s_Pending;
             s_Pending = new HashSet<KeyCode>();
         }
@@ -268,32 +177,11 @@ namespace UnityEngine
         {
             s_Pending = new HashSet<KeyCode>();
             s_Down = new HashSet<KeyCode>();
-            s_Up = new HashSet<KeyCode>();
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
             return s_Down.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return s_Down.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return s_Up.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return s_Down.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return s_Down.Count > 0; }
         }
     }
 
@@ -329,39 +217,12 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current
-        {
-            get { return main; }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Camera c in s_Cameras)
-                {
-                    if (!c.m_Destroyed && c.m_Enabled && !ReferenceEquals(c.m_GameObject, null) && c.m_GameObject.activeInHierarchy && c.m_GameObject.IsLive)
-                        list.Add(c);
-                }
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
-        }
-
         private float m_Aspect = -1f;
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 10f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
 
@@ -387,11 +248,6 @@ namespace UnityEngine
         {
             get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         public void Render()
@@ -430,21 +286,6 @@ namespace UnityEngine
         {
             Vector3 s = WorldToScreenPoint(position);
             return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
     }
 
@@ -598,11 +439,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             return Get(key) is float f ? f : defaultValue;
@@ -613,11 +449,6 @@ namespace UnityEngine
             Set(key, value ?? string.Empty);
         }
 
-        public static string GetString(string key)
-        {
-            return GetString(key, string.Empty);
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             return Get(key) is string s ? s : defaultValue;
@@ -626,16 +457,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Get(key) != null;
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                EnsureLoaded();
-                if (key != null && s_Values.Remove(key))
-                    s_Dirty = true;
-            }
         }
 
         public static void DeleteAll()

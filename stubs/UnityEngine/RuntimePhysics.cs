@@ -67,27 +67,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= s_Names.Length)
-                return string.Empty;
-            return s_Names[layer] ?? string.Empty;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            if (layerNames == null)
-                return 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                    mask |= 1 << l;
-            }
-            return mask;
-        }
-
         public override string ToString()
         {
             return m_Mask.ToString();
@@ -96,18 +75,10 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        internal Vector2 m_Centroid;
         internal Vector2 m_Point;
         internal Vector2 m_Normal;
         internal float m_Distance;
-        internal float m_Fraction;
         internal Collider2D m_Collider;
-
-        public Vector2 centroid
-        {
-            get { return m_Centroid; }
-            set { m_Centroid = value; }
-        }
 
         public Vector2 point
         {
@@ -127,25 +98,9 @@ namespace UnityEngine
             set { m_Distance = value; }
         }
 
-        public float fraction
-        {
-            get { return m_Fraction; }
-            set { m_Fraction = value; }
-        }
-
         public Collider2D collider
         {
             get { return m_Collider; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return ReferenceEquals(m_Collider, null) ? null : m_Collider.attachedRigidbody; }
-        }
-
-        public Transform transform
-        {
-            get { return ReferenceEquals(m_Collider, null) ? null : m_Collider.transform; }
         }
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -158,19 +113,6 @@ namespace UnityEngine
     {
         private Vector2 m_Point;
         private Vector2 m_Normal;
-        private Collider2D m_Collider;
-        private Collider2D m_OtherCollider;
-        private float m_Separation;
-
-        /// <summary>Host API (Unity has no public constructor): a contact for a hand-made Collision2D.</summary>
-        public ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider, Collider2D otherCollider)
-        {
-            m_Point = point;
-            m_Normal = normal;
-            m_Collider = collider;
-            m_OtherCollider = otherCollider;
-            m_Separation = 0f;
-        }
 
         public Vector2 point
         {
@@ -181,45 +123,12 @@ namespace UnityEngine
         {
             get { return m_Normal; }
         }
-
-        public Collider2D collider
-        {
-            get { return m_Collider; }
-        }
-
-        public Collider2D otherCollider
-        {
-            get { return m_OtherCollider; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return ReferenceEquals(m_Collider, null) ? null : m_Collider.attachedRigidbody; }
-        }
-
-        public Rigidbody2D otherRigidbody
-        {
-            get { return ReferenceEquals(m_OtherCollider, null) ? null : m_OtherCollider.attachedRigidbody; }
-        }
-
-        public float separation
-        {
-            get { return m_Separation; }
-        }
     }
 
     public class Collision2D
     {
         private readonly Collider2D m_Collider;
-        private readonly Collider2D m_OtherCollider;
         private readonly ContactPoint2D[] m_Contacts;
-        private readonly Vector2 m_RelativeVelocity;
-
-        public Collision2D()
-        {
-            m_Contacts = new ContactPoint2D[0];
-            enabled = true;
-        }
 
         /// <summary>
         /// Host API (Unity has no public constructor): collider is the incoming collider (its object is
@@ -228,30 +137,8 @@ namespace UnityEngine
         public Collision2D(Collider2D collider, Collider2D otherCollider, ContactPoint2D[] contacts, Vector2 relativeVelocity)
         {
             m_Collider = collider;
-            m_OtherCollider = otherCollider;
             m_Contacts = contacts ?? new ContactPoint2D[0];
-            m_RelativeVelocity = relativeVelocity;
             enabled = true;
-        }
-
-        public Collider2D collider
-        {
-            get { return m_Collider; }
-        }
-
-        public Collider2D otherCollider
-        {
-            get { return m_OtherCollider; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return ReferenceEquals(m_Collider, null) ? null : m_Collider.attachedRigidbody; }
-        }
-
-        public Rigidbody2D otherRigidbody
-        {
-            get { return ReferenceEquals(m_OtherCollider, null) ? null : m_OtherCollider.attachedRigidbody; }
         }
 
         public GameObject gameObject
@@ -267,21 +154,6 @@ namespace UnityEngine
         public ContactPoint2D[] contacts
         {
             get { return m_Contacts; }
-        }
-
-        public int contactCount
-        {
-            get { return m_Contacts.Length; }
-        }
-
-        public ContactPoint2D GetContact(int index)
-        {
-            return m_Contacts[index];
-        }
-
-        public Vector2 relativeVelocity
-        {
-            get { return m_RelativeVelocity; }
         }
 
         public bool enabled { get; set; }
@@ -307,9 +179,6 @@ namespace UnityEngine
         }
 
         public bool isTrigger { get; set; }
-        public bool usedByEffector { get; set; }
-        public bool usedByComposite { get; set; }
-        public float density { get; set; } = 1f;
 
         public Vector2 offset
         {
@@ -319,52 +188,6 @@ namespace UnityEngine
                 m_Offset = value;
                 m_ShapeVersion++;
             }
-        }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; !ReferenceEquals(t, null); t = t.m_Parent)
-                {
-                    Component c = t.m_GameObject.FindComponent(typeof(Rigidbody2D));
-                    if (!ReferenceEquals(c, null))
-                        return (Rigidbody2D)c;
-                }
-                return null;
-            }
-        }
-
-        public Bounds bounds
-        {
-            get
-            {
-                EnsureWorld();
-                GetWorldAabb(out Vector2 min, out Vector2 max);
-                return new Bounds(new Vector3((min.x + max.x) * 0.5f, (min.y + max.y) * 0.5f, transform.position.z),
-                    new Vector3(max.x - min.x, max.y - min.y, 0f));
-            }
-        }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            EnsureWorld();
-            return ContainsPoint(point);
-        }
-
-        public bool IsTouching(Collider2D collider)
-        {
-            return false;
-        }
-
-        public bool IsTouchingLayers()
-        {
-            return false;
-        }
-
-        public bool IsTouchingLayers(int layerMask)
-        {
-            return false;
         }
 
         internal bool IsQueryable(int layerMask)
@@ -477,10 +300,6 @@ namespace UnityEngine
         private Vector2[] m_World = new Vector2[0];
         private Vector2 m_Min, m_Max;
 
-        public EdgeCollider2D()
-        {
-        }
-
         /// <summary>Local-space points (a copy, as in Unity).</summary>
         public Vector2[] points
         {
@@ -492,22 +311,7 @@ namespace UnityEngine
             }
         }
 
-        public int pointCount
-        {
-            get { return m_Points.Length; }
-        }
-
-        public int edgeCount
-        {
-            get { return Math.Max(0, m_Points.Length - 1); }
-        }
-
         public float edgeRadius { get; set; }
-
-        public void Reset()
-        {
-            points = new[] { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-        }
 
         internal override void RebuildWorld(Transform t)
         {
@@ -589,10 +393,6 @@ namespace UnityEngine
         private Vector2 m_Size = new Vector2(1f, 1f);
         private readonly Vector2[] m_Corners = new Vector2[4];
 
-        public BoxCollider2D()
-        {
-        }
-
         public Vector2 size
         {
             get { return m_Size; }
@@ -602,9 +402,6 @@ namespace UnityEngine
                 m_ShapeVersion++;
             }
         }
-
-        public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
 
         internal override void RebuildWorld(Transform t)
         {
@@ -708,10 +505,6 @@ namespace UnityEngine
         private Vector2 m_Center;
         private float m_WorldRadius;
 
-        public CircleCollider2D()
-        {
-        }
-
         public float radius
         {
             get { return m_Radius; }
@@ -783,9 +576,7 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
 
@@ -794,52 +585,11 @@ namespace UnityEngine
             return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-        {
-            return Raycast(origin, direction, distance, DefaultRaycastLayers);
-        }
-
         /// <summary>The nearest hit among the active, enabled colliders of live objects on a layer in the mask; a miss has a null collider.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             List<RaycastHit2D> hits = Cast(origin, direction, distance, layerMask, true);
             return hits.Count > 0 ? hits[0] : default(RaycastHit2D);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth)
-        {
-            return Raycast(origin, direction, distance, layerMask);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
-        {
-            return Raycast(origin, direction, distance, layerMask);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
-        {
-            return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
-        {
-            return RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return Cast(origin, direction, distance, layerMask, false).ToArray();
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end)
-        {
-            return Linecast(start, end, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
-        {
-            Vector2 d = end - start;
-            return Raycast(start, d, d.magnitude, layerMask);
         }
 
         private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 direction, float distance, int layerMask, bool nearestOnly)
@@ -875,9 +625,7 @@ namespace UnityEngine
                 hit.m_Collider = c;
                 hit.m_Distance = t;
                 hit.m_Point = origin + dir * t;
-                hit.m_Centroid = hit.m_Point;
                 hit.m_Normal = n;
-                hit.m_Fraction = float.IsInfinity(max) ? 0f : (max > 0f ? t / max : 0f);
                 if (nearestOnly)
                 {
                     hits.Clear();
@@ -891,11 +639,6 @@ namespace UnityEngine
             if (!nearestOnly)
                 hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
             return hits;
-        }
-
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB)
-        {
-            return OverlapArea(pointA, pointB, DefaultRaycastLayers);
         }
 
         /// <summary>The first collider (creation order) whose shape overlaps the box with corners pointA and pointB.</summary>
@@ -914,43 +657,8 @@ namespace UnityEngine
             return null;
         }
 
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask, float minDepth)
-        {
-            return OverlapArea(pointA, pointB, layerMask);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            return OverlapPoint(point, DefaultRaycastLayers);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            foreach (Collider2D c in Collider2D.s_Colliders)
-            {
-                if (!c.IsQueryable(layerMask))
-                    continue;
-                c.EnsureWorld();
-                if (c.ContainsPoint(point))
-                    return c;
-            }
-            return null;
-        }
-
         /// <summary>No simulation runs, so there is nothing to ignore.</summary>
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
-        {
-        }
-
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
-        {
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2)
-        {
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
         }
     }
