@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using Firebase.Auth;
@@ -34,17 +33,12 @@ public class SocialTests
         UM_GameServiceManager.Instance.Connect();
     }
 
-    /// <summary>A fresh game on a device in Simplified Chinese, a locale without Facebook (its texts: the English ones).</summary>
+    /// <summary>A fresh game on a device in Simplified Chinese, a locale without Facebook.</summary>
     static void OnAChineseDevice(Action run)
     {
         Harness.Fresh();
-        var root = Resources.RootDirectory;
-        var dir = Directory.CreateTempSubdirectory().FullName;
-        Directory.CreateDirectory(Path.Combine(dir, "Localisation"));
-        File.Copy(Path.Combine(root, "Localisation", "English.json"), Path.Combine(dir, "Localisation", "ChineseSimplified.json"));
-        Resources.RootDirectory = dir;
         Application.systemLanguage = SystemLanguage.ChineseSimplified;
-        try { run(); } finally { Resources.RootDirectory = root; }
+        run();
     }
 
     [Fact]
