@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Harness;
 using FirebaseEvents = Firebase.Analytics.FirebaseAnalytics;
 using UnityEvents = UnityEngine.Analytics.Analytics;
 
@@ -23,20 +24,6 @@ public class AdsTests
         Harness.Load(k.Scenes.GAME, 1f);
         Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
         return Game.singleton;
-    }
-
-    static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
-
-    /// <summary>Carries the car along the ground to x, a few units a frame, as the physics engine would; stops early once until says so.</summary>
-    static void DriveTo(float x, Func<bool> until = null)
-    {
-        var car = Game.singleton.playerCar;
-        while (car.position.x < x && (until == null || !until()))
-        {
-            var ground = Physics2D.Raycast(new Vector2(Mathf.Min(x, car.position.x + 4f), 100f), Vector2.down, 500f, R.Layer.GroundMask);
-            car.body.transform.position = ground.point + Vector2.up * 0.5f;
-            Engine.Step();
-        }
     }
 
     /// <summary>The last event of that name reached both analytics services, with these parameters.</summary>

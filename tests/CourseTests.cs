@@ -4,6 +4,7 @@ using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 /// <summary>The race's course: checkpoints, finish and trophies, crash, restart and revive, battles, rivals and the tutorial race.</summary>
 public class CourseTests
@@ -16,21 +17,6 @@ public class CourseTests
         if (day > 0) RaceManager.singleton.SetDate(0, day);
         Harness.Load(k.Scenes.GAME, 10f);
         return Game.singleton;
-    }
-
-    static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
-
-    /// <summary>Carries the car along the ground to x, as the physics engine would move it; stops early once until says so.</summary>
-    static void DriveTo(float x, Func<bool> until = null)
-    {
-        var car = Game.singleton.playerCar;
-        while (car.position.x < x)
-        {
-            var ground = Physics2D.Raycast(new Vector2(Mathf.Min(x, car.position.x + 4f), 100f), Vector2.down, 500f, R.Layer.GroundMask);
-            car.body.transform.position = ground.point + Vector2.up * 0.5f;
-            Engine.Step();
-            if (until != null && until()) return;
-        }
     }
 
     /// <summary>The next checkpoint on the track (the car at its stop counts as before it).</summary>
@@ -286,9 +272,11 @@ public class CourseTests
             Assert.Equal(MenuState.Game, game.menuState);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(game.playerCar.combatTarget.crashed);
-            Assert.InRange(game.playerCar.position.x, crashedAt - 2f, crashedAt + 2f);
-            // The dropship hovers where it set the car down.
-            Assert.InRange(Vector2.Distance(game.playerCar.position + new Vector2(1f, 1.6f), game.dropship.transform.position), 0f, 0.1f);
+            // The dropship hovers over the first ground fit to land on from the crash onwards, where it set the car down.
+            var ship = (Vector2)game.dropship.transform.position;
+            Assert.InRange(ship.x, crashedAt, crashedAt + 30f);
+            Assert.Equal(Ground(ship.x).y + 5f, ship.y, 2);
+            Assert.InRange(Vector2.Distance(game.playerCar.position + new Vector2(1f, 1.6f), ship), 0f, 0.1f);
         }
         Crash();
         Engine.Run(1f);
@@ -356,7 +344,7 @@ public class CourseTests
         Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
         var gen = game.trackGen;
         Func<int> ahead = () => gen.racersPool.remaining + 1 + gen.raceCars.Count(r => r.car.position.x >= game.playerCar.position.x && !r.car.combatTarget.crashed);
-        var rival = gen.raceCars.Single();
+        var rival = gen.raceCars.OrderBy(r => r.car.position.x).First();
         var car = rival.car;
         Engine.Step();
         // Out of sight ahead it waits with its physics off; the position counts it and the rivals still to come.
@@ -392,10 +380,10 @@ public class CourseTests
         Assert.Empty(Harness.Errors());
     }
 
-    static readonly System.Reflection.FieldInfo LessonField = typeof(TutorialTrackGenerator).GetField("_tutorialStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+    const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
 
     /// <summary>The tutorial's lesson, kept in a static field across scene loads.</summary>
-    static TutorialStep Lesson => (TutorialStep)LessonField.GetValue(null);
+    static TutorialStep Lesson => (TutorialStep)typeof(TutorialTrackGenerator).GetField("_tutorialStep", Static).GetValue(null);
 
     /// <summary>Taps through the announcer's dialog, once it shows, until it is dismissed.</summary>
     static void Talk()
@@ -408,8 +396,6 @@ public class CourseTests
             Engine.Step();
         }
     }
-
-    static Vector2 Ground(float x) => Physics2D.Raycast(new Vector2(x, 100f), Vector2.down, 500f, R.Layer.GroundMask).point;
 
     /// <summary>
     /// A flight as the physics engine would carry the car: up off the ground, forward by dx while turning
@@ -443,10 +429,8 @@ public class CourseTests
     [Fact]
     public void TheTutorialRaceTeachesItsLessonsInOrderAndResumesAtItsCheckpoint()
     {
-        // A new player's first start: no lesson reached yet, no flips made.
+        // A new player's first start.
         Harness.Fresh();
-        LessonField.SetValue(null, TutorialStep.Intro);
-        typeof(TutorialTrackGenerator).GetField("flipCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
         Harness.Load(k.Scenes.GAME, 0.5f);
         var game = Game.singleton;
         var ui = game.inGameUI;

@@ -22,6 +22,8 @@ public static class Harness
         // A new run starts with the game's static caches empty.
         UserData.ResetCache();
         TrackPartExtensions.ClearCache();
+        foreach (var field in tutorialStatics)
+            field.SetValue(null, Activator.CreateInstance(field.FieldType));
         SceneTable.RegisterAll();
     }
 
@@ -42,6 +44,32 @@ public static class Harness
         HedgehogTeam.EasyTouch.EasyTouch.Release();
         Engine.Step();
     }
+
+    static readonly FieldInfo[] tutorialStatics =
+    {
+        typeof(TutorialTrackGenerator).GetField("_tutorialStep", BindingFlags.NonPublic | BindingFlags.Static),
+        typeof(TutorialTrackGenerator).GetField("flipCount", BindingFlags.NonPublic | BindingFlags.Static),
+    };
+
+    public static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
+
+    /// <summary>
+    /// Carries the player's car along the ground to x, a few units a frame, as the physics engine
+    /// would move it; stops early once until (asked after each frame) says so.
+    /// </summary>
+    public static void DriveTo(float x, Func<bool> until = null)
+    {
+        var car = Game.singleton.playerCar;
+        while (car.position.x < x)
+        {
+            car.body.transform.position = Ground(Mathf.Min(x, car.position.x + 4f)) + Vector2.up * 0.5f;
+            Engine.Step();
+            if (until != null && until()) return;
+        }
+    }
+
+    /// <summary>The ground under x, as a ray cast finds it.</summary>
+    public static Vector2 Ground(float x) => Physics2D.Raycast(new Vector2(x, 100f), Vector2.down, 500f, R.Layer.GroundMask).point;
 
     public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 

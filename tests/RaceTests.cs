@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 /// <summary>The race (the Game scene): its start, today's track, the HUD, coins, pause, photo mode and the environment.</summary>
 public class RaceTests
@@ -17,23 +18,6 @@ public class RaceTests
         return Game.singleton;
     }
 
-    /// <summary>
-    /// Carries the car along the ground to x, a few units a frame, as the physics engine would move
-    /// it; stops early once until (asked after each frame) says so.
-    /// </summary>
-    static void DriveTo(float x, Func<bool> until = null)
-    {
-        var car = Game.singleton.playerCar;
-        while (car.position.x < x)
-        {
-            var ground = Physics2D.Raycast(new Vector2(Mathf.Min(x, car.position.x + 4f), 100f), Vector2.down, 500f, R.Layer.GroundMask);
-            car.body.transform.position = ground.point + Vector2.up * 0.5f;
-            Engine.Step();
-            if (until != null && until()) return;
-        }
-    }
-
-    static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
 
     static void Press(KeyCode key)
     {
