@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Harness;
 
 public class CheckpointTests
 {
@@ -57,9 +58,9 @@ public class CheckpointTests
     [Fact]
     public void ARestartResumesAtTheUnlockedCheckpointAndTheFinishClearsIt()
     {
+        // Today's race up to checkpoint 1, unlocked by an ad, then on past it, keeping the pieces built.
         Harness.Fresh();
         UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.EnterName;
-        var probeDay = Environment.GetEnvironmentVariable("PROBE_DAY"); if (probeDay != null) RaceManager.singleton.SetDate(0, int.Parse(probeDay));
         Harness.Load(k.Scenes.GAME, 10f);
         var game = Game.singleton;
         Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
@@ -89,12 +90,14 @@ public class CheckpointTests
         game = Game.singleton;
         var again = new List<string>();
         Record(again);
+        // The track resumes at the checkpoint piece with the car at its stop and the race's state.
         var resumed = game.trackGen.activeGeneratedTracks[0].GetComponent<CheckpointTrack>();
         Assert.Equal(1, resumed.index);
         Assert.Equal(resumed.checkpoint.targetStop.position.x, game.playerCar.position.x, 1);
         Assert.Equal(time, game.time);
         Assert.Equal(splits, game.splitTimes);
         Assert.Equal(1, (int)game.revivesUsed);
+        // Entered again, the checkpoint is open; beyond it come the same pieces, coins and rocks.
         Harness.Send(resumed.checkpoint, "OnTriggerEnter2D", CarCollider);
         Engine.Run(2f);
         game.inGameUI.checkpointUI.EndCheckPoint();
@@ -103,6 +106,7 @@ public class CheckpointTests
         DriveTo(ahead, again);
         Assert.Equal(built, again);
 
+        // The finish clears the saved checkpoint: the next race starts at the start line.
         DriveTo(GameValues.TRACK_SIZE + 300f, again, () => game.finished);
         Assert.True(game.finished);
         Assert.Null(UserData.SavedCheckpoint);
@@ -111,13 +115,10 @@ public class CheckpointTests
         Assert.IsType<EntryTrack>(Game.singleton.trackGen.activeGeneratedTracks[0]);
         Assert.Equal(0f, Game.singleton.time);
         Assert.Equal(Game.singleton.trackGen.playerStartTransform.position.x, Game.singleton.playerCar.position.x, 1);
-        System.IO.File.WriteAllLines("/tmp/cp-probe.txt", Debug.Lines);
         Assert.Empty(Harness.Errors());
     }
 
-    static Collider2D CarCollider => Game.singleton.playerCar.body.GetComponent<Collider2D>();
-
-    /// <summary>Adds the pieces built since the last call: their kind and where they start and end.</summary>
+    /// <summary>Adds the pieces not yet listed: their kind, where they start and end, and their coins and rocks.</summary>
     static void Record(List<string> pieces)
     {
         foreach (var t in Game.singleton.trackGen.activeGeneratedTracks)
@@ -131,16 +132,8 @@ public class CheckpointTests
     /// <summary>Carries the car along the ground to x, as the physics engine would move it, keeping the pieces built.</summary>
     static void DriveTo(float x, List<string> pieces, Func<bool> until = null)
     {
-        var car = Game.singleton.playerCar;
         Record(pieces);
-        while (car.position.x < x)
-        {
-            var ground = Physics2D.Raycast(new Vector2(Mathf.Min(x, car.position.x + 4f), 100f), Vector2.down, 500f, R.Layer.GroundMask);
-            car.body.transform.position = ground.point + Vector2.up * 0.5f;
-            Engine.Step();
-            Record(pieces);
-            if (until != null && until()) return;
-        }
+        Harness.DriveTo(x, () => { Record(pieces); return until != null && until(); });
     }
 
     // The picks along the track, each handled where it is picked: the drawn cooldown decides the next pick.

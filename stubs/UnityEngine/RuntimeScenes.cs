@@ -1170,7 +1170,8 @@ namespace UnityEngine
                 {
                     if (ctx.Found.TryGetValue(ft, out Component known) && !known.m_Destroyed)
                         return known;
-                    Component inScene = Engine.FindObjectOfType(ft, true) as Component;
+                    // A prefab cannot hold a reference to a scene object: only a scene's fields take one.
+                    Component inScene = owner.gameObject.IsLive ? Engine.FindObjectOfType(ft, true) as Component : null;
                     if (!ReferenceEquals(inScene, null))
                     {
                         ctx.Found[ft] = inScene;
