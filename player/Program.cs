@@ -85,6 +85,13 @@ public static class Program
             Debug.LogWarning("[Player] no active " + handler);
             return;
         }
+        // A toggle calls its handler with its new value: the scene's toggle wired to this handler flips.
+        var toggle = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().FirstOrDefault(t => Listeners(t.onValueChanged).Any(d => d.Method == method && d.Target == target));
+        if (toggle != null)
+        {
+            toggle.isOn = !toggle.isOn;
+            return;
+        }
         var parameters = method.GetParameters();
         try
         {
@@ -95,5 +102,11 @@ public static class Program
             // As the engine does with a button handler that throws: logged, and the game goes on.
             Debug.LogException(e.InnerException);
         }
+    }
+
+    static IEnumerable<Delegate> Listeners(UnityEngine.Events.UnityEventBase unityEvent)
+    {
+        var field = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Listeners", BindingFlags.NonPublic | BindingFlags.Instance);
+        return field.GetValue(unityEvent) as IEnumerable<Delegate> ?? Enumerable.Empty<Delegate>();
     }
 }
