@@ -12,7 +12,7 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    const string Usage = "usage: player [--scene NAME] [--seconds N] [--data DIR] [T:tap|T:down|T:up|T:key=Escape|T:Type.Method ...]";
+    const string Usage = "usage: player [--scene NAME] [--seconds N] [--data DIR] [T:tap|T:down|T:up|T:key=Escape|T:Type.Method|T:Type[N].field ...]";
 
     public static int Main(string[] args)
     {
@@ -77,6 +77,12 @@ public static class Program
     static void Press(string handler)
     {
         int dot = handler.LastIndexOf('.');
+        int bracket = handler.IndexOf('[');
+        if (bracket > 0)
+        {
+            PressCell(handler.Substring(0, bracket), int.Parse(handler.Substring(bracket + 1, handler.IndexOf(']') - bracket - 1)), handler.Substring(dot + 1));
+            return;
+        }
         var type = typeof(Game).Assembly.GetType(handler.Substring(0, dot));
         var target = type == null ? null : UnityEngine.Object.FindObjectOfType(type) as Component;
         var method = type?.GetMethod(handler.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
@@ -102,6 +108,21 @@ public static class Program
             // As the engine does with a button handler that throws: logged, and the game goes on.
             Debug.LogException(e.InnerException);
         }
+    }
+
+    /// <summary>
+    /// Presses the Button in the field of the N-th (from 1, in the order the game made them) active
+    /// component of that type: a cell that the game fills with its own listener, such as a calendar day.
+    /// </summary>
+    static void PressCell(string typeName, int n, string field)
+    {
+        var type = typeof(Game).Assembly.GetType(typeName);
+        var cells = type == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(type);
+        var button = n < 1 || n > cells.Length ? null : type.GetField(field)?.GetValue(cells[n - 1]) as UnityEngine.UI.Button;
+        if (button == null)
+            Debug.LogWarning("[Player] no active " + typeName + "[" + n + "]." + field);
+        else
+            button.OnPointerClick(null);
     }
 
     static IEnumerable<Delegate> Listeners(UnityEngine.Events.UnityEventBase unityEvent)

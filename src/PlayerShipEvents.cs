@@ -78,9 +78,9 @@ public class PlayerShipEvents : BaseBehavior
 
         UpdateTodaysRacePanel();
 
-        // Stages up to Ship2 play tutorial dialogs; RegisterNotifications only runs once the
-        // tutorial is Done.
-        if (UserData.MetaTutorialStepProgress < UserData.MetaTutorialStep.Ship2) {
+        // Stages up to and including Ship2 play tutorial dialogs; RegisterNotifications only runs
+        // once the tutorial is Done.
+        if (UserData.MetaTutorialStepProgress <= UserData.MetaTutorialStep.Ship2) {
             StartCoroutine(ShowTutorial());
         }
 

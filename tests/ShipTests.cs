@@ -169,12 +169,13 @@ public class ShipTests
             .Single(p => !new[] { start.backId, start.midId, start.frontId, start.wheelId }.Contains(p.id));
         Assert.Equal(won.id, won.type.SavedId());
 
-        // Back on the ship (no dialog past Garage), play leads to the descent, whose dialogs force
-        // the next button and finish the tutorial.
+        // Back on the ship at Ship2, its last dialog forces the play button; the descent's dialogs
+        // force the next button and finish the tutorial.
         GarageEvents.singleton.backToShip();
         Engine.Run(2.5f);
-        Assert.Null(Harness.Find<Dialog>());
-        PlayerShipEvents.singleton.startRace();
+        Harness.Find<Dialog>().Tap();
+        Engine.Run(0.2f);
+        Harness.Find<TouchIcons>().FakeButtonPressed();
         Engine.Run(1.5f);
         Assert.Equal(k.Scenes.DESCENT, Scene);
         Engine.Run(2f);
