@@ -62,22 +62,6 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void LogOutSignsOutOfTheSocialAccount()
-    {
-        Harness.Fresh();
-        FB.LogInWithReadPermissions();
-        Harness.Load(R.Scene.Settings);
-        var settings = Harness.Find<Settings>();
-        Assert.True(settings.logoutButton.activeSelf);
-
-        settings.LogoutSocial();
-
-        Assert.False(FB.IsLoggedIn);
-        Assert.False(settings.logoutButton.activeSelf);
-        Assert.Equal(Localisation.StringForKey(LocaleKey.LogOutSocialSuccessMessage), ModalUI.singleton.modalBody.text);
-    }
-
-    [Fact]
     public void ResetAllDataWaitsForTheConfirm()
     {
         Harness.Fresh();

@@ -159,6 +159,7 @@ public class SocialTests
         Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
         Assert.False(FBProxy.singleton.isLoggedIn);
         Assert.False(settings.logoutButton.activeSelf);
+        Assert.Equal(Localisation.StringForKey(LocaleKey.LogOutSocialSuccessMessage), ModalUI.singleton.modalBody.text);
         Assert.Empty(Harness.Errors());
 
         FBProxy.singleton.PresentLogin(ok => { });
