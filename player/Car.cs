@@ -187,6 +187,8 @@ public static partial class SceneTable
                 Resources.Register(part.prefabPath, go => Part(go, type));
             }
         Resources.Register("Prefabs/Pooled/Car", go => Car(go, false));
+        // The car's scene object and prefab leave the stop it drives to empty until a checkpoint sets it.
+        UnityEngine.SceneManagement.SceneManager.LeaveEmpty(typeof(CarControl), nameof(CarControl.targetTransform));
     }
 
     /// <summary>A new child of parent (on the given layer), parented before anything is added to it.</summary>

@@ -104,6 +104,8 @@ public static partial class SceneTable
         var photo = ui.photoModeUI = ui.Child<PhotoModeUI>("PhotoModePanel");
         // Stands for the photo mode panel's item (HidePhotoModeUI reverses the first).
         photo.menuItems = new[] { photo.Child<MenuTween>("Buttons") };
+        // TakePhoto plays the shutter from the panel's own AudioSource.
+        photo.gameObject.AddComponent<AudioSource>();
 
         var progress = ui.lvlProgressPanel = ui.Child<LevelProgressUI>("LevelProgressPanel");
         // Stands for the progress bar's width in the canvas, and its sliding panel.
@@ -126,6 +128,9 @@ public static partial class SceneTable
         // Stands for the checkpoint panel's three items and five unlock items that it indexes.
         checkpoint.menuItems = Enumerable.Range(1, 3).Select(i => checkpoint.Child<MenuTween>("Item " + i)).ToArray();
         checkpoint.unlockItems = Enumerable.Range(1, 5).Select(i => checkpoint.Child<MenuTween>("Unlock " + i)).ToArray();
+        // Stands for the review prompt's three items that scale in and out (HideReview indexes the third).
+        var review = ui.likeUsUI = ui.Child<DoYouLikeUsUI>("ReviewPanel");
+        review.menuItems = Enumerable.Range(1, 3).Select(i => review.Child<MenuScaleTween>("Item " + i)).ToArray();
         CourseInterface(ui);
         return ui;
     }

@@ -12,13 +12,14 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    const string Usage = "usage: player [--scene NAME] [--seconds N] [--data DIR] [T:tap|T:down|T:up|T:key=Escape|T:Type.Method|T:Type[N].field ...]";
+    const string Usage = "usage: player [--scene NAME] [--seconds N] [--data DIR] [--language NAME] [T:tap|T:down|T:up|T:key=Escape|T:drive=X|T:Type.Method|T:Type[N].field ...]";
 
     public static int Main(string[] args)
     {
         string scene = k.Scenes.BRAVELOR_SPLASH;
         float seconds = 30f;
         string data = Path.Combine(Directory.GetCurrentDirectory(), "saved-data");
+        var language = SystemLanguage.English;
         var steps = new List<(float time, string what)>();
         for (int i = 0; i < args.Length; i++)
         {
@@ -27,6 +28,7 @@ public static class Program
                 case "--scene": scene = args[++i]; break;
                 case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
                 case "--data": data = args[++i]; break;
+                case "--language": language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i]); break;
                 case "-h": case "--help": Console.WriteLine(Usage); return 0;
                 default:
                     int colon = args[i].IndexOf(':');
@@ -37,6 +39,7 @@ public static class Program
         }
         Directory.CreateDirectory(data);
         Engine.Reset(data);
+        Application.systemLanguage = language;
         SceneTable.RegisterAll();
         SceneManager.LoadScene(scene);
         steps = steps.OrderBy(s => s.time).ToList();
@@ -60,6 +63,7 @@ public static class Program
         else if (what == "down") HedgehogTeam.EasyTouch.EasyTouch.Touch(centre);
         else if (what == "up") HedgehogTeam.EasyTouch.EasyTouch.Release();
         else if (what.StartsWith("key=")) Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), what.Substring(4)));
+        else if (what.StartsWith("drive=")) Drive.To(float.Parse(what.Substring(6), CultureInfo.InvariantCulture));
         else Press(what);
     }
 

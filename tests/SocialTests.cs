@@ -171,9 +171,9 @@ public class SocialTests
     {
         Booted();
         FBProxy.singleton.PresentLogin(ok => { });
-        FirebaseMessaging.ReceiveToken("device-token-1");
-        Assert.Equal("device-token-1", UserData.MessageToken);
-        Assert.Equal("device-token-1", (string)Read("messaging/" + Uid + "/token"));
+        Engine.Step();
+        Assert.Equal(FirebaseMessaging.DeviceToken, UserData.MessageToken);
+        Assert.Equal(FirebaseMessaging.DeviceToken, (string)Read("messaging/" + Uid + "/token"));
         Assert.Equal((long)Localisation.Languages.English, (long)Read("messaging/" + Uid + "/language"));
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Firebase Cloud Messaging: no push service here; a test hands a token in with ReceiveToken. Not the real library.
+// Stand-in for Firebase Cloud Messaging: no push service here; the device hands its registration token to the game once the game listens for it. Not the real library.
 using System;
 
 namespace Firebase.Messaging
@@ -14,27 +14,41 @@ namespace Firebase.Messaging
     }
 
     /// <summary>
-    /// TokenReceived is raised only by the test-visible ReceiveToken(token). Handlers are dropped
-    /// on Engine.Resetting.
+    /// A listener added to TokenReceived gets the device's token on the next frame, as a device
+    /// hands it over. Handlers are dropped on Engine.Resetting.
     /// </summary>
     public static class FirebaseMessaging
     {
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+        /// <summary>This device's registration token.</summary>
+        public static readonly string DeviceToken = Guid.NewGuid().ToString("N");
+
+        static EventHandler<TokenReceivedEventArgs> tokenReceived;
+
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add
+            {
+                tokenReceived += value;
+                UnityEngine.Engine.BeforeFrame -= HandToken;
+                UnityEngine.Engine.BeforeFrame += HandToken;
+            }
+            remove { tokenReceived -= value; }
+        }
 
         static FirebaseMessaging()
         {
-            UnityEngine.Engine.Resetting += () => TokenReceived = null;
+            UnityEngine.Engine.Resetting += () =>
+            {
+                tokenReceived = null;
+                UnityEngine.Engine.BeforeFrame -= HandToken;
+            };
         }
 
-        /// <summary>Test-only: the device got a registration token; raises TokenReceived.</summary>
-        public static void ReceiveToken(string token)
+        static void HandToken()
         {
+            UnityEngine.Engine.BeforeFrame -= HandToken;
             UnityEngine.Debug.Log("[Firebase] messaging token received");
-            var handler = TokenReceived;
-            if (handler != null)
-            {
-                handler(null, new TokenReceivedEventArgs(token));
-            }
+            tokenReceived?.Invoke(null, new TokenReceivedEventArgs(DeviceToken));
         }
     }
 }

@@ -498,10 +498,7 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            Component c = FindInChildren(this, type, includeInactive);
-            if (ReferenceEquals(c, null) && m_IsPlaceholder && (includeInactive || activeInHierarchy))
-                c = Placeholders.AddForPlaceholder(this, type);
-            return c;
+            return FindInChildren(this, type, includeInactive);
         }
 
         private static Component FindInChildren(GameObject go, Type type, bool includeInactive)
@@ -581,8 +578,6 @@ namespace UnityEngine
                 if (!ReferenceEquals(c, null))
                     return c;
             }
-            if (m_IsPlaceholder && (includeInactive || activeInHierarchy))
-                return Placeholders.AddForPlaceholder(this, type);
             return null;
         }
 

@@ -114,6 +114,13 @@ namespace UnityEngine
         private Vector2 m_Point;
         private Vector2 m_Normal;
 
+        /// <summary>Host API (Unity has no public constructor): a contact as the engine reports it in a collision.</summary>
+        public ContactPoint2D(Vector2 point, Vector2 normal)
+        {
+            m_Point = point;
+            m_Normal = normal;
+        }
+
         public Vector2 point
         {
             get { return m_Point; }
@@ -660,6 +667,79 @@ namespace UnityEngine
         /// <summary>No simulation runs, so there is nothing to ignore.</summary>
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
         {
+        }
+
+        private static readonly Dictionary<GameObject, HashSet<(Collider2D, Collider2D)>> s_Touching = new Dictionary<GameObject, HashSet<(Collider2D, Collider2D)>>();
+
+        static Physics2D()
+        {
+            Engine.Resetting += s_Touching.Clear;
+        }
+
+        /// <summary>
+        /// Host API (not Unity's): the trigger messages of a body that the host moves. Where a collider
+        /// under root begins or stops overlapping another object's trigger collider, OnTriggerEnter2D or
+        /// OnTriggerExit2D goes to both sides. A pair whose collider is gone or switched off is dropped.
+        /// </summary>
+        public static void SendTriggers(GameObject root)
+        {
+            if (!s_Touching.TryGetValue(root, out HashSet<(Collider2D, Collider2D)> before))
+                before = new HashSet<(Collider2D, Collider2D)>();
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            Collider2D[] mine = root.GetComponentsInChildren<Collider2D>();
+            foreach (Collider2D c in mine)
+            {
+                if (!c.IsQueryable(~0))
+                    continue;
+                c.EnsureWorld();
+                c.GetWorldAabb(out Vector2 min, out Vector2 max);
+                foreach (Collider2D t in Collider2D.s_Colliders)
+                {
+                    if (!t.isTrigger || Array.IndexOf(mine, t) >= 0 || !t.IsQueryable(~0))
+                        continue;
+                    t.EnsureWorld();
+                    if (t.OverlapsBox(min, max))
+                        now.Add((c, t));
+                }
+            }
+            s_Touching[root] = now;
+            foreach ((Collider2D, Collider2D) pair in before)
+            {
+                if (!now.Contains(pair) && pair.Item1.IsQueryable(~0) && pair.Item2.IsQueryable(~0))
+                    SendPair(pair, "OnTriggerExit2D");
+            }
+            foreach ((Collider2D, Collider2D) pair in now)
+            {
+                if (!before.Contains(pair) && pair.Item1.IsQueryable(~0) && pair.Item2.IsQueryable(~0))
+                    SendPair(pair, "OnTriggerEnter2D");
+            }
+        }
+
+        private static void SendPair((Collider2D, Collider2D) pair, string message)
+        {
+            Send(pair.Item2.gameObject, message, pair.Item1);
+            Send(pair.Item1.gameObject, message, pair.Item2);
+        }
+
+        /// <summary>A physics message goes to every behaviour of the object that has it, enabled or not, as in Unity.</summary>
+        private static void Send(GameObject go, string message, Collider2D other)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (!(c is MonoBehaviour b) || b.m_Destroyed)
+                    continue;
+                System.Reflection.MethodInfo m = Engine.FindMethod(b.GetType(), message, 1);
+                if (m == null)
+                    continue;
+                try
+                {
+                    m.Invoke(b, new object[] { other });
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
+            }
         }
     }
 }

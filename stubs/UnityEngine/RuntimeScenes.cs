@@ -148,6 +148,17 @@ namespace UnityEngine.SceneManagement
             s_Registry.Add(new Entry { Name = name, Build = build });
         }
 
+        internal static readonly HashSet<FieldInfo> s_LeftEmpty = new HashSet<FieldInfo>();
+
+        /// <summary>
+        /// Host API (not Unity's): a serialized field that the scenes and prefabs leave empty until the
+        /// game's code sets it, so no placeholder fills it.
+        /// </summary>
+        public static void LeaveEmpty(Type type, string field)
+        {
+            s_LeftEmpty.Add(type.GetField(field));
+        }
+
         /// <summary>Host API: the registered scene names in build order.</summary>
         public static string[] RegisteredScenes
         {
@@ -1053,6 +1064,8 @@ namespace UnityEngine
                 object v = f.GetValue(target);
                 if (v == null)
                 {
+                    if (SceneManagement.SceneManager.s_LeftEmpty.Contains(f))
+                        continue;
                     object made = Make(ft, f, owner, ctx, depth, fi);
                     if (made != null)
                         f.SetValue(target, made);
