@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Audio (AudioMixer, AudioMixerSnapshot): keeps the exposed parameter values and the snapshot last transitioned to; no sound is mixed. Not the real library.
+// Stand-in for UnityEngine.Audio (AudioMixer, AudioMixerSnapshot): keeps the exposed parameter values; no sound is mixed. Not the real library.
 using System.Collections.Generic;
 
 namespace UnityEngine.Audio
@@ -6,9 +6,6 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-
-        // The snapshot that the last TransitionTo on one of this mixer's snapshots moved to.
-        public AudioMixerSnapshot currentSnapshot { get; internal set; }
 
         // Every name counts as an exposed parameter here, so the value is always kept.
         public bool SetFloat(string name, float value)
@@ -26,28 +23,13 @@ namespace UnityEngine.Audio
             value = 0f;
             return false;
         }
-
-        public bool ClearFloat(string name)
-        {
-            return name != null && parameters.Remove(name);
-        }
     }
 
     public class AudioMixerSnapshot : Object
     {
-        // A blank snapshot belongs to no mixer; the scene may give it one.
-        public AudioMixer audioMixer { get; set; }
-
-        // The snapshot that the last TransitionTo (on any snapshot) moved to, and its time.
-        public static AudioMixerSnapshot Active { get; private set; }
-        public static float LastTransitionTime { get; private set; }
-
+        // No sound is mixed, so there is nothing to move to.
         public void TransitionTo(float timeToReach)
         {
-            Active = this;
-            LastTransitionTime = timeToReach;
-            if (audioMixer != null)
-                audioMixer.currentSnapshot = this;
         }
     }
 }

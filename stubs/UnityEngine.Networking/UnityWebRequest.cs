@@ -61,24 +61,17 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
 
-        public bool isDone { get; private set; }
+        private bool isDone;
 
         // No network here: a request never fails to reach the server stand-in.
         public bool isError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public void SetRequestHeader(string name, string value)
         {
             if (string.IsNullOrEmpty(name))
                 throw new ArgumentException("Cannot set a request header with a null or empty name");
             headers[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string value;
-            return name != null && headers.TryGetValue(name, out value) ? value : null;
         }
 
         // Answers the request at once; the returned operation is already done.
@@ -98,7 +91,6 @@ namespace UnityEngine.Networking
             };
             var response = GameServerStandIn.Handle(request);
 
-            responseCode = response.StatusCode;
             if (downloadHandler != null)
                 downloadHandler.Receive(Encoding.UTF8.GetBytes(response.Body ?? string.Empty));
             isError = false;

@@ -176,22 +176,6 @@ namespace UnityEngine
                 Step();
         }
 
-        /// <summary>
-        /// A prefab template (not Unity's API): a GameObject outside the live scene, as a prefab asset is. It gets
-        /// no messages, Find/FindObjectOfType/Raycast skip it, components added to it do not Awake; its
-        /// Instantiate copies are live. Resources.Load makes such templates (flagged as placeholders) too.
-        /// </summary>
-        public static GameObject CreatePrefab(string name)
-        {
-            return new GameObject(name, true);
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to every active behaviour (not in Unity's API).</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            SendToAll(MessageTable.OnApplicationPause, new object[] { paused });
-        }
-
         private static void Raise(Action a)
         {
             if (a == null)
@@ -379,30 +363,6 @@ namespace UnityEngine
                 Time.s_Phase = 0;
                 fdt = Time.fixedDeltaTime;
             }
-        }
-
-        internal static void SendMessage(GameObject go, string methodName, object value)
-        {
-            bool found = false;
-            foreach (Component c in go.m_Components.ToArray())
-            {
-                if (!(c is MonoBehaviour b) || b.m_Destroyed)
-                    continue;
-                MethodInfo m = FindMethod(b.GetType(), methodName, 1) ?? FindMethod(b.GetType(), methodName, 0);
-                if (m == null)
-                    continue;
-                found = true;
-                try
-                {
-                    m.Invoke(b, m.GetParameters().Length == 1 ? new[] { value } : null);
-                }
-                catch (Exception e)
-                {
-                    LogException(e);
-                }
-            }
-            if (!found)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // =====================================================================
@@ -655,23 +615,6 @@ namespace UnityEngine
                     return go;
             }
             return null;
-        }
-
-        internal static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        internal static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in s_Objects)
-            {
-                if (!go.m_Destroyed && go.activeInHierarchy && go.IsLive && go.CompareTag(tag))
-                    result.Add(go);
-            }
-            return result.ToArray();
         }
 
         internal static int RootSiblingIndex(GameObject go)
@@ -1413,16 +1356,6 @@ namespace UnityEngine
                 if (ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method))
                     e.Cancelled = true;
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in s_All)
-            {
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method))
-                    return true;
-            }
-            return false;
         }
 
         private static MethodInfo Lookup(Type t, string name)

@@ -219,8 +219,8 @@ namespace UnityEngine
 
         private float m_Aspect = -1f;
 
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 10f;
+        internal bool orthographic { get; set; } = true;
+        internal float orthographicSize { get; set; } = 10f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);

@@ -43,11 +43,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceID;
-        }
-
         public override int GetHashCode()
         {
             return m_InstanceID;
@@ -375,8 +370,6 @@ namespace UnityEngine
             get { return activeInHierarchy && IsLive; }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -390,21 +383,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.FindGameObjectsWithTag(tag);
         }
 
         // ---- components ----
@@ -442,12 +420,6 @@ namespace UnityEngine
             if (ReferenceEquals(c, null) && m_IsPlaceholder)
                 c = Placeholders.AddForPlaceholder(this, type);
             return c;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -585,39 +557,6 @@ namespace UnityEngine
                 return Placeholders.AddForPlaceholder(this, type);
             return null;
         }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                GameObject go = t.m_GameObject;
-                if (!includeInactive && !go.activeInHierarchy)
-                    continue;
-                for (int i = 0; i < go.m_Components.Count; i++)
-                {
-                    Component c = go.m_Components[i];
-                    if (!c.m_Destroyed && c is T tc)
-                        result.Add(tc);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            Engine.SendMessage(this, methodName, value);
-        }
     }
 
     public class Component : Object
@@ -673,11 +612,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return m_GameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
         }
 
         public T[] GetComponents<T>()
@@ -739,26 +673,6 @@ namespace UnityEngine
         {
             return m_GameObject.GetComponentInParent(type);
         }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return m_GameObject.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_GameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_GameObject.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component
@@ -802,8 +716,6 @@ namespace UnityEngine
         {
             m_Messages = Engine.GetMessageTable(GetType());
         }
-
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message)
         {
@@ -865,18 +777,7 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
-    }
+        }    }
 
     public class ScriptableObject : Object
     {

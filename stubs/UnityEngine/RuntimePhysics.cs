@@ -311,7 +311,7 @@ namespace UnityEngine
             }
         }
 
-        public float edgeRadius { get; set; }
+        internal float edgeRadius { get; set; }
 
         internal override void RebuildWorld(Transform t)
         {
@@ -574,11 +574,11 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        internal const int IgnoreRaycastLayer = 1 << 2;
+        internal const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesStartInColliders { get; set; } = true;
+        internal static bool queriesHitTriggers { get; set; } = true;
+        internal static bool queriesStartInColliders { get; set; } = true;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {

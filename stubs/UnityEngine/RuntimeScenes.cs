@@ -127,8 +127,6 @@ namespace UnityEngine.SceneManagement
         internal static double s_LoadTime;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         /// <summary>
         /// Host API (not Unity's): adds a scene to the table. Registration order is the build index. The
@@ -175,21 +173,6 @@ namespace UnityEngine.SceneManagement
             return s_Active;
         }
 
-        public static Scene GetSceneAt(int index)
-        {
-            return s_Active;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            return s_Active.IsValid() && s_Active.name == name ? s_Active : default(Scene);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            return s_Active.IsValid() && s_Active.buildIndex == buildIndex ? s_Active : default(Scene);
-        }
-
         public static void LoadScene(string sceneName)
         {
             LoadScene(sceneName, LoadSceneMode.Single);
@@ -208,28 +191,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
             Request(sceneBuildIndex, "#" + sceneBuildIndex, mode, null);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            AsyncOperation op = new AsyncOperation(false);
-            return Request(IndexOf(sceneName), sceneName, mode, op) ? op : null;
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            AsyncOperation op = new AsyncOperation(false);
-            return Request(sceneBuildIndex, "#" + sceneBuildIndex, mode, op) ? op : null;
         }
 
         private static int IndexOf(string sceneName)
@@ -282,7 +243,6 @@ namespace UnityEngine.SceneManagement
 
             Engine.ProcessDestroyQueue();
             Entry entry = s_Registry[req.Index];
-            Scene old = s_Active;
 
             if (req.Mode == LoadSceneMode.Single)
             {
@@ -303,8 +263,6 @@ namespace UnityEngine.SceneManagement
                         Engine.LogException(e);
                     }
                 }
-                if (old.IsValid())
-                    Raise(sceneUnloaded, old);
             }
 
             Scene scene = new Scene(++s_NextHandle, entry.Name, req.Index);
@@ -350,17 +308,6 @@ namespace UnityEngine.SceneManagement
                 Engine.EndSuppress();
             }
 
-            if (old != s_Active && activeSceneChanged != null)
-            {
-                try
-                {
-                    activeSceneChanged(old, s_Active);
-                }
-                catch (Exception e)
-                {
-                    Engine.LogException(e);
-                }
-            }
             UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
             if (handler != null)
             {
@@ -378,22 +325,7 @@ namespace UnityEngine.SceneManagement
             }
             Debug.Log("[Scene] loaded " + entry.Name);
             req.Operation?.Complete();
-        }
-
-        private static void Raise(UnityAction<Scene> a, Scene s)
-        {
-            if (a == null)
-                return;
-            try
-            {
-                a(s);
-            }
-            catch (Exception e)
-            {
-                Engine.LogException(e);
-            }
-        }
-    }
+        }    }
 }
 
 namespace UnityEngine
@@ -542,22 +474,7 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return new T[0];
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
-        }
-    }
+        }    }
 
     /// <summary>Which fields Unity would serialize, and the kinds of types involved.</summary>
     internal static class SerialRules
@@ -822,7 +739,6 @@ namespace UnityEngine
             go.m_Layer = src.m_Layer;
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.m_IsPlaceholder = src.m_IsPlaceholder;
-            go.isStatic = src.isStatic;
             map[src] = go;
             map[src.m_Transform] = go.m_Transform;
             go.m_Transform.CopyLayoutFrom(src.m_Transform);

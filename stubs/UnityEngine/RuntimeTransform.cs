@@ -162,32 +162,6 @@ namespace UnityEngine
             list.Insert(index, this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                if (ReferenceEquals(t, parent))
-                    return true;
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            for (int i = m_Children.Count - 1; i >= 0; i--)
-                m_Children[i].SetParent(null, true);
-        }
-
         public Transform Find(string n)
         {
             if (n == null)
@@ -303,12 +277,6 @@ namespace UnityEngine
             set { rotation = Quaternion.FromToRotation(new Vector3(0f, 0f, 1f), value); }
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         // ---- moving ----
 
         public void Rotate(Vector3 eulers)
@@ -344,24 +312,6 @@ namespace UnityEngine
                 rotation = q * rotation;
         }
 
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World)
-                position = position + translation;
-            else
-                position = position + TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
         // ---- space conversion ----
 
         public Vector3 TransformPoint(Vector3 p)
@@ -375,26 +325,11 @@ namespace UnityEngine
             return TransformPoint(new Vector3(x, y, z));
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = ReferenceEquals(m_Parent, null) ? p : m_Parent.InverseTransformPoint(p);
             Vector3 r = Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition);
             return new Vector3(SafeDiv(r.x, m_LocalScale.x), SafeDiv(r.y, m_LocalScale.y), SafeDiv(r.z, m_LocalScale.z));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformDirection(Vector3 direction)
@@ -405,19 +340,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(float x, float y, float z)
         {
             return InverseTransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 q = m_LocalRotation * new Vector3(vector.x * m_LocalScale.x, vector.y * m_LocalScale.y, vector.z * m_LocalScale.z);
-            return ReferenceEquals(m_Parent, null) ? q : m_Parent.TransformVector(q);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 q = ReferenceEquals(m_Parent, null) ? vector : m_Parent.InverseTransformVector(vector);
-            Vector3 r = Quaternion.Inverse(m_LocalRotation) * q;
-            return new Vector3(SafeDiv(r.x, m_LocalScale.x), SafeDiv(r.y, m_LocalScale.y), SafeDiv(r.z, m_LocalScale.z));
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -587,7 +509,7 @@ namespace UnityEngine
             }
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
+        internal void GetLocalCorners(Vector3[] fourCornersArray)
         {
             if (fourCornersArray == null || fourCornersArray.Length < 4)
             {
