@@ -100,8 +100,8 @@ namespace Facebook.Unity
     /// <summary>
     /// The SDK facade. Init calls back at once. LogInWithReadPermissions logs in the one local
     /// user (id LocalUserId, name LocalUserName) with a fresh access token. API answers "/me"
-    /// (fields id, name, first_name, picture, friends with .limit(n) and .after(cursor)) and
-    /// "/me/friends"; the friends are only those a test added with AddLocalFriend. AppRequest is
+    /// with the fields the game asks for (id, name, picture, friends with .limit(n) and
+    /// .after(cursor)); the friends are only those a test added with AddLocalFriend. AppRequest is
     /// logged and sent to the given ids, or cancelled when no one is given (no one can pick
     /// here). Everything is back to the start after Engine.Resetting.
     /// </summary>
@@ -273,26 +273,12 @@ namespace Facebook.Unity
             {
                 fieldsText = "";
             }
-            if (path == "me/friends")
-            {
-                var field = new GraphField("friends", "");
-                string value;
-                if (parameters.TryGetValue("limit", out value)) field.Modifiers["limit"] = value;
-                if (parameters.TryGetValue("after", out value)) field.Modifiers["after"] = value;
-                return Success(FriendsPage(field));
-            }
             if (path != "me")
             {
                 return Failure(803, "Some of the aliases you requested do not exist: " + path);
             }
-            var fields = SplitFields(fieldsText);
-            if (fields.Count == 0)
-            {
-                fields.Add(new GraphField("id", ""));
-                fields.Add(new GraphField("name", ""));
-            }
             var me = new JObject();
-            foreach (var field in fields)
+            foreach (var field in SplitFields(fieldsText))
             {
                 switch (field.Name)
                 {
@@ -301,9 +287,6 @@ namespace Facebook.Unity
                         break;
                     case "name":
                         me["name"] = LocalUserName;
-                        break;
-                    case "first_name":
-                        me["first_name"] = LocalUserName.Split(' ')[0];
                         break;
                     case "picture":
                         me["picture"] = new JObject
@@ -323,10 +306,6 @@ namespace Facebook.Unity
                     default:
                         return Failure(100, "Tried accessing nonexisting field (" + field.Name + ") on node type (User)");
                 }
-            }
-            if (me["id"] == null)
-            {
-                me["id"] = LocalUserId;
             }
             return Success(me);
         }
