@@ -80,8 +80,7 @@ public class MiniLeaderboardsUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// social true means the world board. The icon shows the board a further tap would switch to,
-    /// not the one being loaded.
+    /// social true means the world board. The icon shows the board being loaded.
     /// </summary>
     public void ToggleSocial() {
         social = !social;
