@@ -27,7 +27,7 @@ public class AdsTests
     }
 
     /// <summary>The last event of that name reached both analytics services, with these parameters.</summary>
-    static void AssertSent(string firebase, string unity)
+    internal static void AssertSent(string firebase, string unity)
     {
         string name = firebase.Split(' ')[0];
         Assert.Equal(firebase, FirebaseEvents.Events.Last(e => e.Name == name).ToString());
@@ -82,42 +82,6 @@ public class AdsTests
         game.inGameUI.finishPanel.ShowAd();
         Assert.Equal(1, Ads.AdNetwork.Shown);
         Assert.Equal((int)GameValues.FIRST_VICTORY_BONUS, UserData.Coins);
-    }
-
-    [Fact]
-    public void ARevivePastTheSavedCheckpointComesAfterItsAd()
-    {
-        Harness.Fresh();
-        var game = Race();
-        Checkpoint checkpoint = null;
-        DriveTo(GameValues.TRACK_SIZE, () => (checkpoint = Harness.Find<Checkpoint>()) != null);
-        DriveTo(checkpoint.transform.position.x);
-        Harness.Send(checkpoint, "OnTriggerEnter2D", CarCollider);
-        Engine.Run(6f);
-        game.inGameUI.checkpointUI.UnlockByAd();
-        Engine.Run(2f);
-        game.inGameUI.checkpointUI.EndCheckPoint();
-        Engine.Step();
-        Harness.Send(checkpoint, "OnTriggerExit2D", CarCollider);
-
-        // Past the midpoint to the next checkpoint, a crash offers the revive.
-        float point = GameValues.CHECKPOINT_COUNT + 1f;
-        DriveTo(game.gameTrackGen.checkpointCurve.Evaluate(1.6f / point) * GameValues.TRACK_SIZE);
-        game.playerCar.combatTarget.Crash(DamageSource.Obstacle);
-        string seed = game.trackGen.seed;
-        AssertSent("checkpoint_unlock type=ad checkpoint=1 seed=" + seed, "checkpoint_unlock {type=ad,checkpoint=1,seed=" + seed + "}");
-        Assert.EndsWith(" seed=" + seed + " checkpoint=1 source=Obstacle", FirebaseEvents.Events.Last().ToString());
-        Assert.EndsWith(",seed=" + seed + ",checkpoint=1,source=Obstacle}", UnityEvents.Events.Last().ToString());
-        Engine.Run(2.5f);
-        Assert.Equal(1, Ads.AdNetwork.Shown);
-        game.inGameUI.reviveUI.RevivePlayer();
-        Assert.Equal(2, Ads.AdNetwork.Shown);
-        Assert.Equal(1, (int)game.revivesUsed);
-        Engine.Run(2.5f);
-        Assert.Equal(MenuState.Game, game.menuState);
-        Assert.False(game.playerCar.combatTarget.crashed);
-        Assert.Equal(1, SceneLoads);
-        Assert.Equal(2, UserData.NumberOfAdsWatched);
     }
 
     [Fact]
@@ -210,22 +174,9 @@ public class AdsTests
         Harness.Load(k.Scenes.BRAVELOR_SPLASH);
         Assert.Contains("[Tenjin] event boot_up", Debug.Lines);
 
-        // The descent's dialogs force its next button, which ends the tutorial.
-        Harness.Fresh();
-        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Ship2;
-        Engine.Run(GameValues.FORCED_AD_INTERVAL_IN_MINUTES * 60f);
-        Harness.Load(k.Scenes.DESCENT, 2f);
-        var dialog = Harness.Find<Dialog>();
-        for (int i = 0; i < 3; i++)
-        {
-            dialog.Tap();
-            Engine.Run(0.5f);
-        }
-        Harness.Find<TouchIcons>().FakeButtonPressed();
-        Engine.Step();
+        // The tutorial ends when its progress reaches Done, as the descent sets it (ShipTests walks there).
+        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Done;
         Assert.Contains("[Tenjin] event tutorial_completed=", Debug.Lines);
         AssertSent("meta_tutorial_Done_reached seed=", "meta_tutorial_Done_reached {seed=}");
-        // And the forced-ad wait, over by then, starts again.
-        Assert.False(HeyZapInit.singleton.TimeForForcedAd());
     }
 }

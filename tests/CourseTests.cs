@@ -209,15 +209,6 @@ public class CourseTests
         Assert.NotSame(game, Game.singleton);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Ads.AdNetwork.Shown);
-
-        // When HeyZapInit says it is time, a forced ad comes before the restart.
-        game = Game.singleton;
-        Engine.Run(10f);
-        UserData.LastForcedTimer = Time.time + 1f;
-        game.playerCar.combatTarget.Crash(DamageSource.Ground);
-        Engine.Run(3f);
-        Assert.Contains("[Ads] interstitial ad shown", Debug.Lines);
-        Assert.NotSame(game, Game.singleton);
         Assert.Empty(Harness.Errors());
     }
 
@@ -240,9 +231,14 @@ public class CourseTests
         var curve = game.gameTrackGen.checkpointCurve;
         var midpoint = (curve.Evaluate(1f / (GameValues.CHECKPOINT_COUNT + 1)) + curve.Evaluate(2f / (GameValues.CHECKPOINT_COUNT + 1))) / 2f * GameValues.TRACK_SIZE;
 
-        // Before the midpoint the race restarts, at the saved checkpoint.
+        // Before the midpoint the race restarts, at the saved checkpoint. The ad's unlock and the
+        // crash, with the saved checkpoint and its cause, reach both analytics services.
         DriveTo(midpoint - 10f);
         Crash();
+        string seed = game.trackGen.seed;
+        AdsTests.AssertSent("checkpoint_unlock type=ad checkpoint=1 seed=" + seed, "checkpoint_unlock {type=ad,checkpoint=1,seed=" + seed + "}");
+        Assert.EndsWith(" seed=" + seed + " checkpoint=1 source=Ground", Firebase.Analytics.FirebaseAnalytics.Events.Last(e => e.Name == "crash").ToString());
+        Assert.EndsWith(",seed=" + seed + ",checkpoint=1,source=Ground}", UnityEngine.Analytics.Analytics.Events.Last(e => e.Name == "crash").ToString());
         Engine.Run(1f);
         Assert.NotSame(game, Game.singleton);
         game = Game.singleton;

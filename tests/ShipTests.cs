@@ -142,6 +142,8 @@ public class ShipTests
     public void TheFirstRunTutorialLeadsThroughShipGarageAndDescentOnce()
     {
         FreshAt(UserData.MetaTutorialStep.Race1);
+        // The forced-ad wait passes before the tutorial ends.
+        Engine.Run(GameValues.FORCED_AD_INTERVAL_IN_MINUTES * 60f);
         Harness.Load(k.Scenes.PLAYER_SHIP, 2f);
         Harness.Find<Dialog>().Tap();
         Engine.Run(0.2f);
@@ -186,6 +188,8 @@ public class ShipTests
         Harness.Find<TouchIcons>().FakeButtonPressed();
         Engine.Step();
         Assert.Equal(UserData.MetaTutorialStep.Done, Step);
+        // And the forced-ad wait, over by then, starts again.
+        Assert.False(HeyZapInit.singleton.TimeForForcedAd());
         Assert.Empty(Harness.Errors());
         Engine.Run(2.5f);
         Assert.Equal(k.Scenes.GAME, Scene);

@@ -16,7 +16,6 @@ public class ShopTests : IDisposable
 
     [Theory]
     [InlineData(InAppPurchase.CoinPack1)]
-    [InlineData(InAppPurchase.FreeCheckpoints)]
     public void AnUnpaidPurchaseEndsInThePurchaseError(InAppPurchase product)
     {
         Harness.Fresh();

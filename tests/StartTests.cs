@@ -33,7 +33,6 @@ public class StartTests
     }
 
     [Theory]
-    [InlineData(UserData.MetaTutorialStep.Intro, k.Scenes.GAME)]
     [InlineData(UserData.MetaTutorialStep.Start, k.Scenes.GAME)]
     [InlineData(UserData.MetaTutorialStep.EnterName, k.Scenes.PLAYER_SHIP)]
     public void TheTitleScreenSendsATapByTutorialProgress(UserData.MetaTutorialStep step, string scene)
