@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity: a local log-in of one user and a Graph API that answers "/me" and its friends from local data; nothing leaves the machine. Not the real library.
+// Stand-in for the Facebook SDK for Unity: a local log-in of the device's user and a Graph API that answers "/me" and its friends from local data; nothing leaves the machine. Not the real library.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,8 +98,9 @@ namespace Facebook.Unity
     }
 
     /// <summary>
-    /// The SDK facade. Init calls back at once. LogInWithReadPermissions logs in the one local
-    /// user (id LocalUserId, name LocalUserName) with a fresh access token. API answers "/me"
+    /// The SDK facade. Init calls back at once. LogInWithReadPermissions logs in the device's
+    /// user (id LocalUserId, name LocalUserName, unless a test set another account with
+    /// UseAccount) with a fresh access token. API answers "/me" as the logged-in account
     /// (fields id, name, first_name, picture, friends with .limit(n) and .after(cursor)) and
     /// "/me/friends"; the friends are only those a test added with AddLocalFriend. AppRequest is
     /// logged and sent to the given ids, or cancelled when no one is given (no one can pick
@@ -111,7 +112,9 @@ namespace Facebook.Unity
         public const string LocalUserName = "Local Player";
 
         private static readonly List<KeyValuePair<string, string>> friends = new List<KeyValuePair<string, string>>();
-        private static readonly Dictionary<string, string> issuedTokens = new Dictionary<string, string>();
+        // Access token -> the account it was issued to: { id, name }.
+        private static readonly Dictionary<string, string[]> issuedTokens = new Dictionary<string, string[]>();
+        private static string[] account = { LocalUserId, LocalUserName };
         private static int logins;
         private static int requests;
 
@@ -124,6 +127,7 @@ namespace Facebook.Unity
                 AccessToken.CurrentAccessToken = null;
                 friends.Clear();
                 issuedTokens.Clear();
+                account = new[] { LocalUserId, LocalUserName };
                 logins = 0;
                 requests = 0;
             };
@@ -136,6 +140,12 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn { get; private set; }
+
+        /// <summary>Test-only: the account that logs in on this device from now on, e.g. a friend on their own phone.</summary>
+        public static void UseAccount(string id, string name)
+        {
+            account = new[] { id, name };
+        }
 
         /// <summary>Test-only: gives the local user a Facebook friend (listed in key order of adding).</summary>
         public static void AddLocalFriend(string id, string name)
@@ -162,16 +172,16 @@ namespace Facebook.Unity
         {
             logins++;
             var granted = permissions == null ? new List<string>() : permissions.ToList();
-            var tokenString = "EAAL" + Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(LocalUserId + "#" + logins)))
+            var tokenString = "EAAL" + Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(account[0] + "#" + logins)))
                 .TrimEnd('=').Replace('+', 'x').Replace('/', 'y');
-            issuedTokens[tokenString] = LocalUserId;
+            issuedTokens[tokenString] = account;
             AccessToken.CurrentAccessToken = new AccessToken(tokenString);
             IsLoggedIn = true;
-            Debug.Log("[Facebook] logged in as " + LocalUserName + " (" + string.Join(",", granted) + ")");
+            Debug.Log("[Facebook] logged in as " + account[1] + " (" + string.Join(",", granted) + ")");
             var json = new JObject
             {
                 ["access_token"] = tokenString,
-                ["user_id"] = LocalUserId,
+                ["user_id"] = account[0],
                 ["granted_permissions"] = new JArray(granted),
                 ["declined_permissions"] = new JArray(),
             };
@@ -236,14 +246,11 @@ namespace Facebook.Unity
         /// <summary>For the Firebase stand-in: the user an issued, still valid access token belongs to.</summary>
         internal static bool LookUpToken(string token, out string userId, out string userName)
         {
-            userName = null;
-            if (token == null || !issuedTokens.TryGetValue(token, out userId))
-            {
-                userId = null;
-                return false;
-            }
-            userName = userId == LocalUserId ? LocalUserName : null;
-            return true;
+            string[] owner = null;
+            var found = token != null && issuedTokens.TryGetValue(token, out owner);
+            userId = found ? owner[0] : null;
+            userName = found ? owner[1] : null;
+            return found;
         }
 
         private static LocalResult Answer(string query, HttpMethod method)
@@ -285,6 +292,7 @@ namespace Facebook.Unity
             {
                 return Failure(803, "Some of the aliases you requested do not exist: " + path);
             }
+            var user = issuedTokens[AccessToken.CurrentAccessToken.TokenString];
             var fields = SplitFields(fieldsText);
             if (fields.Count == 0)
             {
@@ -297,13 +305,13 @@ namespace Facebook.Unity
                 switch (field.Name)
                 {
                     case "id":
-                        me["id"] = LocalUserId;
+                        me["id"] = user[0];
                         break;
                     case "name":
-                        me["name"] = LocalUserName;
+                        me["name"] = user[1];
                         break;
                     case "first_name":
-                        me["first_name"] = LocalUserName.Split(' ')[0];
+                        me["first_name"] = user[1].Split(' ')[0];
                         break;
                     case "picture":
                         me["picture"] = new JObject
@@ -312,7 +320,7 @@ namespace Facebook.Unity
                             {
                                 ["height"] = 50,
                                 ["is_silhouette"] = true,
-                                ["url"] = "https://graph.facebook.com/" + LocalUserId + "/picture",
+                                ["url"] = "https://graph.facebook.com/" + user[0] + "/picture",
                                 ["width"] = 50,
                             },
                         };
@@ -326,7 +334,7 @@ namespace Facebook.Unity
             }
             if (me["id"] == null)
             {
-                me["id"] = LocalUserId;
+                me["id"] = user[0];
             }
             return Success(me);
         }
