@@ -88,31 +88,44 @@ public class SocialTests
         Assert.False(string.IsNullOrEmpty((string)posted["checksum"]));
     }
 
-    [Fact]
-    public void TheDailyLeaderboardShowsTheWorldBoardThenTogglesToFriends()
+    /// <summary>Another player's phone, without a game service: they connect Facebook, post races for today's seed, and log out.</summary>
+    static void OnThePhoneOf(string facebookId, string name, params long[] times)
     {
-        Booted();
+        FB.UseAccount(facebookId, name);
         FBProxy.singleton.PresentLogin(ok => { });
-        var seed = (string)RaceManager.singleton.seed;
-        for (int i = 0; i < 25; i++)
-            Db.Child("leaderboard/" + seed + "/racer" + i).SetRawJsonValueAsync("{\"name\":\"Racer " + i + "\",\"time\":" + (200000 - i * 1000) + "}");
-        Db.Child("friends/" + Uid + "/ada").SetRawJsonValueAsync("{\"name\":\"Ada\",\"uid\":\"ada\"}");
-        Db.Child("friends/" + Uid + "/bob").SetRawJsonValueAsync("{\"name\":\"Bob\",\"uid\":\"bob\"}");
-        Db.Child("friendsLeaderboard/" + seed + "/" + Uid + "/ada").SetRawJsonValueAsync("{\"time\":70500}");
-        RaceManager.singleton.AwardTrophyToCurrentRace(Trophy.Gold, 83456, new long[0], out _);
+        foreach (var time in times)
+            FBProxy.singleton.PostScore(RaceManager.singleton.seed, time);
+        UserData.LogoutSocial();
+        FB.UseAccount(FB.LocalUserId, FB.LocalUserName);
+    }
 
+    [Fact]
+    public void TheDailyBoardsShowTheBestTimesThatRacesPostThenToggleToFriends()
+    {
+        Harness.Fresh();
+        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Done;
+        OnThePhoneOf("100000000000002", "Ada Friend", 70500, 75000);
+        OnThePhoneOf("100000000000003", "Cy Stranger", 99000);
+        OnThePhoneOf("100000000000004", "Bob Friend");
+        FB.AddLocalFriend("100000000000002", "Ada Friend");
+        FB.AddLocalFriend("100000000000004", "Bob Friend");
+        FB.AddLocalFriend("100000000000005", "Dee Notplaying");
+        UM_GameServiceManager.Instance.Connect();
+        FBProxy.singleton.PresentLogin(ok => { });
+        RaceManager.singleton.AwardTrophyToCurrentRace(Trophy.Gold, 83456, new long[0], out _);
+        RaceManager.singleton.AwardTrophyToCurrentRace(Trophy.Silver, 90000, new long[0], out _);
+
+        // Each board holds who raced today at their best time (the later, slower races don't count);
+        // the friends board holds the player and the friends who play, raced or not.
         Harness.Load(k.Scenes.DESCENT, 1.5f);
         var board = Harness.Find<Descent>().leaderboardPanel;
         Assert.Equal(Localisation.StringForKey(LocaleKey.MiniLeaderboardsTitle), board.leaderboardTitleLabel.text);
-        var rows = Rows(board);
-        Assert.Equal(20, rows.Length);
-        Assert.Equal("1 Racer 24 02:56.000", rows[0]);
-        Assert.Equal("20 Racer 5 03:15.000", rows[19]);
+        Assert.Equal(new[] { "1 Ada F. 01:10.500", "2 " + UM_GameServiceManager.LocalPlayerName + " 01:23.456", "3 Cy S. 01:39.000" }, Rows(board));
 
         board.ToggleSocial();
         Engine.Step();
         Assert.Equal(Localisation.StringForKey(LocaleKey.MiniLeaderboardsTitleFriends), board.leaderboardTitleLabel.text);
-        Assert.Equal(new[] { "1 Ada 01:10.500", "2 Bob --:--:---", "-- " + UM_GameServiceManager.LocalPlayerName + " 01:23.456" }, Rows(board));
+        Assert.Equal(new[] { "1 Ada F. 01:10.500", "2 " + UM_GameServiceManager.LocalPlayerName + " 01:23.456", "3 Bob F. --:--:---" }, Rows(board));
         Assert.Empty(Harness.Errors());
     }
 

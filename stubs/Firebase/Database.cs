@@ -410,6 +410,7 @@ namespace Firebase.Database
             try
             {
                 DatabaseTree.Write(path, DatabaseTree.FromObject(value));
+                UnityEngine.Networking.GameServerStandIn.DatabaseWritten(path);
                 return FirebaseTask.Done();
             }
             catch (ArgumentException e)
@@ -423,6 +424,7 @@ namespace Firebase.Database
             try
             {
                 DatabaseTree.Write(path, jsonValue == null ? null : DatabaseTree.ParseJson(jsonValue));
+                UnityEngine.Networking.GameServerStandIn.DatabaseWritten(path);
                 return FirebaseTask.Done();
             }
             catch (Exception e) when (e is JsonException || e is ArgumentException)

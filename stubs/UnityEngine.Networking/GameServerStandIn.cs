@@ -1,8 +1,10 @@
-// Stand-in for the game's own backend server (not part of any library, not in this repository): UnityWebRequest.Send hands each request to it in memory and it answers the one route the game calls. Nothing leaves this machine. Not the real server.
+// Stand-in for the game's own backend server (not part of any library, not in this repository): UnityWebRequest.Send hands each request to it in memory and it answers the one route the game calls; it also fills the daily boards in the database from what the game writes there. Nothing leaves this machine. Not the real server.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
+using System.Linq;
+using Firebase.Database;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -108,6 +110,88 @@ namespace UnityEngine.Networking
                 ["inviteToken"] = InviteTokenFor(playerId),
             };
             return new Response { StatusCode = 200, Body = JsonConvert.SerializeObject(reply) };
+        }
+
+        // The daily boards, rebuilt after each write the game makes under races/, users/ or
+        // facebookFriends/, from those alone, in the forms that FBProxy reads:
+        // - leaderboard/{seed}/{uid}: a LeaderboardRow {name, time}: the uid's best time among the
+        //   races pushed under races/{seed}, named with the nickname written under users/{uid}
+        //   (else its name). The row's key is its uid.
+        // - friends/{uid}/{friendUid}: a FireBaseFriend {name, uid} for the user and for each user of
+        //   the game whose facebookId is in facebookFriends/{uid}; the friends board ranks the user
+        //   among them (FBProxy gives the user's own row the local best time).
+        // - friendsLeaderboard/{seed}/{uid}/{friendUid}: the leaderboard row of each of those who
+        //   raced on that seed.
+        internal static void DatabaseWritten(string[] path)
+        {
+            if (path.Length == 0 || (path[0] != "races" && path[0] != "users" && path[0] != "facebookFriends"))
+                return;
+            var users = Node("users");
+            var world = new JObject();
+            foreach (var seed in Node("races").Properties())
+            {
+                var rows = new JObject();
+                foreach (var race in seed.Value.Children<JProperty>().Select(p => p.Value as JObject).Where(r => r != null))
+                {
+                    var uid = race["uid"] as JValue;
+                    var time = race["time"] as JValue;
+                    if (uid == null || uid.Type != JTokenType.String || time == null || time.Type != JTokenType.Integer)
+                        continue;
+                    var row = rows[(string)uid];
+                    if (row == null || (long)time < (long)row["time"])
+                        rows[(string)uid] = new JObject { ["name"] = NameOf(users[(string)uid]), ["time"] = (long)time };
+                }
+                world[seed.Name] = rows;
+            }
+
+            var friends = new JObject();
+            foreach (var user in users.Properties())
+            {
+                var facebookIds = new HashSet<string>(Node("facebookFriends", user.Name).PropertyValues().Select(id => id.ToString()));
+                var list = new JObject();
+                foreach (var other in users.Properties())
+                {
+                    if (other.Name == user.Name || (other.Value is JObject o && o["facebookId"] != null && facebookIds.Contains(o["facebookId"].ToString())))
+                        list[other.Name] = new JObject { ["name"] = NameOf(other.Value), ["uid"] = other.Name };
+                }
+                friends[user.Name] = list;
+            }
+
+            var friendBoards = new JObject();
+            foreach (var seed in world.Properties())
+            {
+                var boards = new JObject();
+                foreach (var user in friends.Properties())
+                {
+                    var rows = new JObject();
+                    foreach (var friend in ((JObject)user.Value).Properties().Where(f => seed.Value[f.Name] != null))
+                        rows[friend.Name] = seed.Value[friend.Name].DeepClone();
+                    boards[user.Name] = rows;
+                }
+                friendBoards[seed.Name] = boards;
+            }
+
+            var before = Node("leaderboard");
+            DatabaseTree.Write(new[] { "leaderboard" }, world);
+            DatabaseTree.Write(new[] { "friends" }, friends);
+            DatabaseTree.Write(new[] { "friendsLeaderboard" }, friendBoards);
+            foreach (var seed in world.Properties().Where(s => s.Value.HasValues && !JToken.DeepEquals(before[s.Name], Node("leaderboard", s.Name))))
+            {
+                var rows = ((JObject)seed.Value).Properties().OrderBy(r => (long)r.Value["time"]).Select((r, i) => (i + 1) + " " + r.Value["name"] + " " + r.Value["time"] + " ms");
+                Debug.Log("[Server] leaderboard/" + seed.Name + ": " + string.Join(", ", rows));
+            }
+        }
+
+        private static JObject Node(params string[] path)
+        {
+            return DatabaseTree.Read(path) as JObject ?? new JObject();
+        }
+
+        // The user's name as the game wrote it under users/{uid}, or null (the row then has none).
+        private static JToken NameOf(JToken user)
+        {
+            var fields = user as JObject;
+            return fields == null ? null : (fields["nickname"] ?? fields["name"])?.DeepClone();
         }
 
         private static Response Error(long status, string message)
