@@ -54,6 +54,14 @@ public static partial class SceneTable
         var lakitu = game.gameTrackGen.lakitu = game.inGameUI.Child<Laki2UI>("Lakitu");
         // Stands for the announcer's one panel (HideLakitu reverses the first item).
         lakitu.menuItems = new[] { lakitu.Child<MenuScaleTween>("Panel") };
+
+        // Stands for the race interface's buttons that the tutorial's hand forces: unlock by coins and
+        // play on in the checkpoint panel's items, and back to the ship among the end buttons.
+        var checkpoint = game.inGameUI.checkpointUI;
+        game.tutorialTrackGen.unlockButton = UiButton(checkpoint.menuItems[0], "Unlock By Coins", checkpoint.UnlockByCoins);
+        game.tutorialTrackGen.playButton = UiButton(checkpoint.unlockItems[0], "Play On", checkpoint.EndCheckPoint);
+        game.inGameUI.endButtonsPanel = game.inGameUI.Child<EndGameButtonsUI>("EndButtonsPanel");
+        game.tutorialTrackGen.toShipButton = UiButton(game.inGameUI.endButtonsPanel, "To Ship", game.inGameUI.GoToShip);
     }
 
     static T TrackGenerator<T>(CarControl car, Vector3 start) where T : TrackGenerator
@@ -98,8 +106,10 @@ public static partial class SceneTable
         gameplay.numbers = Blank<Sprite>(10);
 
         var pause = ui.pausePanel = ui.Child<PauzeContentUI>("PausePanel");
-        // Stands for the pause panel's items (HidePauzeUI waits for the third to slide out).
+        // Stands for the pause panel's items (HidePauzeUI waits for the third to slide out) and its
+        // skip-tutorial button.
         pause.menuItems = Enumerable.Range(1, 3).Select(i => pause.Child<MenuTween>("Item " + i)).ToArray();
+        pause.skipTutorialButton = UiButton(pause, "Skip Tutorial", pause.SkipTutorial).gameObject;
 
         var photo = ui.photoModeUI = ui.Child<PhotoModeUI>("PhotoModePanel");
         // Stands for the photo mode panel's item (HidePhotoModeUI reverses the first).
@@ -126,6 +136,13 @@ public static partial class SceneTable
         // Stands for the checkpoint panel's three items and five unlock items that it indexes.
         checkpoint.menuItems = Enumerable.Range(1, 3).Select(i => checkpoint.Child<MenuTween>("Item " + i)).ToArray();
         checkpoint.unlockItems = Enumerable.Range(1, 5).Select(i => checkpoint.Child<MenuTween>("Unlock " + i)).ToArray();
+        // Stands for its free-unlock button, hidden until StartCheckPoint shows it to buyers of free checkpoints.
+        checkpoint.freeCheckpointsButton = UiButton(checkpoint, "Free Checkpoints", checkpoint.FreeUnlock).gameObject;
+        checkpoint.freeCheckpointsButton.SetActive(false);
+
+        // Stands for the buy panel's own tweens; its unlock-checkpoints button buys free checkpoints.
+        var buy = ui.endBuyPanel = ui.Child<BuyButtons>("EndBuyPanel").OwnTweens();
+        buy.unlockCheckpointsButton.gameObject.AddComponent<IAPButton>().iap = InAppPurchase.FreeCheckpoints;
         CourseInterface(ui);
         return ui;
     }

@@ -38,7 +38,7 @@ public static partial class SceneTable
         settings.bananaToggle = settings.Child<Toggle>("Banana Toggle");
         settings.bananaToggle.onValueChanged.AddListener(settings.BananaToggleChanged);
         // Stands for the scene's log-out button, hidden until Settings finds a signed-in account.
-        settings.logoutButton = settings.Child<Button>("Logout Button").gameObject;
+        settings.logoutButton = UiButton(settings, "Logout", settings.LogoutSocial).gameObject;
         settings.logoutButton.SetActive(false);
         // Stands for the scene's sound buttons: AudioSystem indexes four sprites (effects on/off,
         // music on/off).

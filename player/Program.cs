@@ -73,8 +73,12 @@ public static class Program
         HedgehogTeam.EasyTouch.EasyTouch.Release();
     }
 
-    /// <summary>Presses the button whose handler is Type.Method on the scene's active component of that type.</summary>
-    static void Press(string handler)
+    /// <summary>
+    /// Presses the button whose handler is Type.Method on the scene's active component of that type: through
+    /// the scene's button wired to it, if there is one, and refused while that button isn't shown or
+    /// isn't interactable; a handler with no such button is called as its button would call it.
+    /// </summary>
+    public static void Press(string handler)
     {
         int dot = handler.LastIndexOf('.');
         int bracket = handler.IndexOf('[');
@@ -92,21 +96,32 @@ public static class Program
             return;
         }
         // A toggle calls its handler with its new value: the scene's toggle wired to this handler flips.
-        var toggle = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().FirstOrDefault(t => Listeners(t.onValueChanged).Any(d => d.Method == method && d.Target == target));
+        var toggle = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().FirstOrDefault(t => Calls(t.onValueChanged, method, target));
         if (toggle != null)
         {
             toggle.isOn = !toggle.isOn;
             return;
         }
+        // The scene's buttons wired to this handler: the press goes through one that is shown and interactable.
+        var buttons = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(true).Where(b => Calls(b.onClick, method, target)).ToArray();
+        var shown = buttons.FirstOrDefault(b => b.IsActive() && b.IsInteractable());
+        if (buttons.Length > 0 && shown == null)
+        {
+            Debug.LogWarning("[Player] the button of " + handler + (buttons[0].IsActive() ? " is not interactable" : " is not shown"));
+            return;
+        }
         var parameters = method.GetParameters();
         try
         {
-            method.Invoke(target, parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+            if (shown != null)
+                shown.OnPointerClick(null);
+            else
+                method.Invoke(target, parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
         }
-        catch (TargetInvocationException e)
+        catch (Exception e)
         {
             // As the engine does with a button handler that throws: logged, and the game goes on.
-            Debug.LogException(e.InnerException);
+            Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
         }
     }
 
@@ -125,9 +140,12 @@ public static class Program
             button.OnPointerClick(null);
     }
 
-    static IEnumerable<Delegate> Listeners(UnityEngine.Events.UnityEventBase unityEvent)
+    /// <summary>Whether the event calls the method on the target: a listener added in code, or one wired in the scene.</summary>
+    static bool Calls(UnityEngine.Events.UnityEventBase unityEvent, MethodInfo method, Component target)
     {
         var field = typeof(UnityEngine.Events.UnityEventBase).GetField("m_Listeners", BindingFlags.NonPublic | BindingFlags.Instance);
-        return field.GetValue(unityEvent) as IEnumerable<Delegate> ?? Enumerable.Empty<Delegate>();
+        var listeners = field.GetValue(unityEvent) as IEnumerable<Delegate> ?? Enumerable.Empty<Delegate>();
+        return listeners.Any(d => d.Method == method && d.Target == (object)target)
+            || Enumerable.Range(0, unityEvent.GetPersistentEventCount()).Any(i => unityEvent.GetPersistentTarget(i) == target && unityEvent.GetPersistentMethodName(i) == method.Name);
     }
 }

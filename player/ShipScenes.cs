@@ -28,9 +28,13 @@ public static partial class SceneTable
         ship.piggyPanel = ship.Child<PiggyBankUI>().OwnTweens();
         ship.calendarPanel = SceneCalendar(ship, false);
         // Stands for the scene's limited offer: HideModal waits for its first item's tween and
-        // disables the panel when the others end, so it holds two.
-        ship.specialOfferUI = ship.Child<SpecialOfferUI>("Special Offer");
-        ship.specialOfferUI.menuItems = new[] { ship.specialOfferUI.Child<MenuScaleTween>("Panel"), ship.specialOfferUI.Child<MenuScaleTween>("Buy") };
+        // disables the panel when the others end, so it holds two, the second its buy button (the
+        // offer's product, bought through the store while the scene's loading modal shows).
+        var offer = ship.specialOfferUI = ship.Child<SpecialOfferUI>("Special Offer");
+        var buy = offer.Child<MenuScaleTween>("Buy");
+        buy.gameObject.AddComponent<IAPButton>().iap = InAppPurchase.FreeCheckpoints24Offer;
+        offer.menuItems = new[] { offer.Child<MenuScaleTween>("Panel"), buy };
+        LoadingModal();
         // Stands for the scene's buttons and the handlers they call.
         ship.garageButton = UiButton(ship, "Garage", ship.startGarage);
         ship.playButton = UiButton(ship, "Play", ship.startRace);
@@ -93,8 +97,14 @@ public static partial class SceneTable
     /// </summary>
     static void LootChest(GameObject root)
     {
-        var crate = Node(root, "Chest").AddComponent<LootCrate>().OwnTweens();
+        var crate = Node(root, "Chest").AddComponent<LootCrate>();
         crate.parentPrefab = root;
+        // Stands for the crate's interface, hidden until it opens: the equip button and the scrap
+        // button (shown for a duplicate), each calling its handler.
+        crate.LootUICanvas = Node(root, "Loot UI");
+        crate.equipButton = UiButton(crate.LootUICanvas.transform, "Equip", crate.EquipNow);
+        crate.scrapButton = UiButton(crate.LootUICanvas.transform, "Scrap", crate.ScrapThisPart).gameObject.AddComponent<MenuScaleTween>();
+        crate.OwnTweens();
         crate.junkBank = Node(root, "Junk Bank").AddComponent<JunkBankUI>();
         crate.touchHand = Node(root, "Touch Hand").AddComponent<TouchIcons>();
         crate.wiggleCam = Node(root, "Loot Camera").AddComponent<WiggleMotion>();
@@ -160,7 +170,7 @@ public static partial class SceneTable
     static Button UiButton(Component parent, string name, UnityAction onClick)
     {
         var button = parent.Child<Button>(name + " Button");
-        button.onClick.AddListener(onClick);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
         return button;
     }
 

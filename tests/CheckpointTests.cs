@@ -70,6 +70,10 @@ public class CheckpointTests
         DriveTo(checkpoint.transform.position.x, pieces);
         Harness.Send(checkpoint, "OnTriggerEnter2D", CarCollider);
         Engine.Run(6f);
+        // Without the free-checkpoints purchase the free unlock's button stays hidden: its press is refused.
+        Program.Press("CheckPointUI.FreeUnlock");
+        Assert.Contains("Warning: [Player] the button of CheckPointUI.FreeUnlock is not shown", Debug.Lines);
+        Assert.Null(UserData.SavedCheckpoint);
         game.revivesUsed = 1; // as a revive earlier in the race leaves it
         game.inGameUI.checkpointUI.UnlockByAd();
         var time = game.time;

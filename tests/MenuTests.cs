@@ -217,6 +217,9 @@ public class MenuTests : IDisposable
 
         Assert.True(offer.IsVisible);
         Assert.StartsWith("23:59:", offer.countdownLabel.text);
+        // Its buy button asks the store for the offer's product, which goes unpaid.
+        Program.Press("IAPButton.Purchase");
+        Assert.Contains("[Store] purchase of freecheckpoints not paid", Debug.Lines);
 
         offer.Close();
         Harness.Load(R.Scene.PlayerShip, 1.5f);

@@ -161,7 +161,8 @@ public class ShipTests
             Harness.Tap();
         Engine.Run(2.5f);
         Harness.Find<Dialog>().Tap();
-        Harness.Find<LootCrate>().EquipNow();
+        Engine.Run(0.2f);
+        Harness.Find<TouchIcons>().FakeButtonPressed();
         Engine.Run(3f);
         Harness.Find<Dialog>().Tap();
         var start = new CarSetup();
