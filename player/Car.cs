@@ -60,7 +60,9 @@ public static partial class SceneTable
         car.driver = driver.AddComponent<SpriteRenderer>();
         control.bobbleHead = Node(driver, "Head").AddComponent<BobbleHeads>();
 
-        var groundCheck = Node(root, "GroundCheck");
+        // The back wheel's ground check sits under the body as the wheels do, so it turns with the car;
+        // CarControl.SetRearWheel keeps it at the foot of the back wheel in the body's space.
+        var groundCheck = Node(body, "GroundCheck");
         car.backWheelGroundCheck = groundCheck.AddComponent<GroundHitCheck>();
         car.backWheelGroundCheck.groundLayers = R.Layer.GroundMask;
         car.backWheelGroundCheck.circleCollider = groundCheck.AddComponent<CircleCollider2D>();
@@ -69,6 +71,7 @@ public static partial class SceneTable
         var follow = groundCheck.AddComponent<ObjectFollow>();
         follow.followTarget = car.backWheel.transform;
         follow.keepCurrentOffset = true;
+        follow.localSpace = true;
         follow.distance = 0f;
 
         var gunGo = Node(body, "Gun");

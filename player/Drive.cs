@@ -87,8 +87,11 @@ public static class Drive
         var hit = Ground(from.x + dx);
         if (hit.collider == null)
             return new Vector2(from.x + dx, from.y);
+        // The car stands on its wheels: its body is the back wheel's radius above the wheel's anchor.
+        // (Raised straight up, so that a steep face that the ray meets never pushes it back.)
+        float height = car.backWheel.GetComponent<CircleCollider2D>().radius - car.backWheelJoint.anchor.y;
         car.body.transform.rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-        return hit.point + hit.normal * 0.5f;
+        return hit.point + Vector2.up * height;
     }
 
     static RaycastHit2D Ground(float x)

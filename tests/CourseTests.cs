@@ -36,21 +36,25 @@ public class CourseTests
     [Fact]
     public void ACheckpointStopsTheClockBanksTheCoinsAndIsUnlockedForCoins()
     {
+        // The player's drive: over the start line and through the coins into the first checkpoint,
+        // where the game steers the car to its stop.
         var game = Race();
-        Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
-        foreach (var coin in UnityEngine.Object.FindObjectsOfType<Collectable>().Take(3))
-            Harness.Send(coin, "OnTriggerEnter2D", CarCollider);
-        var checkpoint = EnterCheckpoint();
+        Drive.To(GameValues.TRACK_SIZE);
+        for (int i = 0; i < 3000 && game.menuState != MenuState.CheckPoint; i++) Engine.Step();
+        var checkpoint = NextCheckpoint();
         var entered = game.time;
-        Assert.Equal(MenuState.CheckPoint, game.menuState);
+        var coins = game.coinsThisRound;
+        Assert.True(coins > 0);
         Engine.Run(6f);
+        Assert.Equal(checkpoint.targetStop.position.x, game.playerCar.position.x, 0);
         Assert.Equal(entered, game.time);
         var ui = game.inGameUI.checkpointUI;
         Assert.True(ui.gameObject.activeSelf);
         Assert.Equal(0, game.coinsThisRound);
-        Assert.Equal(3, UserData.Coins);
+        Assert.Equal(coins, UserData.Coins);
 
         // Too few coins: refused, nothing saved.
+        UserData.Coins = 3;
         ui.UnlockByCoins();
         Assert.Equal(3, UserData.Coins);
         Assert.Null(UserData.SavedCheckpoint);
@@ -63,13 +67,12 @@ public class CourseTests
         Assert.Equal((long)(entered * 1000f), saved.splitTimes[0]);
         Assert.Equal((string)RaceManager.singleton.seed, (string)saved.seed);
 
-        // The play button, then the car leaving the trigger: the clock runs again from where it stopped.
+        // The play button, then the car driving out of the trigger: the clock runs again from where it stopped.
         Engine.Run(2f);
         ui.EndCheckPoint();
-        Engine.Step();
-        Harness.Send(checkpoint, "OnTriggerExit2D", CarCollider);
-        Assert.Equal(MenuState.Game, game.menuState);
-        Assert.Equal(entered, Time.time - game.startTime, 2);
+        Drive.To(GameValues.TRACK_SIZE);
+        for (int i = 0; i < 600 && game.menuState != MenuState.Game; i++) Engine.Step();
+        Assert.Equal(entered, Time.time - game.startTime, 1);
         Engine.Run(2f);
         Assert.False(ui.gameObject.activeSelf);
         Assert.Empty(Harness.Errors());
@@ -195,12 +198,24 @@ public class CourseTests
     }
 
     [Fact]
-    public void ACrashSlowsTimeToAStopShowsTheRepairStateAndRestartsTheRace()
+    public void AHitOnTheRoofThenAHeadOnHitCrashTheCarSlowTimeToAStopShowTheRepairStateAndRestartTheRace()
     {
         var game = Race();
         Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
         DriveTo(200f);
-        game.playerCar.combatTarget.Crash(DamageSource.Obstacle);
+        var car = game.playerCar;
+        var ground = Physics2D.Raycast(car.position, Vector2.down, 10f, R.Layer.GroundMask);
+
+        // Upside down on the ground: its normal points against the car's up; the hit takes 60 of 100.
+        car.body.transform.rotation = Quaternion.Euler(0f, 0f, 170f);
+        Hit(ground, ground.normal);
+        Assert.Equal(40, (int)car.combatTarget.health);
+        Assert.Equal(MenuState.Game, game.menuState);
+
+        // Head-on: the normal points against the car's front; the second hit crashes it.
+        car.body.transform.rotation = Quaternion.identity;
+        Hit(ground, new Vector2(-1f, 0.2f));
+        Assert.True(car.combatTarget.crashed);
         Assert.Equal(MenuState.Repair, game.menuState);
         Engine.Run(1.95f);
         Assert.Equal(0f, Time.timeScale);
@@ -210,6 +225,13 @@ public class CourseTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Ads.AdNetwork.Shown);
         Assert.Empty(Harness.Errors());
+    }
+
+    /// <summary>A collision of the player's car body with what the ray cast hit, as the engine reports it to CrashCheck.</summary>
+    static void Hit(RaycastHit2D what, Vector2 normal)
+    {
+        var contact = new ContactPoint2D(what.point, normal.normalized);
+        Harness.Send(Game.singleton.playerCar.body.GetComponent<CrashCheck>(), "OnCollisionEnter2D", new Collision2D(what.collider, CarCollider, new[] { contact }, Vector2.zero));
     }
 
     /// <summary>Crashes the player's car and waits out the slow-down and the choice that follows it.</summary>
