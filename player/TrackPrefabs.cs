@@ -141,7 +141,8 @@ public static partial class SceneTable
         obstacle.actualCollider = rock.AddComponent<BoxCollider2D>();
         obstacle.audioSource = rock.AddComponent<AudioSource>();
         obstacle.spriteRenderer = rock.AddComponent<SpriteRenderer>();
-        Trigger(Node(go, "Break Trigger"), new Vector2(2f, 2f));
+        // The trigger in which a car that breaks rocks breaks it (Obstacle.OnTriggerEnter2D).
+        Trigger(rock, new Vector2(2f, 2f));
     }
 
     static void Crosshair(GameObject go)
