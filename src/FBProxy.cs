@@ -129,40 +129,42 @@ public class FBProxy : MonoBehaviour
 
     void CacheRWFriends ()
     {
-        if (!isLoggedIn) {
+        if (!isLoggedIn || FirebaseAuth.DefaultInstance.CurrentUser == null) {
             return;
         }
         var reference = FirebaseDatabase.DefaultInstance.RootReference;
         var auth = FirebaseAuth.DefaultInstance;
         var userId = auth.CurrentUser.UserId;
+        if (fireBaseFriendsDeferred.State == uPromise.PromiseState.Rejected)
+            fireBaseFriendsDeferred = new uPromise.Deferred<bool>();
 
         reference.Child("friends").Child(userId).GetValueAsync().ContinueWith(task => {
             if (task.IsFaulted) {
                 Debug.LogError (task.Exception.Message);
                 fireBaseFriendsDeferred.Reject ();
             } else if (task.IsCompleted) {
-                firebaseFriends = new Dictionary<string, FireBaseFriend>();
+                var loadedFriends = new Dictionary<string, FireBaseFriend>();
                 DataSnapshot snapshot = task.Result;
 
                 if (snapshot.HasChildren) {
                     foreach (var child in snapshot.Children) {
                         var friend = JsonConvert.DeserializeObject<FireBaseFriend> (child.GetRawJsonValue ());
-                        firebaseFriends [friend.uid] = friend;
+                        loadedFriends [friend.uid] = friend;
 
                     }
                 }
+                firebaseFriends = loadedFriends;
                 fireBaseFriendsDeferred.Resolve (true);
             }
         });
     }
 
     CancellationTokenSource cts;
-    System.Threading.CancellationToken leaderboardCancellationToken;
     List<LeaderboardRow> entries = new List<LeaderboardRow>();
 
     public void GetLeaderboardResults (string seed, bool friends)
     {
-        if (!isLoggedIn) {
+        if (!isLoggedIn || FirebaseAuth.DefaultInstance.CurrentUser == null) {
             return;
         }
         CacheRWFriends ();
@@ -175,7 +177,7 @@ public class FBProxy : MonoBehaviour
 
         var reference = FirebaseDatabase.DefaultInstance.RootReference;
         var auth = FirebaseAuth.DefaultInstance;
-        leaderboardCancellationToken = cts.Token;
+        var leaderboardCancellationToken = cts.Token;
 
         if (friends) {
 
@@ -202,7 +204,7 @@ public class FBProxy : MonoBehaviour
 
             // Snapshot & Cached Friends.
             uPromise.Promise[] allList;
-            if (fireBaseFriendsDeferred.State == uPromise.PromiseState.Pending)
+            if (fireBaseFriendsDeferred.State != uPromise.PromiseState.Resolved)
                 allList = new uPromise.Promise[] {deferredSnapshot.Promise, fireBaseFriendsDeferred.Promise};
             else
                 allList = new uPromise.Promise[] {deferredSnapshot.Promise};
@@ -538,7 +540,7 @@ public class FBProxy : MonoBehaviour
 
     public void PostScore (string seed, long time)
     {
-        if (!isLoggedIn)
+        if (!isLoggedIn || FirebaseAuth.DefaultInstance.CurrentUser == null)
             return;
         
         var reference = FirebaseDatabase.DefaultInstance.RootReference;
