@@ -373,12 +373,14 @@ public class FBProxy : MonoBehaviour
 
         yield return request.Send();
 
-        if (request.isError) {
+        if (request.isError || request.responseCode >= 400) {
             Debug.Log ("error login: " + request.error);
+            request.Dispose ();
             yield break;
         }
             
         var dict = JsonConvert.DeserializeObject<Dictionary<string, string> > (request.downloadHandler.text);
+        request.Dispose ();
         var token = dict ["customToken"];
 		UserData.InviteToken = dict ["inviteToken"];
         var auth = FirebaseAuth.DefaultInstance;

@@ -47,7 +47,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
@@ -66,6 +66,8 @@ namespace UnityEngine.Networking
         // No network here: a request never fails to reach the server stand-in.
         public bool isError { get; private set; }
         public string error { get; private set; }
+        // The HTTP status of the reply; 0 before a reply came.
+        public long responseCode { get; private set; }
 
         public void SetRequestHeader(string name, string value)
         {
@@ -95,9 +97,15 @@ namespace UnityEngine.Networking
                 downloadHandler.Receive(Encoding.UTF8.GetBytes(response.Body ?? string.Empty));
             isError = false;
             error = null;
+            responseCode = response.StatusCode;
             isDone = true;
 
             return CompletedOperation();
+        }
+
+        // Nothing native to release here.
+        public void Dispose()
+        {
         }
 
         private static AsyncOperation CompletedOperation()
