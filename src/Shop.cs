@@ -93,10 +93,10 @@ public class Shop : MonoBehaviour
 
 	public void FacebookLink() {
 		if(UserData.LikeUsRewarded == false){
+			UserData.LikeUsRewarded = true;
 			// The coins are granted half a second after opening the link, without checking that
 			// the player followed it.
 			Utils.DelayedBlock(delegate {
-				UserData.LikeUsRewarded = true;
 				// Each social reward gives 100 coins and is granted once, guarded by its UserData
 				// flag.
 				piggyPanel.AddGiftCoins(100);
@@ -108,8 +108,8 @@ public class Shop : MonoBehaviour
 
 	public void TwitterLink(){
 		if(UserData.FollowUsRewarded == false) {
+			UserData.FollowUsRewarded = true;
 			Utils.DelayedBlock(delegate {
-				UserData.FollowUsRewarded = true;
 				piggyPanel.AddGiftCoins(100);
 
 				Check();
