@@ -64,9 +64,11 @@ public class LeaderboardsUI : MonoBehaviour
 		// same moment.
 		Utils.DelayedBlock(() =>
 		{
+			// The rows of an earlier opening are removed, so reopening shows ten again.
+			foreach (Transform child in leaderboardContainer)
+				Destroy(child.gameObject);
 			for (int i = 0; i < 10; i++)
 			{
-				// Rows are added each time without removing old ones, so reopening adds ten more.
 				Instantiate(EntryPrefab, leaderboardContainer);
 			}
 		},1.5f);

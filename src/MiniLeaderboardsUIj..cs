@@ -161,11 +161,10 @@ public class MiniLeaderboardsUI : MonoBehaviour {
             entry.nameSTM.color = isMe ? Color.yellow : Color.white;
             entry.timeSTM.color = isMe ? Color.yellow : Color.white;
             if (isMe) {
-                // The achievement needs the player to have a nonzero time and a nonzero time from
-                // the row below.
-                if (row.time != 0 && rank < result.rows.Count - 1 && result.rows.Count > 1) {
+                // The achievement needs the player to have a time and a time from the row below.
+                if (row.time != long.MaxValue && rank < result.rows.Count - 1 && result.rows.Count > 1) {
                     LeaderboardRow nextRow = result.rows[rank + 1];
-                    if (nextRow.time != 0) {
+                    if (nextRow.time != long.MaxValue) {
                         UM_GameServiceManager.Instance.UnlockAchievement(Achievements.BEAT_A_FRIEND);
                     }
                 }
@@ -175,7 +174,8 @@ public class MiniLeaderboardsUI : MonoBehaviour {
         // with today's local time.
         if (!social && !isInTable) {
 	        var entry = GameObject.Instantiate(EntryPrefab, leaderboardContainer).GetComponent<LeaderboardEntry>();
-	        var name = UM_GameServiceManager.Instance.Player.Name ?? auth.CurrentUser.DisplayName;
+	        var player = UM_GameServiceManager.Instance.Player;
+	        var name = (player != null ? player.Name : null) ?? auth.CurrentUser.DisplayName;
 	        entry.nameSTM.text = name;;
 	        entry.rankSTM.color = Color.yellow;
 	        entry.nameSTM.color = Color.yellow;
