@@ -573,7 +573,7 @@ public class CarControl : MonoBehaviour
 
             // The frame's signed rotation is accumulated through DeltaAngle, so wrapping past
             // 0/360 degrees does not produce a 360 degree jump.
-            float delta = Mathf.DeltaAngle(angle, prevAngle);
+            float delta = Mathf.DeltaAngle(prevAngle, angle);
             totalAngleTowardsBoostAward += delta;
     
             Vector2 difference = Vector2.up - (Vector2)body.transform.up;
@@ -609,8 +609,8 @@ public class CarControl : MonoBehaviour
             if (flipQueue > 0)
             {
                 // On landing, every flip queued in the air becomes one boost whose level is the
-                // flip count. The sign of any leftover rotation is passed on as frontFlip.
-                Boost(flipQueue, totalAngleTowardsBoostAward > 0);
+                // flip count. Leftover clockwise (nose-down) rotation is passed on as frontFlip.
+                Boost(flipQueue, totalAngleTowardsBoostAward < 0);
                 flipQueue = 0;
                 flipIndicator.Hide();
             }
@@ -710,10 +710,10 @@ public class CarControl : MonoBehaviour
             }
             enableTimedCrash = false;
         }
-        else if (motorEnabled)
+        else if (motorEnabled && temporarilyDisableCar <= 0)
         {
             // In normal play, throttleHold drives the motor, and the timed crash check is armed
-            // only in this mode.
+            // only in this mode. DisableEngine holds the throttle at 0 until its time runs out.
             throttleInput = throttleHold;
             enableTimedCrash = true;
         }

@@ -210,6 +210,22 @@ public class RaceTests
     }
 
     [Fact]
+    public void ADisabledEngineDrivesTheWheelsAgainOnlyOnceItsTimeRunsOut()
+    {
+        var game = Race(9f);
+        Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
+        DriveTo(100f);
+        var car = game.playerCar;
+        Assert.True(car.backWheelJoint.motor.motorSpeed < 0f);
+        car.DisableEngine(1f);
+        Engine.Run(0.5f);
+        Assert.Equal(0f, car.backWheelJoint.motor.motorSpeed);
+        Engine.Run(1f);
+        Assert.True(car.backWheelJoint.motor.motorSpeed < 0f);
+        Assert.Empty(Harness.Errors());
+    }
+
+    [Fact]
     public void PauseStopsTimeAndClosingItRestoresTheStateAndTime()
     {
         var game = Race(9f);
