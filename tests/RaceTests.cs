@@ -210,6 +210,18 @@ public class RaceTests
     }
 
     [Fact]
+    public void ACoinReleasedLaterAndAgainNowGoesBackToThePoolOnce()
+    {
+        Race();
+        var coin = PoolSystem.resource(Resource.Coin);
+        PoolSystem.singleton.Release(coin, 0.5f);
+        PoolSystem.singleton.Release(coin);
+        Engine.Run(1f);
+        Assert.NotSame(PoolSystem.resource(Resource.Coin), PoolSystem.resource(Resource.Coin));
+        Assert.Empty(Harness.Errors());
+    }
+
+    [Fact]
     public void ADisabledEngineDrivesTheWheelsAgainOnlyOnceItsTimeRunsOut()
     {
         var game = Race(9f);

@@ -199,6 +199,11 @@ namespace Pooling
 					}));
 					return;
 				}
+				// An object already back in the pool is not pushed again, so no two Gets hand it out.
+				if (!this.inUse.Contains(obj))
+				{
+					return;
+				}
 				PoolReference component = obj.GetComponent<PoolReference>();
 				// The handler is invoked once and then reset, so it does not carry over to the
 				// next user.
