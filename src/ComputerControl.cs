@@ -260,7 +260,7 @@ public class ComputerControl : MonoBehaviour
 				RaycastHit2D backLong = Physics2D.Raycast(car.body.transform.position, (1f * Vector2.right - 1.2f * Vector2.up), 100, (int)R.Layer.GroundMask);
 				RaycastHit2D frontLong = Physics2D.Raycast(car.body.transform.position, (- 1f * Vector2.up), 100, (int)R.Layer.GroundMask);
 				// Flips are only tried at difficulty over 0.7, with a long drop below and no boost
-				// running; the result is decided once per airtime state.
+				// running; the result is decided once per airtime.
 				if (car.currentBoostTime <= 0 && speed > 5 && flipState == FlipState.None && backLong.distance > 10 && frontLong.distance > 10 && difficulty > 0.7f) {
 					if (RandomExtensions.NextFloat(rng, 0f, 1f) < cleverness) {
 						flipState = FlipState.MoveUpsideDown;
@@ -294,6 +294,8 @@ public class ComputerControl : MonoBehaviour
 		}
 		else 
 		{	
+			// Back on the ground, the next airtime decides its flip afresh.
+			flipState = FlipState.None;
 			bool needJump = false;
 
 			if (isGoodJumpSpot() && speed > 12.5f && jumpCoolDown <= 0) 

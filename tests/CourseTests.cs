@@ -398,6 +398,32 @@ public class CourseTests
         Assert.Empty(Harness.Errors());
     }
 
+    [Fact]
+    public void ARivalLandedFromAFlipItStartedLevelsItselfOnItsNextHop()
+    {
+        var game = Race();
+        Harness.Send(Harness.Find<StartLine>(), "OnTriggerEnter2D", CarCollider);
+        ComputerControl rival = null;
+        DriveTo(GameValues.TRACK_SIZE, () => (rival = game.trackGen.raceCars.FirstOrDefault(r => r.car.position.x - game.playerCar.position.x is > 4f and < 8f)) != null);
+        rival.Setup(7, 1f);
+        var body = rival.car.body;
+        Func<float, float> hop = height =>
+        {
+            body.transform.position = Ground(body.position.x) + Vector2.up * height;
+            body.velocity = new Vector2(20f, 0f);
+            Engine.Step();
+            Engine.Step();
+            return rival.car.tiltInput;
+        };
+        // High over the ground it starts a flip, tilting fully; it lands before turning over.
+        Assert.Equal(-1f, hop(15f));
+        hop(0.5f);
+        Assert.True(rival.car.isGrounded);
+        // A low hop tries no flip: it levels itself to the ground.
+        Assert.InRange(hop(3f), -0.9f, 0.9f);
+        Assert.Empty(Harness.Errors());
+    }
+
     const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
 
     /// <summary>The tutorial's lesson, kept in a static field across scene loads.</summary>
