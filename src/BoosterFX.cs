@@ -6,6 +6,7 @@ public class BoosterFX : MonoBehaviour
     public GameObject groundBoosterFlames;
 
     public int firingLevel = 0;
+    Coroutine pendingDisable;
 
     void Awake()
     {
@@ -36,7 +37,9 @@ public class BoosterFX : MonoBehaviour
             groundBoosterFlames.SetActive(true);
         }, 0.3f);
 
-        Utils.DelayedBlock(() => { Disable(); }, duration);
+        // A new boost's duration replaces the earlier one's pending disable.
+        if (pendingDisable != null) Utils.StopDelayedBlock(pendingDisable);
+        pendingDisable = Utils.DelayedBlock(() => { Disable(); }, duration);
     }
 
     public void Disable()

@@ -65,8 +65,8 @@ public class CarFollowCamera : MonoBehaviour
             // For example, 25 units of height above the ground gives a multiplier of 1.
             zoomMultiplier += (hit.distance / 25f);
             // A ground hit replaces the velocity-based height and aims at the midpoint between the
-            // car and the ground.
-            newPosition.y = -(transform.position.y - Vector2.Lerp(car.body.transform.position, hit.point, 0.5f).y);
+            // car and the ground, as an offset from the parent (this object's own offset left out).
+            newPosition.y = -(transform.parent.position.y - Vector2.Lerp(car.body.transform.position, hit.point, 0.5f).y);
         }
         // For example, speed 10 at height 5 gives 10 × 0.2 = 2, so z = -2. The clamp keeps z
         // within [-5, 0].

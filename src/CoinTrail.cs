@@ -34,8 +34,8 @@ public class CoinTrail : MonoBehaviour
         // The top-left screen corner in world space at the near plane.
         target = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, Camera.main.nearClipPlane));
 
-        // Vector3.Angle is unsigned, 0–180 degrees, measured between the two position vectors.
-        angle = Vector3.Angle(origin, target) + offset;
+        // The signed angle, in degrees, of the direction from the trail to that corner.
+        angle = Mathf.Atan2(target.y - origin.y, target.x - origin.x) * Mathf.Rad2Deg + offset;
         distance = Vector3.Distance(transform.position, target);
 
         transform.eulerAngles = new Vector3(0, 0, angle);

@@ -15,6 +15,7 @@ public class Collectable : MonoBehaviour
 			animator.enabled = false;
 			GetComponent<SpriteRenderer> ().sprite = ResourceSystem.singleton.banana;
 		} else {
+			animator.enabled = true;
 			animator.Play ("Coin", -1, UnityEngine.Random.Range (0f, 1f));
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class GameObjectExtensions
@@ -13,8 +14,9 @@ public static class GameObjectExtensions
         var component = parent.GetComponents<T>();
         result.AddRange(component);
 
+        // GetComponentsInChildren includes the object itself, whose components are already in.
         var componentsInChildren = parent.GetComponentsInChildren<T>();
-        result.AddRange(componentsInChildren);
+        result.AddRange(componentsInChildren.Where(c => c.gameObject != parent));
 
         return result.ToArray();
     }

@@ -25,6 +25,8 @@ public class HandBrakeStart : MonoBehaviour
     {
         // Set first so the hinge is not recreated afterwards.
         released = true;
+        // With no ground under the spawn point, Start made no hinge.
+        if (hinge == null) return;
         Destroy(hinge);
         hinge.enabled = false;
     }

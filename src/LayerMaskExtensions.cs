@@ -7,11 +7,11 @@ public static class LayerMaskExtensions
     /// </summary>
     public static bool IsInLayerMask(this LayerMask mask, int layer)
     {
-        return (mask.value & (1 << layer)) > 0;
+        return (mask.value & (1 << layer)) != 0;
     }
 
     public static bool IsInLayerMask(this LayerMask mask, GameObject obj)
     {
-        return (mask.value & (1 << obj.layer)) > 0;
+        return (mask.value & (1 << obj.layer)) != 0;
     }
 }

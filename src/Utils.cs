@@ -68,8 +68,8 @@ public class Utils : MonoBehaviour {
     public static IEnumerator WaitUntilTouchOrSeconds(float seconds) {
         float time = 0;
         yield return new WaitUntil(() => {
-            // Each check adds Time.fixedDeltaTime, so the timeout counts checks times that step.
-            time += Time.fixedDeltaTime;
+            // Each check, once a frame, adds that frame's unscaled time.
+            time += Time.unscaledDeltaTime;
             if (time > seconds)
                 return true;
             return EasyTouch.current.type == EasyTouch.EvtType.On_TouchUp;

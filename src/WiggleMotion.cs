@@ -10,9 +10,8 @@ public class WiggleMotion : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// World position is read, but Update writes localPosition, so both match only when the
-		// parent has no offset.
-		origin = transform.position;
+		// Local position, as Update writes localPosition around it.
+		origin = transform.localPosition;
 	}
 
 	// Update is called once per frame

@@ -22,9 +22,10 @@ public static class _Utils_Array {
     /// </summary>
     /// <typeparam name="T">The type of the array and the object to add.</typeparam>
     /// <param name="obj">The object to add.</param>
-    public static void Add<T>(this T[] array, T obj) {
+    /// <returns>A new array with the object at its end; the caller keeps it in place of the old one.</returns>
+    public static T[] Add<T>(this T[] array, T obj) {
         List<T> ts = array.ToList();
         ts.Add(obj);
-        array = ts.ToArray();
+        return ts.ToArray();
     }
 }
