@@ -112,8 +112,8 @@ public class GarageEvents : MonoBehaviour
             junkBankUI.ShowJunkBank(false);
         }, 0.5f);
 
-        // The tutorial runs only until the player has passed the Ship2 step.
-        if (UserData.MetaTutorialStepProgress <= UserData.MetaTutorialStep.Ship2)
+        // The tutorial runs only until it has saved the Ship2 step.
+        if (UserData.MetaTutorialStepProgress < UserData.MetaTutorialStep.Ship2)
         {
             StartCoroutine(ShowTutorial());
         }

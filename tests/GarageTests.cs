@@ -64,6 +64,16 @@ public class GarageTests
     }
 
     [Fact]
+    public void TheGarageTutorialDoesNotReplayOnceItHasSavedItsStep()
+    {
+        Harness.Fresh();
+        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Ship2;
+        Harness.Load(k.Scenes.GARAGE, 2.5f);
+        // No dialog leading to a second free crate.
+        Assert.Null(Harness.Find<Dialog>());
+    }
+
+    [Fact]
     public void AnUpgradeTakesCoinsAndJunkOnlyWhenBothSufficeUpToTheMaximum()
     {
         Harness.Fresh();
