@@ -209,8 +209,8 @@ public class GarageEvents : MonoBehaviour
     }
     
     /// <summary>
-    /// Applies a part to the car and saves it; the type checks use the open category, not
-    /// data.type.
+    /// Applies a part to the car and saves it; the type checks use data.type, not the open
+    /// category, since a crate's part may be of another type.
     /// </summary>
     void EquipPart(PartPathData data)
     {
@@ -222,7 +222,7 @@ public class GarageEvents : MonoBehaviour
         // A downward impulse makes the car visibly bounce when a part is fitted.
         car.body.AddForce(new Vector2(0, -2000), ForceMode2D.Impulse);
 
-        if(currentlyShowingPartType == PartType.Paint)
+        if(data.type == PartType.Paint)
         {
             car.assembler.SprayPaintId(data.id);
             // The counter rises on every paint equip, repeats included, so the achievement follows
@@ -237,7 +237,7 @@ public class GarageEvents : MonoBehaviour
         else
         {
 			
-            if (currentlyShowingPartType.SupportsDecoration())
+            if (data.type.SupportsDecoration())
             {
                 // Decorations rotate through the list in order, wrapping to 0 after the last one.
                 var decoration = Parts.Decoration.All[decorationIndex];

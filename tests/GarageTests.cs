@@ -140,6 +140,32 @@ public class GarageTests
     }
 
     [Fact]
+    public void ACratesPartEquippedFromAnotherTabIsFittedAsItsOwnType()
+    {
+        Harness.Fresh();
+        Unlocked.UnlockEverything();
+        // One back part is not owned yet, and the crate draws a part not owned.
+        var unlocked = UserData.Unlocked;
+        unlocked.parts[PartType.Back].RemoveAll(p => p.id == Parts.Back.Classic.id);
+        UserData.Unlocked = unlocked;
+        UserData.DoubleUnlockedCounter = 1000;
+        var garage = OpenGarage(coins: (int)GameValues.LOOTCRATE_COST);
+        garage.LoadWheelParts();
+        Engine.Run(1f);
+        Click(Cells(garage).Last().button);
+        Engine.Run(1.5f);
+        for (int i = 0; i < 4; i++)
+            Harness.Tap();
+        Engine.Run(1.5f);
+        Harness.Find<LootCrate>().EquipNow();
+        Engine.Run(2f);
+        // The back part takes the next decoration, as it does when equipped on the back tab.
+        Assert.Equal(Parts.Back.Classic.id, UserData.CarSetup.backId);
+        Assert.Equal(Parts.Decoration.All[0].id, UserData.CarSetup.backDecorationId);
+        Assert.Empty(Harness.Errors());
+    }
+
+    [Fact]
     public void TheBanksRefuseToSpendMoreThanTheBalance()
     {
         Harness.Fresh();
