@@ -52,9 +52,10 @@ public class TouchIcons : MonoBehaviour {
 		// Placing the copy at the hand's sibling index draws it just below the hand.
 		fakeButton.rectTransform().SetSiblingIndex(myRectum.GetSiblingIndex());
 
-		// Listeners cloned from the original are removed so a tap runs the original's handlers
-		// only once, through FakeButtonPressed.
-		fakeButton.onClick.RemoveAllListeners();
+		// The copy gets a new click event without the listeners cloned from the original (those
+		// wired in the editor too), so a tap runs the original's handlers only once, through
+		// FakeButtonPressed.
+		fakeButton.onClick = new Button.ButtonClickedEvent();
 		fakeButton.onClick.AddListener(FakeButtonPressed);
 
 		var worldCorners = new Vector3[4];
