@@ -246,6 +246,10 @@ public class LootCrate: MonoBehaviour {
     private bool equipedNow;
 
     public void EquipNow() {
+        // Guards against a double tap running the done handler and closing twice.
+        if (equipedNow) {
+            return;
+        }
         CarSetup.SetPart(unlockedPart.type, unlockedPart);
         Unlocked.ReadPartNotification(unlockedPart.type);
         equipedNow = true;
