@@ -33,7 +33,8 @@ public class PhotoModeUI : MonoBehaviour
 
 	public GameObject watermarkCanvas;
 
-    Transform previousCameraTransform;
+    Vector3 previousCameraPosition;
+    Quaternion previousCameraRotation;
     Transform previousCameraParent;
 
     public GameObject uiParentExceptPHotoMode;
@@ -162,8 +163,9 @@ public class PhotoModeUI : MonoBehaviour
         photoModeParent.transform.position = screenshotCam.transform.position;
         photoModeParent.transform.rotation = Quaternion.identity;
 
-        previousCameraTransform = Camera.main.transform;
-        previousCameraParent = previousCameraTransform.parent;
+        previousCameraPosition = Camera.main.transform.position;
+        previousCameraRotation = Camera.main.transform.rotation;
+        previousCameraParent = Camera.main.transform.parent;
 
         // Putting the main camera under photoModeParent makes it follow the gestures; its parent
         // is put back in HidePhotoModeUI.
@@ -199,10 +201,9 @@ public class PhotoModeUI : MonoBehaviour
         });
 
         Camera.main.transform.parent = previousCameraParent;
-        // previousCameraTransform refers to Camera.main.transform itself, so this copies the
-        // camera's current pose back onto itself.
-        Camera.main.transform.position = previousCameraTransform.position;
-        Camera.main.transform.rotation = previousCameraTransform.rotation;
+        // The pose saved on entry undoes the pans, zooms and twists.
+        Camera.main.transform.position = previousCameraPosition;
+        Camera.main.transform.rotation = previousCameraRotation;
     }
 
     void Disable()
@@ -223,7 +224,10 @@ public class PhotoModeUI : MonoBehaviour
     {
         shotPhoto = true;
         
-        // RGB24 with no mipmaps; this texture is kept after capture for display and for Share.
+        // RGB24 with no mipmaps; this texture is kept after capture for display and for Share,
+        // until the next photo replaces it.
+        if (screenshot != null)
+            Destroy(screenshot);
         screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
 

@@ -248,10 +248,17 @@ public class RaceTests
         Assert.Equal(0f, Time.timeScale);
         Assert.True(ui.photoModeUI.gameObject.activeSelf);
         Assert.False(ui.gameplayPanel.gameObject.activeSelf);
+        // A twist and a drag move the camera.
+        var cam = Camera.main.transform;
+        var (position, rotation) = (cam.position, cam.rotation);
+        ui.photoModeUI.Twisting(new HedgehogTeam.EasyTouch.Gesture { twistAngle = 30f });
+        ui.photoModeUI.Dragging(new HedgehogTeam.EasyTouch.Gesture { deltaPosition = new Vector2(3f, 2f) });
+        Assert.False(cam.position == position || cam.rotation == rotation);
 
-        // Escape leaves photo mode for the pause panel.
+        // Escape leaves photo mode for the pause panel, with the camera back as it was.
         Press(KeyCode.Escape);
         Assert.True(ui.gameplayPanel.gameObject.activeSelf);
+        Assert.True(cam.position == position && cam.rotation == rotation);
         Assert.Equal(MenuState.Menu, game.menuState);
         ui.pausePanel.HidePauzeUI();
         Engine.Run(2.5f);
