@@ -24,6 +24,8 @@ public class PiggyBankUI : MonoBehaviour
 
     private bool visible;
     private int bankedCoins;
+    // Where the graphic rests; a refusal's shake always returns it here.
+    private Vector3 graphicRestPosition;
 
     float addSpendCoinValueTweenDuration = 2f;
 
@@ -31,6 +33,7 @@ public class PiggyBankUI : MonoBehaviour
     {
         operationText.text = string.Empty;
         shopButtonTransform.localScale = Vector3.zero;
+        graphicRestPosition = piggyBankGraphic.transform.localPosition;
         Disable();
     }
 
@@ -140,7 +143,7 @@ public class PiggyBankUI : MonoBehaviour
     {
         if (UserData.Coins - coins < 0)
         {
-            Vector3 pos = piggyBankGraphic.transform.localPosition;
+            Vector3 pos = graphicRestPosition;
 
             Vector3 brakePos = pos;
             brakePos.x -= 20;

@@ -189,7 +189,12 @@ public class GarageTests
     {
         Harness.Fresh();
         var garage = OpenGarage(coins: 40, junk: 10);
+        var pig = garage.piggyBankUI.piggyBankGraphic.transform;
+        var rest = pig.localPosition;
         garage.piggyBankUI.AddCoins(60);
+        Assert.False(garage.piggyBankUI.SpendCoins(101));
+        // A second refusal while the first shake runs.
+        Engine.Run(0.1f);
         Assert.False(garage.piggyBankUI.SpendCoins(101));
         Assert.True(garage.piggyBankUI.SpendCoins(30));
         garage.junkBankUI.AddJunk(5);
@@ -200,5 +205,6 @@ public class GarageTests
         Assert.Equal(0, UserData.Junk);
         Assert.Equal("70", garage.piggyBankUI.pigBankText.text);
         Assert.Equal("0", garage.junkBankUI.junkBankText.text);
+        Assert.True(pig.localPosition == rest);
     }
 }
