@@ -95,7 +95,7 @@ public class ResourceSystem : BaseBehavior
 		}
         else
         {
-            return singleton.driverSprites[random.Next(0, singleton.driverSprites.Length - 1)];
+            return singleton.driverSprites[random.Next(0, singleton.driverSprites.Length)];
         }
     }
 }

@@ -268,6 +268,18 @@ public class RaceTests
     }
 
     [Fact]
+    public void RivalsDriversComeFromEveryDriverSprite()
+    {
+        var seen = new HashSet<int>();
+        for (int day = 1; day <= 5; day++)
+        {
+            var rivals = Race(day: day).trackGen.raceCars;
+            seen.UnionWith(rivals.Select(r => Array.IndexOf(ResourceSystem.singleton.driverSprites, r.car.driver.sprite)));
+        }
+        Assert.Equal(Enumerable.Range(0, ResourceSystem.singleton.driverSprites.Length), seen.OrderBy(d => d));
+    }
+
+    [Fact]
     public void WeatherBackgroundAndMusicFollowTheTracksEnvironment()
     {
         var seen = new HashSet<TrackEnvironment>();
