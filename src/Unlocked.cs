@@ -118,7 +118,7 @@ public class Unlocked
             }
         }
 
-        if (allParts[part.type].Any(e => e.id == part.id))
+        if (allParts.ContainsKey(part.type) && allParts[part.type].Any(e => e.id == part.id))
         {
             // Each duplicate raises the odds that a later draw is forced new.
             UserData.DoubleUnlockedCounter = UserData.DoubleUnlockedCounter + 3;
@@ -181,7 +181,7 @@ public class Unlocked
         else
         {
             var allParts = UserData.Unlocked.parts;
-            var unlockedParts = allParts[type];
+            var unlockedParts = allParts.ContainsKey(type) ? allParts[type] : new List<UnlockedPart>();
             var upart = unlockedParts.FirstOrDefault(e => e.id == id);
             var partData = Parts.collectionEverything[type].First(e => e.id == id);
             return new UnlockedPartData(upart, partData);
