@@ -59,7 +59,9 @@ public class ObjectFollowUI : MonoBehaviour {
         {
             if (lerpPosition)
             {
-                transform.position = Vector3.Lerp(transform.position, targetPosition, lerpSpeed);
+                // Eases the anchor toward the target's screen point, as the else branch sets it.
+                var screenPoint = Camera.main.WorldToScreenPoint(targetPosition);
+                rectTransform.anchorMin = rectTransform.anchorMax = Vector2.Lerp(rectTransform.anchorMin, new Vector2(screenPoint.x / Screen.width, screenPoint.y / Screen.height), lerpSpeed);
             }
             else
             {
