@@ -52,14 +52,15 @@ public class TransitionPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the overload that takes an AsyncOperation, this one does not set transitioning, so a
-    /// second call before the load can start a second coroutine.
+    /// Like the overload that takes an AsyncOperation, this one sets transitioning, so a second
+    /// call before the load is ignored.
     /// </summary>
     public void TransitionTo(string scene)
     {
         if (transitioning)
             return;
 
+        transitioning = true;
 
         Enable();
 
@@ -97,7 +98,8 @@ public class TransitionPanel : MonoBehaviour
 
     public IEnumerator sceneTransition(AsyncOperation operation)
     {
-        yield return new WaitForSeconds(0.8f);
+        // Realtime wait, as in the overload above, so that a paused timeScale can't hold the load.
+        yield return new WaitForSecondsRealtime(0.8f);
 
         System.GC.Collect();
         CarControl.currentzOrder = 0;
