@@ -58,6 +58,8 @@ public class TrophyProgressOverview : MonoBehaviour {
 			return;
 
 		visible = true;
+		// Update scrolls to the starting position again for this showing.
+		startPos = false;
 
 		this.fromTrophies = fromTrophies;
 		this.toTrophies = toTrophies;
@@ -80,6 +82,11 @@ public class TrophyProgressOverview : MonoBehaviour {
 		// The extra 50 leaves room past the last reward panel, which sits 20 units right of its
 		// threshold.
 		timelinePanel.sizeDelta = new Vector2(totalTrophies * spaceBetweenRewards + 50, 60f);
+
+		// The panels of an earlier showing are removed, and its picked reward with them.
+		foreach (TrophyRewardPanel oldPanel in timelinePanel.GetComponentsInChildren<TrophyRewardPanel>())
+			Destroy(oldPanel.gameObject);
+		nextReward = null;
 
 		for (int i = 0; i < totalRewards; i++) 
 		{
@@ -121,8 +128,8 @@ public class TrophyProgressOverview : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The scroll to the starting position happens on the first frame after becoming visible, after
-	/// the 0.1s scroll to 0 requested in ShowTrophyOverview.
+	/// The scroll to the starting position happens on the first frame after each showing becomes
+	/// visible, after the 0.1s scroll to 0 requested in ShowTrophyOverview.
 	/// </summary>
 	void Update() 
 	{
