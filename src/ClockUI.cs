@@ -70,18 +70,18 @@ public class ClockUI : MonoBehaviour {
 
     void CelebrateLevelChange()
     {
-        // Runs once per component; celebrated is never reset, so later midnights are not handled.
+        // Runs once per component once the day has changed; celebrated is never reset, so later
+        // midnights are not handled.
         if (celebrated)
         {
             return;
         }
 
-        celebrated = true;
-
         if (
             PlayerShipEvents.singleton !=
             null) //PSE might not exist if we're in the middle of a transition, at the moment.
         {
+            celebrated = true;
             RaceManager.singleton.ResetDate();
 
             PlayerShipEvents.singleton.UpdateTodaysRacePanel();
