@@ -94,7 +94,7 @@ public class Localisation : MonoBehaviour
 			break;
 		case SystemLanguage.ChineseTraditional:
 			this.language = Localisation.Languages.ChineseTraditional;
-			this.culture = new CultureInfo("zh-CN");
+			this.culture = new CultureInfo("zh-TW");
 			break;
 		default:
 			this.culture = new CultureInfo("en-US");
