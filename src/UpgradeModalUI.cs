@@ -87,9 +87,8 @@ public class UpgradeModalUI : MonoBehaviour
         int armorAfter = part.partData.stats.armor + nextUpgradeLevel;
 
         afterStatLabels[0].text = speedAfter.ToString("+0;-#");
-        // The after labels use > 0, so zero is shown in the negative colour here while the before
-        // labels show zero in the positive colour.
-        if (speedAfter > 0)
+        // As with the before labels, zero is shown in the positive colour.
+        if (speedAfter >= 0)
         {
             afterStatLabels[0].color = GameValues.STAT_POSITIVE_COLOR;
         }
@@ -99,7 +98,7 @@ public class UpgradeModalUI : MonoBehaviour
         }
 
         afterStatLabels[1].text = flipAfter.ToString("+0;-#");
-        if ( flipAfter > 0)
+        if ( flipAfter >= 0)
         {
             afterStatLabels[1].color = GameValues.STAT_POSITIVE_COLOR;
         }
@@ -109,7 +108,7 @@ public class UpgradeModalUI : MonoBehaviour
         }
 
         afterStatLabels[2].text = armorAfter.ToString("+0;-#");
-        if ( armorAfter > 0)
+        if ( armorAfter >= 0)
         {
             afterStatLabels[2].color = GameValues.STAT_POSITIVE_COLOR;
         }
