@@ -66,7 +66,7 @@ public class StatBar : MonoBehaviour {
     {
         // Shifts points by half the range: with total 10, -5 gives 0, 0 gives 0.5 and 5 gives 1.0
         // before it is scaled by maxWidth.
-        float normalized = Mathf.Min((float)(points + total / 2) / (float)total, maxWidth);
+        float normalized = Mathf.Min((float)(points + total / 2) / (float)total, 1f);
         LeanTween.color(barFill, normalColor, 0.6f);
 
         normalized *= maxWidth;
