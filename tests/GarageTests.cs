@@ -74,25 +74,6 @@ public class GarageTests
     }
 
     [Fact]
-    public void TheHandsForcedPressOfTheTutorialCratesEquipButtonEquipsThePartOnce()
-    {
-        Harness.Fresh();
-        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Garage;
-        Harness.Load(k.Scenes.GARAGE, 1.5f);
-        Harness.Find<Dialog>().Tap();
-        Engine.Run(1.5f);
-        for (int i = 0; i < 4; i++)
-            Harness.Tap();
-        Engine.Run(2.5f);
-        Harness.Find<Dialog>().Tap();
-        Engine.Run(0.2f);
-        // A tap on the hand's copy of the equip button.
-        Click(Harness.Find<TouchIcons>().GetComponentInChildren<Button>());
-        Engine.Run(3f);
-        Assert.Equal(20, GarageEvents.singleton.equipParticlesCar.particleCount);
-    }
-
-    [Fact]
     public void AnUpgradeTakesCoinsAndJunkOnlyWhenBothSufficeUpToTheMaximum()
     {
         Harness.Fresh();

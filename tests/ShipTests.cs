@@ -164,8 +164,10 @@ public class ShipTests
         Engine.Run(2.5f);
         Harness.Find<Dialog>().Tap();
         Engine.Run(0.2f);
-        Harness.Find<TouchIcons>().FakeButtonPressed();
+        // A tap on the hand's copy of the equip button equips the part once.
+        Click(Harness.Find<TouchIcons>().GetComponentInChildren<Button>());
         Engine.Run(3f);
+        Assert.Equal(20, GarageEvents.singleton.equipParticlesCar.particleCount);
         Harness.Find<Dialog>().Tap();
         var start = new CarSetup();
         var won = UserData.Unlocked.parts.SelectMany(p => p.Value.Select(u => (type: p.Key, u.id)))
