@@ -64,6 +64,16 @@ public class GarageTests
     }
 
     [Fact]
+    public void TheGarageTutorialDoesNotReplayOnceItHasSavedItsStep()
+    {
+        Harness.Fresh();
+        UserData.MetaTutorialStepProgress = UserData.MetaTutorialStep.Ship2;
+        Harness.Load(k.Scenes.GARAGE, 2.5f);
+        // No dialog leading to a second free crate.
+        Assert.Null(Harness.Find<Dialog>());
+    }
+
+    [Fact]
     public void AnUpgradeTakesCoinsAndJunkOnlyWhenBothSufficeUpToTheMaximum()
     {
         Harness.Fresh();
@@ -130,11 +140,42 @@ public class GarageTests
     }
 
     [Fact]
+    public void ACratesPartEquippedFromAnotherTabIsFittedAsItsOwnType()
+    {
+        Harness.Fresh();
+        Unlocked.UnlockEverything();
+        // One back part is not owned yet, and the crate draws a part not owned.
+        var unlocked = UserData.Unlocked;
+        unlocked.parts[PartType.Back].RemoveAll(p => p.id == Parts.Back.Classic.id);
+        UserData.Unlocked = unlocked;
+        UserData.DoubleUnlockedCounter = 1000;
+        var garage = OpenGarage(coins: (int)GameValues.LOOTCRATE_COST);
+        garage.LoadWheelParts();
+        Engine.Run(1f);
+        Click(Cells(garage).Last().button);
+        Engine.Run(1.5f);
+        for (int i = 0; i < 4; i++)
+            Harness.Tap();
+        Engine.Run(1.5f);
+        Harness.Find<LootCrate>().EquipNow();
+        Engine.Run(2f);
+        // The back part takes the next decoration, as it does when equipped on the back tab.
+        Assert.Equal(Parts.Back.Classic.id, UserData.CarSetup.backId);
+        Assert.Equal(Parts.Decoration.All[0].id, UserData.CarSetup.backDecorationId);
+        Assert.Empty(Harness.Errors());
+    }
+
+    [Fact]
     public void TheBanksRefuseToSpendMoreThanTheBalance()
     {
         Harness.Fresh();
         var garage = OpenGarage(coins: 40, junk: 10);
+        var pig = garage.piggyBankUI.piggyBankGraphic.transform;
+        var rest = pig.localPosition;
         garage.piggyBankUI.AddCoins(60);
+        Assert.False(garage.piggyBankUI.SpendCoins(101));
+        // A second refusal while the first shake runs.
+        Engine.Run(0.1f);
         Assert.False(garage.piggyBankUI.SpendCoins(101));
         Assert.True(garage.piggyBankUI.SpendCoins(30));
         garage.junkBankUI.AddJunk(5);
@@ -145,5 +186,6 @@ public class GarageTests
         Assert.Equal(0, UserData.Junk);
         Assert.Equal("70", garage.piggyBankUI.pigBankText.text);
         Assert.Equal("0", garage.junkBankUI.junkBankText.text);
+        Assert.True(pig.localPosition == rest);
     }
 }
