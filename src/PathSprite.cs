@@ -47,10 +47,10 @@ public class PathSprite : MonoBehaviour
     public Vector3 lastEdgeSegmentDirection = new Vector3(1f, 0f, 0f);
 
     /// <summary>
-    /// Shared by all instances and keyed by texture, so sprites with the same texture use one
-    /// material.
+    /// Shared by all instances and keyed by texture, tiling scale and offset, so sprites with the
+    /// same texture and tiling use one material.
     /// </summary>
-    private static Dictionary<Texture, Material> materialCache = new Dictionary<Texture, Material>();
+    private static Dictionary<(Texture, Vector2, Vector2), Material> materialCache = new Dictionary<(Texture, Vector2, Vector2), Material>();
 
     [HideInInspector]
     public bool built;
@@ -140,15 +140,16 @@ public class PathSprite : MonoBehaviour
         if (edgeTexture != null)
         {
             // The null check also catches cached materials that have since been destroyed, and
-            // replaces them.
-            if (materialCache.ContainsKey(edgeTexture) && materialCache[edgeTexture] != null)
+            // replaces them. The edge keeps the material's default tiling.
+            var edgeKey = (edgeTexture, Vector2.one, Vector2.zero);
+            if (materialCache.ContainsKey(edgeKey) && materialCache[edgeKey] != null)
             {
-                edgeMaterial = materialCache[edgeTexture];
+                edgeMaterial = materialCache[edgeKey];
             }
             else
             {
                 edgeMaterial = new Material(_shader);
-                materialCache[edgeTexture] = edgeMaterial;
+                materialCache[edgeKey] = edgeMaterial;
             }
             
             var colliderPoints = new List<Vector2>();
@@ -167,7 +168,7 @@ public class PathSprite : MonoBehaviour
             // tiling advances with the distance covered along the edge
             var tileDist = 0f;
 
-            // Stores quad of last finished pending set of edges
+            // Offsets of the last edge's vertex pair from its point
             Vector3[] savedQuad = null;
 
             // Tracking whether in an edgeless segment
@@ -226,7 +227,7 @@ public class PathSprite : MonoBehaviour
                 {
                     // new edge
                     var sq = new[]{point0 + topLeftPoint, point0 + topRightPoint};
-                    savedQuad = sq;
+                    savedQuad = new[]{topLeftPoint, topRightPoint};
                     
                     edgePoints.AddRange(sq);
 
@@ -244,13 +245,14 @@ public class PathSprite : MonoBehaviour
                 }
                 else
                 {
-                    // At the first point of a gap, a copy of the last edge's pair is appended, so
-                    // its pending triangles end on it instead of reaching across the gap. Later
-                    // gap points add nothing, and so does a gap before any edge.
+                    // At the first point of a gap, where the last edge ends, a pair with that
+                    // edge's offsets is appended, so its pending triangles end on it instead of
+                    // reaching across the gap. Later gap points add nothing, and so does a gap
+                    // before any edge.
                     if (!IsCurrentlyPending && savedQuad != null)
                     {
                         // Pending quad
-                        edgePoints.AddRange(savedQuad);
+                        edgePoints.AddRange(new[]{point0 + savedQuad[0], point0 + savedQuad[1]});
                     
                         var uvs = new[] {new Vector2(tileDist, 0f), new Vector2(tileDist, 1f)};
                         uvPoints.AddRange(uvs);
@@ -269,8 +271,8 @@ public class PathSprite : MonoBehaviour
                     colliderPoints.Add(colliderPoint);
                 }
                 
-                // Cap the last edge right up
-                if (i == _polyPoints.Count() - 1)
+                // Cap the last edge right up; with no edge at all there is nothing to cap
+                if (i == _polyPoints.Count() - 1 && edgePoints.Count > 0)
                 {
                     // Calculate the last edge
                     oldEdgePointsCount = edgePoints.Count;
@@ -310,24 +312,25 @@ public class PathSprite : MonoBehaviour
 
         if (fillTexture != null)
         {
-            if (materialCache.ContainsKey(fillTexture) && materialCache[fillTexture] != null)
+            // Get ratio of width to height
+            var textureRatio = (float)fillTexture.width / (float)fillTexture.height;
+            var fillKey = (fillTexture, new Vector2(tilingScale, tilingScale * textureRatio), -tilingOffset);
+            if (materialCache.ContainsKey(fillKey) && materialCache[fillKey] != null)
             {
-                fillMaterial = materialCache[fillTexture];
+                fillMaterial = materialCache[fillKey];
             }
             else
             {
                 fillMaterial = new Material(_shader);
-                materialCache[fillTexture] = fillMaterial;
+                materialCache[fillKey] = fillMaterial;
             }
             
             var polygon = new Poly2Mesh.Polygon {outside = _polyPoints};
 
             fillMesh = Poly2Mesh.CreateMesh(polygon);
 
-            // Get ratio of width to height
-            var textureRatio = (float)fillTexture.width / (float)fillTexture.height;
-            fillMaterial.mainTextureScale = new Vector2(tilingScale, tilingScale * textureRatio);
-            fillMaterial.mainTextureOffset = -tilingOffset;
+            fillMaterial.mainTextureScale = fillKey.Item2;
+            fillMaterial.mainTextureOffset = fillKey.Item3;
         }
 
         Mesh mesh = null;
@@ -345,11 +348,17 @@ public class PathSprite : MonoBehaviour
             mesh.CombineMeshes(combine, false, false);
 
 
-            // Destroy only works in play mode; the source meshes are not needed once merged.
+            // Destroy only works in play mode, DestroyImmediate outside it; the source meshes are
+            // not needed once merged.
             if (Application.isPlaying)
             {
                 Destroy(fillMesh);
                 Destroy(edgeMesh);
+            }
+            else
+            {
+                DestroyImmediate(fillMesh);
+                DestroyImmediate(edgeMesh);
             }
 
 
@@ -374,8 +383,16 @@ public class PathSprite : MonoBehaviour
         }
 
 
-        // Every rebuild assigns a new mesh. With neither texture set, mesh is null and the filter
-        // is cleared.
+        // Every rebuild assigns a new mesh and frees the one it replaces. With neither texture
+        // set, mesh is null and the filter is cleared.
+        var oldMesh = GetComponent<MeshFilter>().sharedMesh;
+        if (oldMesh != null)
+        {
+            if (Application.isPlaying)
+                Destroy(oldMesh);
+            else
+                DestroyImmediate(oldMesh);
+        }
         GetComponent<MeshFilter>().sharedMesh = mesh;
     }
 

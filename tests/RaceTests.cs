@@ -145,6 +145,55 @@ public class RaceTests
         Assert.Empty(Harness.Errors());
     }
 
+    /// <summary>A ground sprite with the components its prefab holds and the given textures.</summary>
+    static PathSprite Ground(Texture edge, Texture fill)
+    {
+        var path = new GameObject("Ground", typeof(MeshFilter), typeof(MeshRenderer)).AddComponent<PathSprite>();
+        path.edgeTexture = edge;
+        path.fillTexture = fill;
+        return path;
+    }
+
+    [Fact]
+    public void AGroundsBorderReachesTheEndOfEachBorderedRunAndARebuildFreesTheMeshItReplaces()
+    {
+        Harness.Fresh();
+        // Its top, slope and left side are bordered; its bottom, heading left, is not.
+        var path = Ground(new Texture2D(256, 128), null);
+        path.points = new[] { new Vector2(0f, 0f), new Vector2(10f, 0f), new Vector2(15f, -5f), new Vector2(0f, -5f) }.Select(p => new PathPoint(p)).ToList();
+        path.RebuildMesh();
+        var mesh = path.GetComponent<MeshFilter>().sharedMesh;
+        var v = mesh.vertices;
+        var t = mesh.triangles;
+        // Every bordered segment's quad has an area; only the closing cap's two triangles are flat.
+        for (int i = 0; i < t.Length - 6; i += 3)
+            Assert.True(Mathf.Abs(Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).z) > 0.01f);
+        path.RebuildMesh();
+        Engine.Step();
+        Assert.True(mesh == null);
+
+        // With no segment heading into the border's range, there is no border.
+        path.startEdgeRange = path.endEdgeRange = 45f;
+        path.RebuildMesh();
+        Assert.Empty(path.GetComponent<MeshFilter>().sharedMesh.triangles);
+    }
+
+    [Fact]
+    public void GroundsSharingATextureKeepTheirOwnTiling()
+    {
+        Harness.Fresh();
+        var sand = new Texture2D(256, 256);
+        var plain = Ground(null, sand);
+        var tiled = Ground(sand, sand);
+        tiled.tilingScale = 2f;
+        plain.RebuildMesh();
+        tiled.RebuildMesh();
+        Assert.Equal(Vector2.one, plain.GetComponent<MeshRenderer>().sharedMaterials[0].mainTextureScale);
+        var materials = tiled.GetComponent<MeshRenderer>().sharedMaterials;
+        Assert.Equal(new Vector2(2f, 2f), materials[0].mainTextureScale);
+        Assert.Equal(Vector2.one, materials[1].mainTextureScale);
+    }
+
     [Fact]
     public void TheHudShowsThePositionTheClockTheProgressAndTheObstacleWarning()
     {
