@@ -54,13 +54,13 @@ public class DiveTrack : GeneratedTrack {
 
 
 		var rock3 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		rock3.transform.position = point;
+		rock3.transform.position = pathPeak;
 
 		points3.Add(new PathPoint(pathPeak));
 		pathPeak.x -= dist*0.3f*(amount+1);
 
 		var rock4 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		rock4.transform.position = point;
+		rock4.transform.position = pathPeak;
 
 		points3.Add(new PathPoint(pathPeak));
 

@@ -70,6 +70,8 @@ public class EntryTrack : GeneratedTrack
 	                    engineSound.volume = 0.3f;
 	                    engineSound.time = 0.1f + UnityEngine.Random.Range(0f, 0.1f);
 	                    engineSound.Play();
+	                    // Gone once its sound has played.
+	                    Destroy(engine, engineClip.length / engineSound.pitch);
 	                }, 5.0f);
 	                Utils.DelayedBlock(() => {
 	                    car.motorEnabled = true;

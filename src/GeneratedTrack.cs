@@ -52,8 +52,11 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     /// <summary>
     /// Outside play mode the pool system is not used, so objects are destroyed at once. During play
     /// they go back to the pool. The list is emptied either way, so a second call does nothing.
+    /// A main path sprite taken from the pool goes with them, so the next Generate fetches another.
     /// </summary>
     void ReleasePooledObjects() {
+        if (mainTrackPathSprite != null && pooledObjects.Contains(mainTrackPathSprite.gameObject))
+            mainTrackPathSprite = null;
         foreach (var obj in pooledObjects)
         {
             if (!Application.isPlaying)
@@ -94,7 +97,8 @@ public class GeneratedTrack : FullInspector.BaseBehavior
         // rebuild the same layout.
         this._random = new System.Random(seed);
         this._environment = environment;
-        // The main path sprite is fetched only once and kept across later Generate calls.
+        // The main path sprite is fetched from the pool only when the track holds none, e.g. not
+        // for a handmade track's own ground.
         if(mainTrackPathSprite==null)
         {
             mainTrackPathSprite = PoolSystem.pathSprite(PathType());
@@ -350,11 +354,12 @@ public class GeneratedTrack : FullInspector.BaseBehavior
                 }
                 ++x;
             }
+            maxL = Math.Max(maxL, x);
             --y;
         }
 
-        // maxL stays 0, so there is no horizontal offset and the return value is just floor(start
-        // x).
+        // maxL is the longest line, so the holder is shifted back by a quarter of it, as in
+        // AddCoinsAsGrid.
         startPosition.x = startPosition.x - maxL / 4f;
         startPosition.y = startPosition.y - height / 4f;
         holder.transform.position = startPosition;
@@ -428,8 +433,7 @@ public class GeneratedTrack : FullInspector.BaseBehavior
         int lastPointX = Mathf.FloorToInt(positions[leadingIndex].position.x + transform.position.x);
         for (; i < amount; ++i)
         {
-            // The last element is never used, because j must be below Length-1.
-            if (j < positions.Length - 1 && j >= 0)
+            if (j < positions.Length && j >= 0)
             {
                 var hit = positions[j];
                 GameObject coin = pooledResource(Resource.Coin);
@@ -452,6 +456,8 @@ public class GeneratedTrack : FullInspector.BaseBehavior
                 }
                 dir = -1;
                 j = leadingIndex;
+                // This turn placed no coin, so it does not count.
+                --i;
             }
             j += (dir==1) ? 1 : -1;
 
@@ -488,8 +494,7 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     {
         if (interactiveSpawnSpots.Count <= 0)
             return null;
-        // Next's upper bound is exclusive, so the last spot is never chosen.
-        return InteractiveSpawnSpotForIndex(random.Next(0, interactiveSpawnSpots.Count - 1),consume);
+        return InteractiveSpawnSpotForIndex(random.Next(0, interactiveSpawnSpots.Count),consume);
 
     }
 
@@ -513,7 +518,7 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     {
         if (deocrativeSpawnSpots.Count <= 0)
             return null;
-        return DecorativeSpawnSpotForIndex(random.Next(0, deocrativeSpawnSpots.Count - 1),consume);
+        return DecorativeSpawnSpotForIndex(random.Next(0, deocrativeSpawnSpots.Count),consume);
     }
 
     public SpawnSpot DecorativeSpawnSpotForIndex(int index,bool consume = true)

@@ -32,7 +32,7 @@ public class TutorialFlipTrack : GeneratedTrack
 
 		// Stored so the last point drops by exactly that much and ends at the start height, e.g.
 		// start 0, +10, back to 0.
-		var heightOffset = nextPoint.y;
+		var heightOffset = nextPoint.y - startPathPoint.position.y;
 		mainPathPoints.Add(nextPoint);
 		
 		// Exposed so other code can tell when the car passes the ramp top.

@@ -19,8 +19,8 @@ public class TutorialObstacleTrack : GeneratedTrack
 		
 		BuildMainTrack(mainPathPoints, 10);
 		
-		// The rock sits 1 unit past the start, on the ground layer only.
-		var raycastHit2D = Physics2D.Raycast(new Vector2(startPathPoint.position.x + 1, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
+		// The rock sits 1 unit before the end, on the ground layer only.
+		var raycastHit2D = Physics2D.Raycast(new Vector2(nextPoint.x - 1, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
 
 
 		obstacle = pooledResource(Resource.RockObstacle);

@@ -134,6 +134,8 @@ public class TutorialTrackGenerator : TrackGenerator {
 				case TutorialStep.CheckpointArrived:
 				case TutorialStep.Race:
 					var part = tutorialTrackSequence[tutorialSequenceIndex];
+					// The part brings its own object, so the empty one made above goes.
+					Destroy(go);
 					go = part.ToComponentOnGameObject();
 					track = go.GetComponent<GeneratedTrack>();
 					if (part == TrackPart.CheckPoint) {

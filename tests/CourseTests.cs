@@ -445,6 +445,17 @@ public class CourseTests
     }
 
     [Fact]
+    public void ATutorialRampFromARaisedStartEndsAtTheHeightItStartsAt()
+    {
+        Harness.Fresh();
+        Harness.Load(k.Scenes.GAME, 0.5f);
+        var ramp = new GameObject("Ramp").AddComponent<TutorialFlipTrack>();
+        ramp.Generate(1, new PathPoint(new Vector2(1000f, 12f)), TrackEnvironment.Desert);
+        Assert.Equal(12f, ramp.endPoint.position.y);
+        Assert.Empty(Harness.Errors());
+    }
+
+    [Fact]
     public void TheTutorialRaceTeachesItsLessonsInOrderAndResumesAtItsCheckpoint()
     {
         // A new player's first start.
@@ -463,7 +474,10 @@ public class CourseTests
         Talk();
 
         // The rock: time slows before it, the jump restores it, a landing past it ends the lesson.
-        var rock = Piece<TutorialObstacleTrack>().obstacle.transform.position.x;
+        var obstacles = Piece<TutorialObstacleTrack>();
+        var rock = obstacles.obstacle.transform.position.x;
+        // The piece's straight is the run-up before the rock.
+        Assert.True(rock > obstacles.startPathPoint.position.x + 60f);
         DriveTo(rock - 8f);
         Assert.Equal(0.2f, Time.timeScale);
         Harness.Tap();

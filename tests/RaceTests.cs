@@ -145,6 +145,24 @@ public class RaceTests
         Assert.Empty(Harness.Errors());
     }
 
+    [Fact]
+    public void APieceGeneratedAgainAfterItsReleaseTakesItsGroundFromThePoolAgain()
+    {
+        var game = Race();
+        var piece = new GameObject("Piece").AddComponent<BasicGeneratedTrack>();
+        piece.interactivePool = game.trackGen.interactivePool;
+        var start = new PathPoint(new Vector2(5000f, 0f));
+        piece.Generate(1, start, game.trackGen.trackEnvironment);
+        piece.Release();
+        piece.Generate(2, start, game.trackGen.trackEnvironment);
+        var ground = piece.mainTrackPathSprite;
+        Assert.True(ground.gameObject.activeInHierarchy);
+        Assert.Same(ground.GetComponent<EdgeCollider2D>(), Physics2D.Raycast(new Vector2(5060f, 100f), Vector2.down, 500f, R.Layer.GroundMask).collider);
+        piece.Release();
+        Assert.False(ground.gameObject.activeSelf);
+        Assert.Empty(Harness.Errors());
+    }
+
     /// <summary>A ground sprite with the components its prefab holds and the given textures.</summary>
     static PathSprite Ground(Texture edge, Texture fill)
     {
