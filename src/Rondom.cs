@@ -37,8 +37,7 @@ public class Rondom
     
     public int RangeNoIndexKnowWhatYouAreDoing(int min, int max)
     {
-        var random = min + Mathf.FloorToInt((max - min) * (float) this.random.NextDouble());
-        return random;
+        return min + Mathf.FloorToInt((max - min) * (float) this.random.NextDouble());
     }
 
     public T RandomElementByWeight<T>(IEnumerable<T> sequence, System.Func<T, int> weightSelector)

@@ -35,8 +35,7 @@ namespace Pooling
 
 		public static GameObject Get(GameObject prefab, PoolSpawnInfo info)
 		{
-			GameObject result = Pool.sets[prefab].Get(info);
-			return result;
+			return Pool.sets[prefab].Get(info);
 		}
 
 		public static void Release(GameObject obj)
