@@ -88,13 +88,13 @@ namespace Pooling
 				// The prefab itself carries the reference, so copies of it inherit the key.
 				this.prefab.GetComponent<PoolReference>().prefabReference = prefab;
 				// All pool parents are grouped under one shared PoolSystem object.
-				GameObject gameObject = GameObject.Find("PoolSystem");
-				if (gameObject == null)
+				GameObject poolSystem = GameObject.Find("PoolSystem");
+				if (poolSystem == null)
 				{
-					gameObject = new GameObject("PoolSystem");
+					poolSystem = new GameObject("PoolSystem");
 				}
 				this.parent = new GameObject(prefab.name).transform;
-				this.parent.SetParent(gameObject.transform);
+				this.parent.SetParent(poolSystem.transform);
 				if (!prefab)
 				{
 					Debug.LogError("ERROR! Could not load " + prefab.name + ".");
@@ -203,11 +203,11 @@ namespace Pooling
 				{
 					return;
 				}
-				PoolReference component = obj.GetComponent<PoolReference>();
+				PoolReference poolReference = obj.GetComponent<PoolReference>();
 				// The handler is invoked once and then reset, so it does not carry over to the
 				// next user.
-				component.willReleaseHandler();
-				component.willReleaseHandler = delegate()
+				poolReference.willReleaseHandler();
+				poolReference.willReleaseHandler = delegate()
 				{
 				};
 				this.inUse.Remove(obj);
