@@ -11,8 +11,8 @@ public static class GameObjectExtensions
     {
         var result = new List<T>();
 
-        var component = parent.GetComponents<T>();
-        result.AddRange(component);
+        var components = parent.GetComponents<T>();
+        result.AddRange(components);
 
         // GetComponentsInChildren includes the object itself, whose components are already in.
         var componentsInChildren = parent.GetComponentsInChildren<T>();
