@@ -24,8 +24,8 @@ public static class _Utils_Array {
     /// <param name="obj">The object to add.</param>
     /// <returns>A new array with the object at its end; the caller keeps it in place of the old one.</returns>
     public static T[] Add<T>(this T[] array, T obj) {
-        List<T> ts = array.ToList();
-        ts.Add(obj);
-        return ts.ToArray();
+        List<T> list = array.ToList();
+        list.Add(obj);
+        return list.ToArray();
     }
 }
