@@ -30,9 +30,9 @@ public class Rondom
 
     public int Range(int min, int max)
     {
-        var random = min + Mathf.FloorToInt((max - min) * (float) this.random.NextDouble());
+        var value = min + Mathf.FloorToInt((max - min) * (float) this.random.NextDouble());
         _randomIndex++;
-        return random;
+        return value;
     }
     
     public int RangeNoIndexKnowWhatYouAreDoing(int min, int max)
@@ -43,8 +43,8 @@ public class Rondom
     public T RandomElementByWeight<T>(IEnumerable<T> sequence, System.Func<T, int> weightSelector)
     {
         var sum = sequence.Sum(weightSelector);
-        var randomDouble = (float) random.NextDouble();
-        var chosenWeight = Mathf.FloorToInt(randomDouble * sum);
+        var randomFloat = (float) random.NextDouble();
+        var chosenWeight = Mathf.FloorToInt(randomFloat * sum);
         
         _randomIndex++;
         
