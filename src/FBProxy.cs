@@ -16,7 +16,7 @@ using UnityEngine.Networking;
 
 public class FBProxy : MonoBehaviour
 {
-    private string apiURL = (string) "https://api.racing-backend.example";
+    private string apiURL = "https://api.racing-backend.example";
 
     private ObscuredString wottong = (ObscuredString) "API_SHARED_SECRET_PLACEHOLDER";
     private static readonly ObscuredString _solt = (ObscuredString)"SCORE_SALT_PLACEHOLDER";
