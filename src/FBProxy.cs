@@ -238,10 +238,10 @@ public class FBProxy : MonoBehaviour
                 }
 
                 // Fill the rest of the entries with cached values of the friends from facebook.
-                var except = firebaseFriends.Where(e => entries.FirstOrDefault(z => z.uid == e.Key) == null);
-                foreach (var notFirst in except)
+                var friendsWithoutRow = firebaseFriends.Where(e => entries.FirstOrDefault(z => z.uid == e.Key) == null);
+                foreach (var friend in friendsWithoutRow)
                 {
-                    var row = new LeaderboardRow(notFirst.Value.name, notFirst.Value.uid, Int64.MaxValue);
+                    var row = new LeaderboardRow(friend.Value.name, friend.Value.uid, Int64.MaxValue);
                     if (row.uid == auth.CurrentUser.UserId)
                     {
                         var raceDay = RaceManager.singleton.RaceDayDataToday();
