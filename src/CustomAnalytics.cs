@@ -29,9 +29,9 @@ public class CustomAnalytics : MonoBehaviour
         {
             if (!_singleton)
             {
-                GameObject twitchController = new GameObject("Analytics");
-                DontDestroyOnLoad(twitchController);
-                _singleton = twitchController.AddComponent<CustomAnalytics>();
+                GameObject analyticsObject = new GameObject("Analytics");
+                DontDestroyOnLoad(analyticsObject);
+                _singleton = analyticsObject.AddComponent<CustomAnalytics>();
                 _singleton.Setup();
             }
             return _singleton;
