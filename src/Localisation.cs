@@ -17,9 +17,9 @@ public class Localisation : MonoBehaviour
 			// Created lazily on first access and kept across scene loads.
 			if (!Localisation._singleton)
 			{
-				GameObject gameObject = new GameObject("Localisation");
-				UnityEngine.Object.DontDestroyOnLoad(gameObject);
-				Localisation._singleton = gameObject.AddComponent<Localisation>();
+				GameObject localisationObject = new GameObject("Localisation");
+				UnityEngine.Object.DontDestroyOnLoad(localisationObject);
+				Localisation._singleton = localisationObject.AddComponent<Localisation>();
 				Localisation._singleton.Setup();
 			}
 			return Localisation._singleton;
@@ -101,8 +101,8 @@ public class Localisation : MonoBehaviour
 			break;
 		}
 		// Loads a resource named after the language, e.g. "Localisation/German".
-		string str = string.Format("Localisation/{0}", this.language);
-		TextAsset textAsset = Resources.Load(str) as TextAsset;
+		string resourcePath = string.Format("Localisation/{0}", this.language);
+		TextAsset textAsset = Resources.Load(resourcePath) as TextAsset;
 		this.localisation = JsonConvert.DeserializeObject<Dictionary<string, object>>(textAsset.text);
 		// The ordinal list is stored as a JSON array under the PositionNumbers key.
 		this.ordinalStrings = ((JArray)singleton.localisation[LocaleKey.PositionNumbers.ToString()]).ToObject<string[]>();
@@ -126,9 +126,9 @@ public class Localisation : MonoBehaviour
 
 	public static string StringForKey(LocaleKey key)
 	{
-		string key2 = key.ToString();
+		string keyName = key.ToString();
 		// Unknown keys return the literal "missing" instead of throwing.
-		return (!Localisation.singleton.localisation.ContainsKey(key2)) ? "missing" : ((string)Localisation.singleton.localisation[key.ToString()]);
+		return (!Localisation.singleton.localisation.ContainsKey(keyName)) ? "missing" : ((string)Localisation.singleton.localisation[key.ToString()]);
 	}
 
 	public static string OrdinalForNumber(int number)
@@ -151,9 +151,9 @@ public class Localisation : MonoBehaviour
 		}
 		text = Regex.Replace(text, pattern, string.Empty);
 		text = Regex.Replace(text, "[✀-➿]|(?:\ud83c[\udde6-\uddff]){2}|[\ud800-\udbff][\udc00-\udfff]|[#-9]\ufe0f?⃣|㊙|㊗|〽|〰|Ⓜ|\ud83c[\udd70-\udd71]|\ud83c[\udd7e-\udd7f]|🆎|\ud83c[\udd91-\udd9a]|\ud83c[\udde6-\uddff]|[\ud83c[\ude01-\ude02]|🈚|🈯|[\ud83c[\ude32-\ude3a]|[\ud83c[\ude50-\ude51]|‼|⁉|[▪-▫]|▶|◀|[◻-◾]|©|®|™|ℹ|🀄|[☀-⛿]|⬅|⬆|⬇|⬛|⬜|⭐|⭕|⌚|⌛|⌨|⏏|[⏩-⏳]|[⏸-⏺]|🃏|⤴|⤵|[←-⇿]", string.Empty);
-		string oldValue = new string(Enumerable.ToArray<char>(Enumerable.Distinct<char>(text.ToCharArray())));
+		string requiredCharacters = new string(Enumerable.ToArray<char>(Enumerable.Distinct<char>(text.ToCharArray())));
 		string path = "Assets/Resources/test.txt";
-		string text2 = oldValue;
+		string text2 = requiredCharacters;
 		StreamWriter streamWriter = new StreamWriter(path, true);
 		streamWriter.WriteLine(text2);
 		streamWriter.Close();
