@@ -153,9 +153,8 @@ public class Localisation : MonoBehaviour
 		text = Regex.Replace(text, "[✀-➿]|(?:\ud83c[\udde6-\uddff]){2}|[\ud800-\udbff][\udc00-\udfff]|[#-9]\ufe0f?⃣|㊙|㊗|〽|〰|Ⓜ|\ud83c[\udd70-\udd71]|\ud83c[\udd7e-\udd7f]|🆎|\ud83c[\udd91-\udd9a]|\ud83c[\udde6-\uddff]|[\ud83c[\ude01-\ude02]|🈚|🈯|[\ud83c[\ude32-\ude3a]|[\ud83c[\ude50-\ude51]|‼|⁉|[▪-▫]|▶|◀|[◻-◾]|©|®|™|ℹ|🀄|[☀-⛿]|⬅|⬆|⬇|⬛|⬜|⭐|⭕|⌚|⌛|⌨|⏏|[⏩-⏳]|[⏸-⏺]|🃏|⤴|⤵|[←-⇿]", string.Empty);
 		string requiredCharacters = new string(Enumerable.ToArray<char>(Enumerable.Distinct<char>(text.ToCharArray())));
 		string path = "Assets/Resources/test.txt";
-		string text2 = requiredCharacters;
 		StreamWriter streamWriter = new StreamWriter(path, true);
-		streamWriter.WriteLine(text2);
+		streamWriter.WriteLine(requiredCharacters);
 		streamWriter.Close();
 	}
 
