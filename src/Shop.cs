@@ -53,13 +53,13 @@ public class Shop : MonoBehaviour
 
 	void Check(){
 		// Social reward panels appear only where the locale supports Facebook.
-		bool showedActive = Localisation.singleton.SupportsFacebook;
+		bool facebookSupported = Localisation.singleton.SupportsFacebook;
 
-		if ( UserData.FollowUsRewarded || showedActive == false)
+		if ( UserData.FollowUsRewarded || facebookSupported == false)
 		{
 			Destroy(followUsPanel);
 		}
-		if(UserData.LikeUsRewarded || showedActive == false)
+		if(UserData.LikeUsRewarded || facebookSupported == false)
 		{
 			Destroy(likeUsPanel);
 		}
