@@ -145,9 +145,9 @@ public class Localisation : MonoBehaviour
 	{
 		string text = string.Empty;
 		string pattern = "[{}<>=#/A-Za-z0-9\"]+";
-		foreach (object obj in Localisation.singleton.localisation.Values)
+		foreach (object value in Localisation.singleton.localisation.Values)
 		{
-			text = string.Concat(new object[] { text, obj });
+			text = string.Concat(new object[] { text, value });
 		}
 		text = Regex.Replace(text, pattern, string.Empty);
 		text = Regex.Replace(text, "[✀-➿]|(?:\ud83c[\udde6-\uddff]){2}|[\ud800-\udbff][\udc00-\udfff]|[#-9]\ufe0f?⃣|㊙|㊗|〽|〰|Ⓜ|\ud83c[\udd70-\udd71]|\ud83c[\udd7e-\udd7f]|🆎|\ud83c[\udd91-\udd9a]|\ud83c[\udde6-\uddff]|[\ud83c[\ude01-\ude02]|🈚|🈯|[\ud83c[\ude32-\ude3a]|[\ud83c[\ude50-\ude51]|‼|⁉|[▪-▫]|▶|◀|[◻-◾]|©|®|™|ℹ|🀄|[☀-⛿]|⬅|⬆|⬇|⬛|⬜|⭐|⭕|⌚|⌛|⌨|⏏|[⏩-⏳]|[⏸-⏺]|🃏|⤴|⤵|[←-⇿]", string.Empty);
