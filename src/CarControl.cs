@@ -392,7 +392,7 @@ public class CarControl : MonoBehaviour
 
     TimedVariable noEngineSoundStartVariable;
 
-    bool bramzngezever = false;
+    bool engineSoundsStarted = false;
 	void Update()
     {
         if (combatTarget.crashed)
@@ -404,7 +404,7 @@ public class CarControl : MonoBehaviour
             return;
         }
 
-        if (isPlayer && bramzngezever)
+        if (isPlayer && engineSoundsStarted)
         {
             if (targetTransform != null)
             {
@@ -656,7 +656,7 @@ public class CarControl : MonoBehaviour
             }
             else
             {
-                bramzngezever = true;
+                engineSoundsStarted = true;
             }
         }
 
