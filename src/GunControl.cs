@@ -58,24 +58,24 @@ public class GunControl : MonoBehaviour
 
 	public virtual void ShowMuzzleFlash()
 	{
-		GameObject gameObject = PoolSystem.resource(Resource.MuzzleFlash, null);
-		gameObject.transform.SetParent(this.gunGraphic.transform);
-		gameObject.transform.localRotation = Quaternion.identity;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.position = this.bulletSpawnPoint.transform.position;
+		GameObject muzzleFlash = PoolSystem.resource(Resource.MuzzleFlash, null);
+		muzzleFlash.transform.SetParent(this.gunGraphic.transform);
+		muzzleFlash.transform.localRotation = Quaternion.identity;
+		muzzleFlash.transform.localScale = Vector3.one;
+		muzzleFlash.transform.position = this.bulletSpawnPoint.transform.position;
 	}
 
 	public virtual void SpawnBullet()
 	{
-		BulletControl component = PoolSystem.resource(this.gunSettings.projectile, new PoolSpawnInfo(this.bulletSpawnPoint.transform)).GetComponent<BulletControl>();
-		Collider2D component2 = component.GetComponent<Collider2D>();
+		BulletControl bullet = PoolSystem.resource(this.gunSettings.projectile, new PoolSpawnInfo(this.bulletSpawnPoint.transform)).GetComponent<BulletControl>();
+		Collider2D bulletCollider = bullet.GetComponent<Collider2D>();
 		foreach (Collider2D otherCollider in this.colliders)
 		{
 			// Keeps the bullet from hitting the gun's own car.
-			Physics2D.IgnoreCollision(component2, otherCollider, true);
+			Physics2D.IgnoreCollision(bulletCollider, otherCollider, true);
 		}
-		component.damage = this.gunSettings.damagePerBullet;
-		component.speed = this.gunSettings.bulletSpeed;
+		bullet.damage = this.gunSettings.damagePerBullet;
+		bullet.speed = this.gunSettings.bulletSpeed;
 	}
 
 	public virtual void ShowRecoil()
