@@ -18,7 +18,7 @@ public class GunControl : MonoBehaviour
 		{
 			this.vectorToTarget = this.fireLocation - (Vector2)this.gunAnchor.transform.position;
 			// Converts radians to degrees.
-			this.angle = Mathf.Atan2(this.vectorToTarget.y, this.vectorToTarget.x) * 57.29578f;
+			this.angle = Mathf.Atan2(this.vectorToTarget.y, this.vectorToTarget.x) * Mathf.Rad2Deg;
 			this.gunAnchor.transform.rotation = Quaternion.AngleAxis(this.angle, Vector3.forward);
 			this.locationSet = false;
 		}
