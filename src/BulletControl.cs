@@ -55,18 +55,18 @@ public class BulletControl : MonoBehaviour
 		}
 		if (R.Layer.CarMask.IsInLayerMask(other.gameObject))
 		{
-			CarControl componentInParent = other.gameObject.GetComponentInParent<CarControl>();
-			componentInParent.combatTarget.Damage(this.damage, DamageSource.Bullet);
+			CarControl car = other.gameObject.GetComponentInParent<CarControl>();
+			car.combatTarget.Damage(this.damage, DamageSource.Bullet);
 			// Only a crashed CPU car is reported as a kill.
-			if (componentInParent.combatTarget.crashed && componentInParent.isCPU)
+			if (car.combatTarget.crashed && car.isCPU)
 			{
-				Game.battleSystem.Kill(componentInParent);
+				Game.battleSystem.Kill(car);
 			}
 		}
 		else if (R.Layer.CombatTargetColliderMask.IsInLayerMask(other.gameObject))
 		{
-			CombatTarget componentInParent2 = other.gameObject.GetComponentInParent<CombatTarget>();
-			componentInParent2.Damage(this.damage, DamageSource.Bullet);
+			CombatTarget target = other.gameObject.GetComponentInParent<CombatTarget>();
+			target.Damage(this.damage, DamageSource.Bullet);
 		}
 		else
 		{
