@@ -54,11 +54,11 @@ public class CrashCheck : MonoBehaviour
         }
         // Component-wise product summed on the next line is the dot product of the contact normal
         // and the car's up axis.
-        Vector2 dot3 = _Utils_Vector.Multiply(coll.contacts[0].normal, (Vector2)car.body.transform.up);
+        Vector2 componentProducts = _Utils_Vector.Multiply(coll.contacts[0].normal, (Vector2)car.body.transform.up);
         // Above 90 degrees means the normal points against the car's up, i.e. the hit came from
         // above, such as landing on the roof.
-        float angle2 = Mathf.Acos(dot3.x + dot3.y) * Mathf.Rad2Deg;
-        if (angle2 > 90f && angle2 < 180f)
+        float angleFromUp = Mathf.Acos(componentProducts.x + componentProducts.y) * Mathf.Rad2Deg;
+        if (angleFromUp > 90f && angleFromUp < 180f)
         {
             DestroyCar(coll);
             return;
