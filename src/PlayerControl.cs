@@ -389,10 +389,10 @@ public class PlayerControl : MonoBehaviour
 		// The first landing (the spawn drop) never redirects.
 		if (!disabledRedirect && skippedFirstRedirect)
 		{
-			float num = Mathf.Abs(preLandVelocity.magnitude - car.body.velocity.magnitude);
+			float speedChange = Mathf.Abs(preLandVelocity.magnitude - car.body.velocity.magnitude);
 			// Redirect only when landing changed speed by more than 0.2 or a ground hit forced it,
 			// keeping the pre-landing speed along the track.
-			if (num > 0.2f || nextForcedRedirect)
+			if (speedChange > 0.2f || nextForcedRedirect)
 			{
 				nextForcedRedirect = false;
 				car.RedirectVelocityAlongTrackWithSpeed(preLandVelocity.magnitude);
