@@ -100,9 +100,9 @@ public class CombatTarget : MonoBehaviour {
     }
 
     void Update() {
-        Vector3 temp = Camera.main.WorldToViewportPoint(transform.position);
+        Vector3 viewportPoint = Camera.main.WorldToViewportPoint(transform.position);
         // On screen only when in front of the camera and strictly inside the viewport rectangle.
-        _onScreen = temp.z > 0 && temp.x > 0 && temp.x < 1 && temp.y > 0 && temp.y < 1;
+        _onScreen = viewportPoint.z > 0 && viewportPoint.x > 0 && viewportPoint.x < 1 && viewportPoint.y > 0 && viewportPoint.y < 1;
         if (aggroOnTrigger && !_onScreen && aggro && deaggroOffScreen) {
             aggro = false;
         }
