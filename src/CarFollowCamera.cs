@@ -77,12 +77,12 @@ public class CarFollowCamera : MonoBehaviour
             // Look-ahead point, one measured camera width ahead of the car.
             Vector2 raycastPosition = car.position + new Vector2(cameraWidth, 0);
 
-            bool r = ObstructedVisionToCarFromPosition(raycastPosition);
+            bool obstructed = ObstructedVisionToCarFromPosition(raycastPosition);
             RaycastHit2D hitUp = Physics2D.Raycast(raycastPosition, Vector2.up, 100f, heightRaycastLayers);
             // If terrain blocks the view to the look-ahead point, the camera shifts toward the
             // ceiling above it. Otherwise it follows the ground below. Both cases are clamped to
             // ±cameraHeight and blended 40%.
-            if (hitUp.collider != null && r == true)
+            if (hitUp.collider != null && obstructed == true)
             {
                 float distance = Mathf.Clamp((raycastPosition.y - hitUp.point.y), -cameraHeight, cameraHeight);
                 newPosition.y = Mathf.Lerp(newPosition.y, -distance, 0.4f);
@@ -90,7 +90,7 @@ public class CarFollowCamera : MonoBehaviour
             else
             {
                 RaycastHit2D hitDown = Physics2D.Raycast(raycastPosition, Vector2.down, 100f, heightRaycastLayers);
-                if (hitDown.collider != null && r == false)
+                if (hitDown.collider != null && obstructed == false)
                 {
                     float distance = Mathf.Clamp((raycastPosition.y - hitDown.point.y), -cameraHeight, cameraHeight);
                     newPosition.y = Mathf.Lerp(newPosition.y, -distance, 0.4f);
