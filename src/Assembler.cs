@@ -144,10 +144,10 @@ public class Assembler : MonoBehaviour {
 			return Instantiate(Resources.Load<GameObject>(Parts.Middle.AllUnlockables[randomMiddle].prefabPath));
 		}, fillConnectablesRandom: true);
 		
-		int random1 = random.Next(0, Parts.Wheel.AllUnlockables.Length);
+		int randomWheel = random.Next(0, Parts.Wheel.AllUnlockables.Length);
 
 		SetPart(PartType.Wheel, () => {
-			return Instantiate<GameObject>(Resources.Load<GameObject>(Parts.Wheel.AllUnlockables[random1].prefabPath));
+			return Instantiate<GameObject>(Resources.Load<GameObject>(Parts.Wheel.AllUnlockables[randomWheel].prefabPath));
 		}, fillConnectablesRandom: true);
 
 		if (sort) {
