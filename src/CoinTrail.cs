@@ -7,7 +7,7 @@ public class CoinTrail : MonoBehaviour
     public float scaleAdjust;
     public ObjectFollow followScript;
 
-    private int rng;
+    private int trailIndex;
 
     private Vector3 target;
     private Vector3 origin;
@@ -18,10 +18,10 @@ public class CoinTrail : MonoBehaviour
     void OnEnable()
     {
         // One trail animator is picked per spawn, with a thickness between 0.22 and 0.5.
-        rng = Random.Range(0, allTrails.Length);
+        trailIndex = Random.Range(0, allTrails.Length);
         randomScale = Random.Range(0.22f, 0.5f);
 
-        var anim = allTrails[rng];
+        var anim = allTrails[trailIndex];
 
         anim.Play("coinTrail1", -1, 0);
     }
