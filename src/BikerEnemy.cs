@@ -13,7 +13,7 @@ public class BikerEnemy : MonoBehaviour
 
 	private Transform target;
 	private float engineSTR;
-	private int cd;
+	private int airJumps;
 	private int jumpRNG;
 
 	public Transform groundCheck;
@@ -43,14 +43,14 @@ public class BikerEnemy : MonoBehaviour
 				engine = 10f;
 			
 			if (grounded)
-				cd = 0;
+				airJumps = 0;
 		}
 		if (aggro) {
 			jumpRNG = UnityEngine.Random.Range (0, 100);
-			// Roughly a 1-in-100 chance per physics step; cd caps it at two jumps before the bike
+			// Roughly a 1-in-100 chance per physics step; airJumps caps it at two jumps before the bike
 			// lands again.
-			if (jumpRNG > 98 && cd < 2) {
-				cd++;
+			if (jumpRNG > 98 && airJumps < 2) {
+				airJumps++;
 				bike.AddForce (new Vector2 (0.1f, UnityEngine.Random.Range (2.5f, 4f)), ForceMode2D.Impulse);
 				boost.Emit (1);
 			}
