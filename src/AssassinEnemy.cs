@@ -16,7 +16,7 @@ public class AssassinEnemy : MonoBehaviour
     public ParticleSystem[] boosters;
     public ParticleSystem muzzle;
 
-    private int pipaLoop = 0;
+    private int shotCounter = 0;
     private Vector2 randomOffset;
 
     public CombatTarget combatTarget;
@@ -113,16 +113,16 @@ public class AssassinEnemy : MonoBehaviour
 
             // Next(1, 5) adds 1–4 per step, so a shot comes every 75–300 steps, about 120 on
             // average. fireInput stays true for that one step only.
-            if (pipaLoop < 300)
+            if (shotCounter < 300)
             {
-                pipaLoop += random.Next(1, 5);
+                shotCounter += random.Next(1, 5);
                 pipa.fireInput = false;
             }
 
-            if (pipaLoop >= 300)
+            if (shotCounter >= 300)
             {
                 pipa.fireInput = true;
-                pipaLoop = 0;
+                shotCounter = 0;
                 muzzle.Emit(1);
             }
 
