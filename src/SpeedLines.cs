@@ -29,7 +29,7 @@ public class SpeedLines : MonoBehaviour
         if (car == null)
             return;
 
-        var newDir = (Vector2) car.body.velocity;
+        var newDir = car.body.velocity;
         var angle = Mathf.Atan2(newDir.y, newDir.x) * Mathf.Rad2Deg;
 
         // A factor of 3·deltaTime eases the lines toward the travel direction instead of snapping.
