@@ -116,7 +116,7 @@ public class CalendarUI : MonoBehaviour {
 	/// month.
 	/// </summary>
 	int lastSelectedDay = -999;
-	int lastSelectedDMonthOffset = -999;
+	int lastSelectedMonthOffset = -999;
 
 	void Start()
 	{
@@ -173,7 +173,7 @@ public class CalendarUI : MonoBehaviour {
 		
 		monthOffset = 0;
 		lastSelectedDay = -999;
-		lastSelectedDMonthOffset = -999;
+		lastSelectedMonthOffset = -999;
 		// Clears both the selection and the race manager date so the next reload selects today.
 		RaceManager.singleton.ResetDate();
 		ReloadData();
@@ -190,17 +190,17 @@ public class CalendarUI : MonoBehaviour {
 		if (interactiveContext)
 		{
 			// go back to last selected day, if it has a different month offset, select first day of the month
-			if (monthOffset == lastSelectedDMonthOffset)
+			if (monthOffset == lastSelectedMonthOffset)
 				RaceManager.singleton.SetDate(monthOffset, lastSelectedDay);
 			else
 				RaceManager.singleton.SetDate(monthOffset, -1);
 		}
 
-		int days = RaceManager.singleton.MonthNumberOfDays();
+		int dayCount = RaceManager.singleton.MonthNumberOfDays();
 
 		calendarTitle.text = $"{ RaceManager.singleton.MonthTitle() } { RaceManager.singleton.YearTitle() }";
 
-		this.days = new CalendarDay[days];
+		this.days = new CalendarDay[dayCount];
 
 		RaceMonthData monthData = RaceManager.singleton.MonthRaceData();
 
@@ -219,12 +219,12 @@ public class CalendarUI : MonoBehaviour {
 		if (lastSelectedDay == -999) 
 		{
 			lastSelectedDay = today;
-			lastSelectedDMonthOffset = 0;
+			lastSelectedMonthOffset = 0;
 		}
 
 		DateTime actualToday = RaceManager.singleton.AlwaysTodaysDate();
 
-		foreach (int day in Enumerable.Range(1, days))
+		foreach (int day in Enumerable.Range(1, dayCount))
 		{
 			CalendarDay dayScript = Instantiate(calendarDayPrefab, calendarContainer.transform).GetComponent<CalendarDay>();
 
@@ -239,7 +239,7 @@ public class CalendarUI : MonoBehaviour {
 					bool isToday = todayDate.Month == actualToday.Month && todayDate.Year == actualToday.Year && day == today;
 
 					lastSelectedDay = day;
-					lastSelectedDMonthOffset = monthOffset;
+					lastSelectedMonthOffset = monthOffset;
 
 					RaceManager.singleton.SetDate(monthOffset, day);
 
@@ -262,7 +262,7 @@ public class CalendarUI : MonoBehaviour {
 
 			dayScript.SetDayInfo(day, monthData.RaceDayDataForDay(day).trophy, todayCorrect);
 
-			if (lastSelectedDay == day && lastSelectedDMonthOffset == monthOffset)
+			if (lastSelectedDay == day && lastSelectedMonthOffset == monthOffset)
 			{
 				selectedDay = dayScript;
 				selectedDay.Select(interactiveContext);
@@ -272,7 +272,7 @@ public class CalendarUI : MonoBehaviour {
 
 			// make sure race manager date is back to what we had
 			if (interactiveContext)
-				RaceManager.singleton.SetDate(lastSelectedDMonthOffset, lastSelectedDay);
+				RaceManager.singleton.SetDate(lastSelectedMonthOffset, lastSelectedDay);
 		}
 	}
 
