@@ -113,8 +113,8 @@ public class TrophyProgressOverview : MonoBehaviour {
 		// runs 2s after that.
 		Utils.DelayedBlock(() =>
 		{
-			int trophiePos = toTrophies * spaceBetweenRewards;
-			SetBar(trophiePos, initialBarWidth);
+			int targetBarWidth = toTrophies * spaceBetweenRewards;
+			SetBar(targetBarWidth, initialBarWidth);
 
 			barSound.Play();
 		}, 1.5f);
@@ -137,8 +137,8 @@ public class TrophyProgressOverview : MonoBehaviour {
 		{
 			startPos = true;
 			// Normalized scroll position, e.g. 30 of 120 trophies gives 0.25.
-			float yes = fromTrophies / (float) totalTrophies;
-			scrollRectTween.ScrollHorizontal(yes, 0.1f);
+			float scrollPosition = fromTrophies / (float) totalTrophies;
+			scrollRectTween.ScrollHorizontal(scrollPosition, 0.1f);
 		}
 	}
 
@@ -150,8 +150,8 @@ public class TrophyProgressOverview : MonoBehaviour {
 
 		Utils.DelayedBlock(() =>
 		{
-			float yes = toTrophies * 1f / (totalTrophies * 1f);
-			scrollRectTween.ScrollHorizontal(yes, 1f);
+			float scrollPosition = toTrophies * 1f / (totalTrophies * 1f);
+			scrollRectTween.ScrollHorizontal(scrollPosition, 1f);
 
 			if (nextReward != null) 
 			{
