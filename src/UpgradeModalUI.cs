@@ -38,8 +38,8 @@ public class UpgradeModalUI : MonoBehaviour
         visible = true;
         dimmer.Dim(0.7f);
 
-        int upgradeDif = part.unlockedPart.upgradeLevel;
-        int nextUpgradeLevel = upgradeDif + 1;
+        int upgradeLevel = part.unlockedPart.upgradeLevel;
+        int nextUpgradeLevel = upgradeLevel + 1;
 
         // Price grows with the next level and is doubled for Legendary parts; for example, 100 per
         // level at level 3 costs 300, or 600 if Legendary.
@@ -47,9 +47,9 @@ public class UpgradeModalUI : MonoBehaviour
         junkCost.text = ((int)GameValues.JUNK_PER_UPGRADE_LEVEL * nextUpgradeLevel * (part.partData.rarity != Rarity.Legendary ? 1 : 2)).ToString();
 
         // Each upgrade level adds one point to every stat.
-        int speedBefore = part.partData.stats.speed + upgradeDif;
-        int flipBefore = part.partData.stats.flip + upgradeDif;
-        int armorBefore = part.partData.stats.armor + upgradeDif;
+        int speedBefore = part.partData.stats.speed + upgradeLevel;
+        int flipBefore = part.partData.stats.flip + upgradeLevel;
+        int armorBefore = part.partData.stats.armor + upgradeLevel;
 
         // The format puts "+" on zero and positives and "-" on negatives, so 0 shows as "+0".
         beforeStatLabels[0].text = speedBefore.ToString("+0;-#");
@@ -134,7 +134,7 @@ public class UpgradeModalUI : MonoBehaviour
 
             // Stars with an index below the current level are lit, so level 2 lights stars 0 and
             // 1.
-            star.color = i >= upgradeDif ? deactivateStarColor : activatedStarColor;
+            star.color = i >= upgradeLevel ? deactivateStarColor : activatedStarColor;
         }
 
         for (int i = 0; i < afterStars.Length; i++)
