@@ -118,10 +118,10 @@ public class Dialog : MonoBehaviour {
 	/// Coroutine that ends once the dialog is dismissed; the float parameter is the delay before
 	/// the text appears.
 	/// </summary>
-	public IEnumerator ShowDialog (List<string> dialogText, float dialog = 0f)
+	public IEnumerator ShowDialog (List<string> dialogText, float delay = 0f)
 	{
 		Enable();
-		StartCoroutine( ShowText (dialogText, dialog) );
+		StartCoroutine( ShowText (dialogText, delay) );
 		yield return new WaitUntil( ()=> finished );
 	}
 
