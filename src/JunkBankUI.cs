@@ -80,15 +80,15 @@ public class JunkBankUI : MonoBehaviour
 	{
 		// Spending that would take the balance below zero shakes the counter and changes nothing.
 		if (UserData.Junk - junkAmount < 0) {
-			Vector3 zero = wigglyParent.transform.localPosition;
-			Vector3 pos = zero;
+			Vector3 restPosition = wigglyParent.transform.localPosition;
+			Vector3 pos = restPosition;
 
 			// Shifted 20 units left, then springs back elastically to where it was.
 			pos.x -= 20;
 
 			wigglyParent.transform.localPosition = pos;
 			LeanTween.cancel(wigglyParent);
-			LeanTween.moveLocal(wigglyParent, zero, 0.7f).setEase(LeanTweenType.easeOutElastic);
+			LeanTween.moveLocal(wigglyParent, restPosition, 0.7f).setEase(LeanTweenType.easeOutElastic);
 
 			return false;
 		}
