@@ -33,10 +33,10 @@ public class ClockUI : MonoBehaviour {
         dateTimeTarget = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59);
 
         // The label depends on whether today's race already has a trophy.
-        var alreadFinishedRace = RaceManager.singleton.TrophyToday() != Trophy.None;
+        var alreadyFinishedRace = RaceManager.singleton.TrophyToday() != Trophy.None;
 
         timeDescriptionLabel.text =
-            alreadFinishedRace ? Localisation.StringForKey(LocaleKey.NextRaceInLabel) : Localisation.StringForKey(LocaleKey.ClockTimeLeftToFinish);
+            alreadyFinishedRace ? Localisation.StringForKey(LocaleKey.NextRaceInLabel) : Localisation.StringForKey(LocaleKey.ClockTimeLeftToFinish);
     }
 
     void CockUpdate()
@@ -45,8 +45,8 @@ public class ClockUI : MonoBehaviour {
         {
             // Days are never shown; delta stays under 24 hours because the target is today.
             var delta = (dateTimeTarget - DateTime.UtcNow);
-            var hurs = delta.Hours;
-            var minuts = delta.Minutes;
+            var hours = delta.Hours;
+            var minutes = delta.Minutes;
             var seconds = delta.Seconds;
 
             // Past the target the display freezes and the day changes once.
@@ -56,12 +56,12 @@ public class ClockUI : MonoBehaviour {
                 return;
             }
             
-            // hurs/10 is at most 2, e.g. 23:05:09 gives digits 2,3,0,5,0,9.
-            times[0].sprite = numbers[(int) (hurs / 10)];
-            times[1].sprite = numbers[(int) (hurs % 10)];
+            // hours/10 is at most 2, e.g. 23:05:09 gives digits 2,3,0,5,0,9.
+            times[0].sprite = numbers[(int) (hours / 10)];
+            times[1].sprite = numbers[(int) (hours % 10)];
 
-            times[2].sprite = numbers[(int) (minuts / 10)];
-            times[3].sprite = numbers[(int) (minuts % 10)];
+            times[2].sprite = numbers[(int) (minutes / 10)];
+            times[3].sprite = numbers[(int) (minutes % 10)];
 
             times[4].sprite = numbers[(int) (seconds / 10)];
             times[5].sprite = numbers[(int) (seconds % 10)];
