@@ -57,14 +57,14 @@ public class ClockUI : MonoBehaviour {
             }
             
             // hours/10 is at most 2, e.g. 23:05:09 gives digits 2,3,0,5,0,9.
-            times[0].sprite = numbers[(int) (hours / 10)];
-            times[1].sprite = numbers[(int) (hours % 10)];
+            times[0].sprite = numbers[hours / 10];
+            times[1].sprite = numbers[hours % 10];
 
-            times[2].sprite = numbers[(int) (minutes / 10)];
-            times[3].sprite = numbers[(int) (minutes % 10)];
+            times[2].sprite = numbers[minutes / 10];
+            times[3].sprite = numbers[minutes % 10];
 
-            times[4].sprite = numbers[(int) (seconds / 10)];
-            times[5].sprite = numbers[(int) (seconds % 10)];
+            times[4].sprite = numbers[seconds / 10];
+            times[5].sprite = numbers[seconds % 10];
         }
     }
 
