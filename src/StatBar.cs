@@ -56,7 +56,7 @@ public class StatBar : MonoBehaviour {
 
         // The modifier uses the whole range as its scale, so with total 10 and maxWidth 100 a
         // change of +2 draws 20 units.
-        float normalized = (float)modifier / (float)total * maxWidth;
+        float normalized = (float)modifier / total * maxWidth;
 
         LeanTween.value(gameObject, SetModifierBarWidth, 0f, normalized, 0.5f).setEase(LeanTweenType.easeInOutQuad);
 
@@ -66,7 +66,7 @@ public class StatBar : MonoBehaviour {
     {
         // Shifts points by half the range: with total 10, -5 gives 0, 0 gives 0.5 and 5 gives 1.0
         // before it is scaled by maxWidth.
-        float normalized = Mathf.Min((float)(points + total / 2) / (float)total, 1f);
+        float normalized = Mathf.Min((float)(points + total / 2) / total, 1f);
         LeanTween.color(barFill, normalColor, 0.6f);
 
         normalized *= maxWidth;
