@@ -94,11 +94,11 @@ public class ModalUI : MonoBehaviour
         dimmerPanel.Dim(0f);
     }
 
-    public void SetModalText(String title, String body, String cfr)
+    public void SetModalText(String title, String body, String confirmText)
     {
         modalTitle.text = title;
         modalBody.text = body;
-        confirmLabel.text = cfr;
+        confirmLabel.text = confirmText;
     }
 
     public void Dismissed()
