@@ -31,7 +31,7 @@ public class ModalUI : MonoBehaviour
         get {
             if (Application.isPlaying) {
 				if (!_singleton) {
-					GameObject go = Instantiate(Resources.Load<GameObject>("UI Modal")) as GameObject;
+					GameObject go = Instantiate(Resources.Load<GameObject>("UI Modal"));
 					_singleton = go.GetComponent<ModalUI>();
 				}
                 return _singleton;
