@@ -153,9 +153,9 @@ public class Unlocked
             foreach (var p in Parts.collectionEverything[type])
             {
                 var data = p;
-                var unlockedParts2 = unlockedParts.Where(a => a.id == data.id);
-                var elementAt = unlockedParts2.FirstOrDefault();
-                if (elementAt != null) list.Add(new UnlockedPartData(elementAt, p));
+                var matchingParts = unlockedParts.Where(a => a.id == data.id);
+                var unlockedPart = matchingParts.FirstOrDefault();
+                if (unlockedPart != null) list.Add(new UnlockedPartData(unlockedPart, p));
             }
         }
 
