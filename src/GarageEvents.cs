@@ -137,10 +137,9 @@ public class GarageEvents : MonoBehaviour
     /// </summary>
     void RefreshNewPartBadges()
     {
-        const bool val = true;
         for (var i = 0; i < notificationIconsPartTypeOrder.Length; i++)
         {
-            notificationIconsPartTypeOrder[i].enabled = UserData.Unlocked.newPartNotification.ContainsKey((PartType)(i + 1)) && UserData.Unlocked.newPartNotification[(PartType) (i + 1)] == val;
+            notificationIconsPartTypeOrder[i].enabled = UserData.Unlocked.newPartNotification.ContainsKey((PartType)(i + 1)) && UserData.Unlocked.newPartNotification[(PartType) (i + 1)];
         }
     }
 
