@@ -108,7 +108,7 @@ public class CheckPointUI : MonoBehaviour
 		}
 
 		checkPointTitle.text = string.Format(Localisation.StringForKey(LocaleKey.CheckpointTitle),
-			checkPointNumber, !Game.singleton.tutorial ? (int)GameValues.CHECKPOINT_COUNT : 1);
+			checkPointNumber, !Game.singleton.tutorial ? (int)GameValues.CHECKPOINT_COUNT : (int)GameValues.TUTORIAL_CHECKPOINT_COUNT);
 
 		stopwatchText.text = Utils.FormatFloatToTime(Game.singleton.time);
 
