@@ -89,14 +89,14 @@ public class PhotoModeUI : MonoBehaviour
         
         UpdateCurrentRect();
 
-        Vector3 c = photoModeParent.transform.position;
+        Vector3 position = photoModeParent.transform.position;
         // The pinch delta is divided by dpi, so the zoom speed is the same on screens of any
         // density.
-        c.z = c.z + gesture.deltaPinch / dpi;
+        position.z = position.z + gesture.deltaPinch / dpi;
 
-        c = ClampPosition(c);
+        position = ClampPosition(position);
 
-        photoModeParent.transform.position = c;
+        photoModeParent.transform.position = position;
 
     }
 
@@ -108,15 +108,15 @@ public class PhotoModeUI : MonoBehaviour
 
 		UpdateCurrentRect();
         
-        Vector3 c = photoModeParent.transform.position;
-        Vector3 m = gesture.deltaPosition / dpi;
+        Vector3 position = photoModeParent.transform.position;
+        Vector3 move = gesture.deltaPosition / dpi;
 
         // take into account the rotation
-        m = c - photoModeParent.transform.rotation * m;
-        c = m;
+        move = position - photoModeParent.transform.rotation * move;
+        position = move;
 
-        c = ClampPosition(c);
-        photoModeParent.transform.position = c;
+        position = ClampPosition(position);
+        photoModeParent.transform.position = position;
 
     }
 
@@ -129,9 +129,9 @@ public class PhotoModeUI : MonoBehaviour
         UpdateCurrentRect();
 
         // rotate with two-finger gesture
-        Vector3 c = photoModeParent.transform.rotation.eulerAngles;
-        c.z -= gesture.twistAngle;
-        photoModeParent.transform.eulerAngles = c;
+        Vector3 angles = photoModeParent.transform.rotation.eulerAngles;
+        angles.z -= gesture.twistAngle;
+        photoModeParent.transform.eulerAngles = angles;
 
     }
 
