@@ -112,8 +112,7 @@ public class PhotoModeUI : MonoBehaviour
         Vector3 move = gesture.deltaPosition / dpi;
 
         // take into account the rotation
-        move = position - photoModeParent.transform.rotation * move;
-        position = move;
+        position = position - photoModeParent.transform.rotation * move;
 
         position = ClampPosition(position);
         photoModeParent.transform.position = position;
