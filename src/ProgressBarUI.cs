@@ -74,14 +74,14 @@ public class ProgressBarUI : MonoBehaviour
             
             // Difference in milliseconds: at 42.5 s against a 40 000 ms split the result is +2
             // 500, which shows red as "+" plus the formatted 2.5 s.
-            var targetSplit = (long)(Game.singleton.time * 1000f) - raceDayData.splitTimes[checkpointIndex - 1];
-            var isNegative = targetSplit < 0;
+            var splitDifference = (long)(Game.singleton.time * 1000f) - raceDayData.splitTimes[checkpointIndex - 1];
+            var isNegative = splitDifference < 0;
 
             timeSplitPopup.color = isNegative ? 
                 GameValues.STAT_POSITIVE_COLOR : 
                 GameValues.STAT_NEGATIVE_COLOR;
             
-            timeSplitPopup.text = (isNegative ? "-" : "+") + Utils.FormatFloatToTime(Mathf.Abs(targetSplit) / 1000f);
+            timeSplitPopup.text = (isNegative ? "-" : "+") + Utils.FormatFloatToTime(Mathf.Abs(splitDifference) / 1000f);
             
             timeSplitTween.startTween();
         }
