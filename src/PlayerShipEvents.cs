@@ -109,9 +109,9 @@ public class PlayerShipEvents : BaseBehavior
 
 		// The upper bound is passed as values.Length, which suggests the range is exclusive of it;
 		// every enum value needs an entry in planetMaterials, or the lookup throws.
-		TrackEnvironment e = (TrackEnvironment)values.GetValue(rondom.RangeNoIndexKnowWhatYouAreDoing(0, values.Length));
+		TrackEnvironment environment = (TrackEnvironment)values.GetValue(rondom.RangeNoIndexKnowWhatYouAreDoing(0, values.Length));
 
-		bigPlanetRenderer.sharedMaterial = planetMaterials[e];
+		bigPlanetRenderer.sharedMaterial = planetMaterials[environment];
 
 		UnityDeeplinks.singleton.Boo();
     }
