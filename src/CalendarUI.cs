@@ -228,10 +228,10 @@ public class CalendarUI : MonoBehaviour {
 		{
 			CalendarDay dayScript = Instantiate(calendarDayPrefab, calendarContainer.transform).GetComponent<CalendarDay>();
 
-			// this date is correct
-			bool todayCorrect = !(todayDate.Month == actualToday.Month && todayDate.Year == actualToday.Year && day > actualToday.Day);
+			// the day is not after today
+			bool notInFuture = !(todayDate.Month == actualToday.Month && todayDate.Year == actualToday.Year && day > actualToday.Day);
 
-			if (todayCorrect && this.interactiveContext) 
+			if (notInFuture && this.interactiveContext) 
 			{
 				dayScript.button.onClick.RemoveAllListeners();
 				dayScript.button.onClick.AddListener(() => 
@@ -260,7 +260,7 @@ public class CalendarUI : MonoBehaviour {
 			if (interactiveContext && monthOffset < 0)
 				today = -1;
 
-			dayScript.SetDayInfo(day, monthData.RaceDayDataForDay(day).trophy, todayCorrect);
+			dayScript.SetDayInfo(day, monthData.RaceDayDataForDay(day).trophy, notInFuture);
 
 			if (lastSelectedDay == day && lastSelectedMonthOffset == monthOffset)
 			{
