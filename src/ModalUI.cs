@@ -31,7 +31,7 @@ public class ModalUI : MonoBehaviour
         get {
             if (Application.isPlaying) {
 				if (!_singleton) {
-					GameObject go = Instantiate(Resources.Load<GameObject>("UI Modal")) as GameObject;
+					GameObject go = Instantiate(Resources.Load<GameObject>("UI Modal"));
 					_singleton = go.GetComponent<ModalUI>();
 				}
                 return _singleton;
@@ -94,11 +94,11 @@ public class ModalUI : MonoBehaviour
         dimmerPanel.Dim(0f);
     }
 
-    public void SetModalText(String title, String body, String cfr)
+    public void SetModalText(String title, String body, String confirmText)
     {
         modalTitle.text = title;
         modalBody.text = body;
-        confirmLabel.text = cfr;
+        confirmLabel.text = confirmText;
     }
 
     public void Dismissed()
