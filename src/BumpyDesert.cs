@@ -38,7 +38,7 @@ public class BumpyDesert:GeneratedTrack{
 
 		// Every later placement casts rays against the built ground, so the track must exist
 		// before any raycast here.
-		BuildMainTrack(points, secondTraversable:5f);
+		BuildMainTrack(points, controlPointDistance:5f);
 
 		if(environment == TrackEnvironment.Desert){
 			GameObject sand = pooledResource(Resource.SandTransitionTile);

@@ -47,7 +47,7 @@ public class CheckpointTrack : GeneratedTrack{
 		Vector2 point = startPathPoint.position;
 		point.x += l;
 		points.Add(point);
-		BuildMainTrack(points, secondTraversable:10f);
+		BuildMainTrack(points, controlPointDistance:10f);
 		checkpoint = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Checkpoint)).GetComponent<Checkpoint>();
 		// The checkpoint sits halfway along the 45 unit flat, at 22.5 units from the start.
 		point.x -= l/2f;

@@ -25,7 +25,7 @@ public class EntryTrack : GeneratedTrack
 		point.x += 30;
 		points.Add(point);
 
-		BuildMainTrack(points, secondTraversable:10f);
+		BuildMainTrack(points, controlPointDistance:10f);
 
 		if(environment == TrackEnvironment.Desert){
 			var decoGrave2 = pooledResource(Resource.SandPlant);

@@ -119,14 +119,14 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     }
 
     /// <summary>
-    /// Turns bare points into path points with flat tangents of ±secondTraversable. With 10, a
+    /// Turns bare points into path points with flat tangents of ±controlPointDistance. With 10, a
     /// point at (5,2) gets in (-10,0) and out (10,0).
     /// </summary>
-    public void BuildMainTrack(List<Vector2> trackPoints, float secondTraversable = 10) {
+    public void BuildMainTrack(List<Vector2> trackPoints, float controlPointDistance = 10) {
         List<PathPoint> pathPoints = new List<PathPoint>();
         foreach (var p in trackPoints)
         {
-            pathPoints.Add(new PathPoint(p,new Vector2(-secondTraversable,0),new Vector2(secondTraversable,0)));
+            pathPoints.Add(new PathPoint(p,new Vector2(-controlPointDistance,0),new Vector2(controlPointDistance,0)));
         }
         BuildMainTrack(pathPoints);
     }
@@ -474,10 +474,10 @@ public class GeneratedTrack : FullInspector.BaseBehavior
         int spawnSpotIndex = 0;
         for(var i=0;i<interactiveSpawnSpots.Count;++i){
             var hit = interactiveSpawnSpots[i];
-            float distC = Mathf.Abs(hit.point.x - positionX);
-            if (distC < minDist)
+            float distance = Mathf.Abs(hit.point.x - positionX);
+            if (distance < minDist)
             {
-                minDist = distC;
+                minDist = distance;
                 spawnSpotIndex = i;
             }
         }

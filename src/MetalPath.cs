@@ -40,7 +40,7 @@ public class MetalPath : GeneratedTrack {
 		point.y += gapDepth;
 		points.Add(point);
 
-		BuildMainTrack(points, secondTraversable:10f);
+		BuildMainTrack(points, controlPointDistance:10f);
 
 		float totalGapLength = (point.x - startPathPoint.position.x);
 		var gaps = new List<FloatPair>();
