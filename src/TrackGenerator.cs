@@ -84,11 +84,11 @@ public class TrackGenerator : MonoBehaviour
         playerCar.body.transform.position = playerStartTransform.position;
         currentMinX = trackStartPosition.x;
         // The second piece starts at the first one's end point, so the pieces join with no gap.
-        var a = NextGeneratedTrack(new PathPoint(trackStartPosition), parent);
-        activeGeneratedTracks.Add(a);
-        var b = NextGeneratedTrack(a.endPoint, parent);
+        var firstTrack = NextGeneratedTrack(new PathPoint(trackStartPosition), parent);
+        activeGeneratedTracks.Add(firstTrack);
+        var secondTrack = NextGeneratedTrack(firstTrack.endPoint, parent);
         
-        activeGeneratedTracks.Add(b);
+        activeGeneratedTracks.Add(secondTrack);
     }
     
     public virtual void Update()
@@ -118,10 +118,10 @@ public class TrackGenerator : MonoBehaviour
         // behind the player or crashed improves it by one. Example: remaining 2 and 3 cars gives
         // 6, and two cars passed gives 4.
         _highestPosition = racersPool.remaining + 1 + raceCars.Count();
-        foreach (var u in raceCars)
+        foreach (var raceCar in raceCars)
         {
-            var thisx = playerCar.position.x;
-            if (thisx>u.car.position.x || u.car.combatTarget.crashed)
+            var playerX = playerCar.position.x;
+            if (playerX>raceCar.car.position.x || raceCar.car.combatTarget.crashed)
             {
                 _highestPosition--;
             }
@@ -132,21 +132,21 @@ public class TrackGenerator : MonoBehaviour
 
     public virtual GeneratedTrack NextGeneratedTrack(PathPoint startPoint, GameObject parent = null)
     {
-        var a = NextTrackPart();
-        a.gameObject.name += " " + tracksGenerated;
+        var track = NextTrackPart();
+        track.gameObject.name += " " + tracksGenerated;
         tracksGenerated++;
         // The piece's own seed comes from the shared rng, so the order of generation fixes the
         // layout.
-        a.Generate(rng.Range(0, int.MaxValue), startPoint, trackEnvironment);
+        track.Generate(rng.Range(0, int.MaxValue), startPoint, trackEnvironment);
         
         if (parent != null)
         {
-            a.transform.parent = parent.transform;
+            track.transform.parent = parent.transform;
         }
         
         // Track progress is measured by the end x of the newest piece.
-        currentMaxX = a.endPoint.position.x;
-        return a;
+        currentMaxX = track.endPoint.position.x;
+        return track;
     }
 
     public virtual GeneratedTrack NextTrackPart()
