@@ -32,10 +32,10 @@ public class GameTrackGenerator : TrackGenerator
         UserData.ResetCache();
         obstaclePositions.Clear();
         
-        var e = Enum.GetValues(typeof(TrackEnvironment));
+        var environments = Enum.GetValues(typeof(TrackEnvironment));
         // The environment is drawn from the rng before anything else, so the seed decides it. Draw
         // order must stay fixed for seeds to give the same track.
-        trackEnvironment = (TrackEnvironment)e.GetValue(rng.RangeNoIndexKnowWhatYouAreDoing(0,e.Length));
+        trackEnvironment = (TrackEnvironment)environments.GetValue(rng.RangeNoIndexKnowWhatYouAreDoing(0,environments.Length));
         
         PoolSystem.ResetBasePrefabs(trackEnvironment);
         // Both seeds are drawn even when not playing, so the rng sequence does not depend on play
@@ -235,20 +235,20 @@ public class GameTrackGenerator : TrackGenerator
         base.Update();
         bool warning = false;
         // Iterates over a copy because entries are removed inside the loop.
-        foreach(var u in obstaclePositions.ToArray() )
+        foreach(var obstacleX in obstaclePositions.ToArray() )
         {
             // The warning shows only inside the window of OBSTACLE_WARNING_DISTANCE before an
             // obstacle.
-            if(playerCar.position.x > u - GameValues.OBSTACLE_WARNING_DISTANCE)
+            if(playerCar.position.x > obstacleX - GameValues.OBSTACLE_WARNING_DISTANCE)
             {
-                if (playerCar.position.x < u)
+                if (playerCar.position.x < obstacleX)
                 { 
                     warning = true;
                 }
             }
-            if (playerCar.position.x > u)
+            if (playerCar.position.x > obstacleX)
             {
-                obstaclePositions.Remove(u);
+                obstaclePositions.Remove(obstacleX);
             }
         }
         if (warning)
@@ -326,10 +326,10 @@ public class GameTrackGenerator : TrackGenerator
         {
             // The checkpoint targets are at fractions 1/(n+1) through n/(n+1), mapped through
             // checkpointCurve and scaled by TRACK_SIZE.
-            var m = 1f / (GameValues.CHECKPOINT_COUNT + 1f);
-            var w = m * (checkpointIndex + 1);
-            var ecx = Mathf.Floor(checkpointCurve.Evaluate(w) * (int)GameValues.TRACK_SIZE);
-            if (Mathf.FloorToInt(currentMaxX) > ecx)
+            var spacing = 1f / (GameValues.CHECKPOINT_COUNT + 1f);
+            var fraction = spacing * (checkpointIndex + 1);
+            var checkpointX = Mathf.Floor(checkpointCurve.Evaluate(fraction) * (int)GameValues.TRACK_SIZE);
+            if (Mathf.FloorToInt(currentMaxX) > checkpointX)
             {
                 checkpointIndex++;
                 return TrackPart.CheckPoint;
@@ -350,10 +350,10 @@ public class GameTrackGenerator : TrackGenerator
 
     public override GeneratedTrack NextGeneratedTrack(PathPoint startPoint, GameObject parent = null)
     {
-        var a = base.NextGeneratedTrack(startPoint, parent);
+        var track = base.NextGeneratedTrack(startPoint, parent);
         // Tells the pool where the picked part begins, which sets its priority and spacing.
-        trackPartPool.HandledEntry(Mathf.FloorToInt(a.startPathPoint.position.x));
-        return a;
+        trackPartPool.HandledEntry(Mathf.FloorToInt(track.startPathPoint.position.x));
+        return track;
     }
 
     public override void EnteredCheckpointZone()
