@@ -101,11 +101,11 @@ public class BumpyDesert:GeneratedTrack{
 		if(difficulty > 0.2f && angle >= 0 && angle <= 60){ settings = settings.SetFlags(Interactive.JumpObstacle); }
 		
 		if(count - index > 15){ settings = settings.SetFlags(Interactive.CoinsAlongTrack); }
-		var i = interactivePool.PickEntry(point.x, settings);
+		var pick = interactivePool.PickEntry(point.x, settings);
 		// Nothing is placed and nothing is reported to the pool when no entry was picked.
-		if(i == Interactive.None){ return; }
+		if(pick == Interactive.None){ return; }
 		
-		interactivePool.HandledEntry(HandleInteractive(i, point));
+		interactivePool.HandledEntry(HandleInteractive(pick, point));
 	}
 	public override int HandleInteractive(Interactive interactive, IntVector2 position){
 		switch(interactive){

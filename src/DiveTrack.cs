@@ -88,10 +88,10 @@ public class DiveTrack : GeneratedTrack {
 		if(difficulty > 0.2f && angle >= 0 && angle <= 60){ settings = settings.SetFlags(Interactive.JumpObstacle); }
 		
 		if(count - index > 15){ settings = settings.SetFlags(Interactive.CoinsAlongTrack); }
-		var i = interactivePool.PickEntry(point.x, settings);
-		if(i == Interactive.None){ return; }
+		var pick = interactivePool.PickEntry(point.x, settings);
+		if(pick == Interactive.None){ return; }
 		
-		interactivePool.HandledEntry(HandleInteractive(i, point));
+		interactivePool.HandledEntry(HandleInteractive(pick, point));
 	}
 	public override int HandleInteractive(Interactive interactive, IntVector2 position){
 		switch(interactive){

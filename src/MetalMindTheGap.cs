@@ -89,9 +89,9 @@ public class MetalMindTheGap : GeneratedTrack {
 	public override void IterateInteractiveHit(int index, int count, RaycastHit2D hit) {
 		var settings = Interactive.EnemyToShoot;
 		var point = hit.point.intVector();
-		var i = interactivePool.PickEntry(point.x, settings);
-		if(i == Interactive.None){ return; }
+		var pick = interactivePool.PickEntry(point.x, settings);
+		if(pick == Interactive.None){ return; }
 		
-		interactivePool.HandledEntry(HandleInteractive(i, point));
+		interactivePool.HandledEntry(HandleInteractive(pick, point));
 	}
 }

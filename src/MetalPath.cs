@@ -112,10 +112,10 @@ public class MetalPath : GeneratedTrack {
 
 		var point = hit.point.intVector();
 		var x = point.x;
-		var i = interactivePool.PickEntry(x, settings);
-		if(i != Interactive.None){
-			var obj = HandleInteractive(i, point);
-			interactivePool.HandledEntry(obj);
+		var pick = interactivePool.PickEntry(x, settings);
+		if(pick != Interactive.None){
+			var handledX = HandleInteractive(pick, point);
+			interactivePool.HandledEntry(handledX);
 		}
 	}
 }

@@ -34,14 +34,14 @@ public class RampGeneratedTrack : GeneratedTrack {
 		gapBlock.transform.localScale = new Vector3(length, 0.4f, 1);
 		var assigned = interactivePool.PickEntry(Mathf.FloorToInt(blockCenter.x), Interactive.CoinsToJumpTo);
 		if(assigned != Interactive.None){
-			var i = 0;
+			var handledX = 0;
 			if(!RandomExtensions.IsTrueWithProbability(random, 0.5)){
 				// The coins sit 16 units above the gap, high enough to be reached by the jump.
-				i = AddCoinsAsGrid(blockCenter + Vector2.up*16, 6, 5);
+				handledX = AddCoinsAsGrid(blockCenter + Vector2.up*16, 6, 5);
 			}else{
-				i = AddCoinsInShape(blockCenter + Vector2.up*16, "..cc..\n.cccc.\ncccccc\ncccccc\n.cccc.\n..cc..\n");
+				handledX = AddCoinsInShape(blockCenter + Vector2.up*16, "..cc..\n.cccc.\ncccccc\ncccccc\n.cccc.\n..cc..\n");
 			}
-			interactivePool.HandledEntry(i);
+			interactivePool.HandledEntry(handledX);
 		}
 
 		var start2 = point;
@@ -125,10 +125,10 @@ public class RampGeneratedTrack : GeneratedTrack {
 			settings = settings.SetFlags(Interactive.EnemyToShoot);
 		}
 		
-		var i = interactivePool.PickEntry(x, settings);
-		if(i == Interactive.None){ return; }
+		var pick = interactivePool.PickEntry(x, settings);
+		if(pick == Interactive.None){ return; }
 		
-		interactivePool.HandledEntry(HandleInteractive(i, point));
+		interactivePool.HandledEntry(HandleInteractive(pick, point));
 	}
 
 	public override int HandleInteractive(Interactive interactive, IntVector2 position){
