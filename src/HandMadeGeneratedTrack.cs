@@ -77,7 +77,6 @@ public class HandMadeGeneratedTrack : GeneratedTrack
     /// Returns x itself, so the cooldown counts from this point alone.
     /// </summary>
     int HandleEntry(SpawnSpot spawnSpot, Interactive interactive, int x){
-        int end = x;
         switch (interactive)
         {
             case Interactive.EnemyToShoot:
@@ -105,7 +104,7 @@ public class HandMadeGeneratedTrack : GeneratedTrack
                 AddRock(spawnSpot.position + (Vector2)transform.position, spawnSpot.normal);
                 break;
         }
-        return end;
+        return x;
     }
 
 

@@ -132,8 +132,6 @@ public class RampGeneratedTrack : GeneratedTrack {
 	}
 
 	public override int HandleInteractive(Interactive interactive, IntVector2 position){
-		var obj = base.HandleInteractive(interactive, position);
-
-		return obj;
+		return base.HandleInteractive(interactive, position);
 	}
 }
