@@ -58,12 +58,12 @@ public class HandMadeGeneratedTrack : GeneratedTrack
         {
             foreach (var decoration in decorationSpawns)
             {
-                var gameObject = pooledResource(decoration.type);
+                var decorationObject = pooledResource(decoration.type);
                 var decos = decoration.hitPoints.Values.ToArray();
                 var spawn = decos[random.Next(0, decos.Length)];
                 Vector3 pos = spawn.position + (Vector2)transform.position;
                 pos.z = 0;
-                gameObject.transform.position = pos;
+                decorationObject.transform.position = pos;
             }
         }
 
@@ -87,13 +87,13 @@ public class HandMadeGeneratedTrack : GeneratedTrack
                 break;
             case Interactive.CoinsAlongTrack:
                 var spawnSpotList = interactiveSpawns[(int)interactive];
-                foreach (var i in spawnSpotList)
+                foreach (var coinSpawn in spawnSpotList)
                 {
-                    if (i.hitPoints.ContainsKey(x))
+                    if (coinSpawn.hitPoints.ContainsKey(x))
                     {
-                        var spawn = i.hitPoints[x];
-                        var array = i.hitPoints.Values.ToArray();
-                        AddCoins(System.Array.IndexOf(array, spawn), array, random.Next(10, 15));
+                        var spawn = coinSpawn.hitPoints[x];
+                        var spawnSpots = coinSpawn.hitPoints.Values.ToArray();
+                        AddCoins(System.Array.IndexOf(spawnSpots, spawn), spawnSpots, random.Next(10, 15));
                     }
                 }
                 break;
