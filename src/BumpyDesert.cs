@@ -45,42 +45,42 @@ public class BumpyDesert:GeneratedTrack{
 			sand.transform.position = startPathPoint.position + new Vector2(0, 0.27f);
 		}
 
-		GameObject item = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Flag));
+		GameObject flag = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Flag));
 		// System.Random.Next has an exclusive upper bound, so this picks one of points 4 to 7.
-		Vector2 flagOn = points[random.Next(4,8)];
+		Vector2 flagPoint = points[random.Next(4,8)];
 		// Casting down from TRACK_MAX_Y finds the ground surface below that x, wherever the curve
 		// ended up.
-		RaycastHit2D hit = Physics2D.Raycast(new Vector2(flagOn.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		item.transform.position = hit.point + new Vector2(0,0);
+		RaycastHit2D flagHit = Physics2D.Raycast(new Vector2(flagPoint.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		flag.transform.position = flagHit.point + new Vector2(0,0);
 
-		GameObject item2 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		Vector2 flagOn2 = points.First();
-		RaycastHit2D hit2 = Physics2D.Raycast(new Vector2(flagOn2.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		item2.transform.position = hit2.point + new Vector2(0, 3);
+		GameObject startRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 startRockPoint = points.First();
+		RaycastHit2D startRockHit = Physics2D.Raycast(new Vector2(startRockPoint.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		startRock.transform.position = startRockHit.point + new Vector2(0, 3);
 
-		GameObject item5 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		Vector2 flagOn5 = points[random.Next(2,5)];
-		RaycastHit2D hit5 = Physics2D.Raycast(new Vector2(flagOn5.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		item5.transform.position = hit5.point + new Vector2(0, 2);
+		GameObject nearRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 nearRockPoint = points[random.Next(2,5)];
+		RaycastHit2D nearRockHit = Physics2D.Raycast(new Vector2(nearRockPoint.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		nearRock.transform.position = nearRockHit.point + new Vector2(0, 2);
 		float scale = RandomExtensions.NextFloat(random, 2, 5);
 		// The Jungle rock always gets scale 2 instead of the random 2 to 5; the random draw still
 		// runs, so the seeded sequence stays the same.
 		if(environment == TrackEnvironment.Jungle){ scale = 2f; }
-		item5.transform.localScale = new Vector3(scale, scale, scale);
+		nearRock.transform.localScale = new Vector3(scale, scale, scale);
 
-		GameObject item6 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		Vector2 flagOn6 = points[random.Next(5,9)];
-		RaycastHit2D hit6 = Physics2D.Raycast(new Vector2(flagOn6.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		item6.transform.position = hit6.point + new Vector2(0, 2);
+		GameObject farRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		Vector2 farRockPoint = points[random.Next(5,9)];
+		RaycastHit2D farRockHit = Physics2D.Raycast(new Vector2(farRockPoint.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		farRock.transform.position = farRockHit.point + new Vector2(0, 2);
 		scale = RandomExtensions.NextFloat(random, 3, 4);
 		if(environment == TrackEnvironment.Jungle){ scale = 2f; }
-		item6.transform.localScale = new Vector3(scale, scale, scale);
+		farRock.transform.localScale = new Vector3(scale, scale, scale);
 
-		GameObject item7 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Deco2));
+		GameObject deco = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Deco2));
 		// Picks one of points 1 to 10, placed 3 units below the ground surface.
-		Vector2 flagOn7 = points[random.Next(1,11)];
-		RaycastHit2D hit7 = Physics2D.Raycast(new Vector2(flagOn7.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		item7.transform.position = hit7.point + new Vector2(0, -3);
+		Vector2 decoPoint = points[random.Next(1,11)];
+		RaycastHit2D decoHit = Physics2D.Raycast(new Vector2(decoPoint.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		deco.transform.position = decoHit.point + new Vector2(0, -3);
 	}
 
 	public override PathSpriteType PathType(){
