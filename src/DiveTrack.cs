@@ -35,36 +35,36 @@ public class DiveTrack : GeneratedTrack {
 		PathSprite path = pooledTerrain(GeneralTerrainType.MetalPathTrack);
 		// The walkway platform can be passed from below and landed on from above.
 		path.GetComponent<PlatformEffector2D>().enabled = true;
-		List<PathPoint> points3 = new List<PathPoint>();
+		List<PathPoint> walkwayPoints = new List<PathPoint>();
 		// The walkway starts 4 units above the dip at pathPeak, then takes two random steps of 9
 		// units forward and -2 to 4 units up, then one more of 9 units.
 		pathPeak.y += depth*0.4f;
-		points3.Add(new PathPoint(pathPeak));
+		walkwayPoints.Add(new PathPoint(pathPeak));
 		int amount = 2;
 		for(int i = 0; i < amount; i++){
 			pathPeak.x  += dist*0.3f;
 			pathPeak.y += RandomExtensions.NextFloat(random, -2, 4);
-			points3.Add(new PathPoint(pathPeak,new Vector2(-2, 0), new Vector2(2, 0)));
+			walkwayPoints.Add(new PathPoint(pathPeak,new Vector2(-2, 0), new Vector2(2, 0)));
 		}
 		pathPeak.x  += dist*0.3f;
-		points3.Add(new PathPoint(pathPeak, new Vector2(0, 0), new Vector2(0, 0)));
+		walkwayPoints.Add(new PathPoint(pathPeak, new Vector2(0, 0), new Vector2(0, 0)));
 		// The walkway is closed downward 30 units and back to the start x, giving the mesh a solid
 		// body.
 		pathPeak.y -= depth*3f;
 
 
-		var rock3 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		rock3.transform.position = pathPeak;
+		var rightRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		rightRock.transform.position = pathPeak;
 
-		points3.Add(new PathPoint(pathPeak));
+		walkwayPoints.Add(new PathPoint(pathPeak));
 		pathPeak.x -= dist*0.3f*(amount+1);
 
-		var rock4 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		rock4.transform.position = pathPeak;
+		var leftRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		leftRock.transform.position = pathPeak;
 
-		points3.Add(new PathPoint(pathPeak));
+		walkwayPoints.Add(new PathPoint(pathPeak));
 
-		path.points = points3;
+		path.points = walkwayPoints;
 		path.RebuildMesh();
 
 		var plant5 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Plant));
