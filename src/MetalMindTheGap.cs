@@ -7,38 +7,38 @@ using UnityEngine;
 public class MetalMindTheGap : GeneratedTrack {
 	public override void Generate(){
 		base.Generate();
-		var height = 15f;
+		var stepLength = 15f;
 		// Each drop is 5 to 7 units.
-		var offset1 = random.Next(5,8);
+		var dropDepth = random.Next(5,8);
 		var point = startPathPoint.position;
 
-		GameObject item = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		item.transform.position = point;
+		GameObject startRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		startRock.transform.position = point;
 
 		List<Vector2> points = new List<Vector2>();
-		point.x += height;
+		point.x += stepLength;
 		points.Add(point);
 		var first = point;
-		point.x += height;
-		point.y -= offset1;
+		point.x += stepLength;
+		point.y -= dropDepth;
 		points.Add(point);
-		point.x += height*1.3f;
+		point.x += stepLength*1.3f;
 		points.Add(point);
 
 		var second = point;
 		float diff = difficulty;
 		if(diff > 0.5f){
-			point.y -= offset1;
-			point.x += height;
+			point.y -= dropDepth;
+			point.x += stepLength;
 			points.Add(point);
-			point.x += height*1.3f;
+			point.x += stepLength*1.3f;
 			points.Add(point);
 		}
 		
 		BuildMainTrack(points);
 
-		GameObject item2 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
-		item2.transform.position = point;
+		GameObject endRock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		endRock.transform.position = point;
 
 		var rock2 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
 		rock2.transform.position = RandomDecorativeSpawnSpot().position;
@@ -51,33 +51,33 @@ public class MetalMindTheGap : GeneratedTrack {
 		// Platform effector off, so this block is solid from every side.
 		path.GetComponent<PlatformEffector2D>().enabled = false;
 
-		List<PathPoint> points2 = new List<PathPoint>();
-		// Block under the first drop: 15 units long, 0.5 below the edge, offset1 deep.
+		List<PathPoint> blockPoints = new List<PathPoint>();
+		// Block under the first drop: 15 units long, 0.5 below the edge, dropDepth deep.
 		first.y -= 0.5f;
-		points2.Add(new PathPoint(first));
-		first.x += height;
-		points2.Add(new PathPoint(first));
-		first.y -= offset1;
-		points2.Add(new PathPoint(first));
-		first.x -= height;
-		points2.Add(new PathPoint(first));
-		path.points = points2;
+		blockPoints.Add(new PathPoint(first));
+		first.x += stepLength;
+		blockPoints.Add(new PathPoint(first));
+		first.y -= dropDepth;
+		blockPoints.Add(new PathPoint(first));
+		first.x -= stepLength;
+		blockPoints.Add(new PathPoint(first));
+		path.points = blockPoints;
 		path.RebuildMesh();
 
 		if(diff > 0.5f){
 			path = pooledTerrain(GeneralTerrainType.MetalPathTrack);
 			path.GetComponent<PlatformEffector2D>().enabled = false;
 
-			points2 = new List<PathPoint>();
+			blockPoints = new List<PathPoint>();
 			second.y -= 0.5f;
-			points2.Add(new PathPoint(second));
-			second.x += height;
-			points2.Add(new PathPoint(second));
-			second.y -= offset1;
-			points2.Add(new PathPoint(second));
-			second.x -= height;
-			points2.Add(new PathPoint(second));
-			path.points = points2;
+			blockPoints.Add(new PathPoint(second));
+			second.x += stepLength;
+			blockPoints.Add(new PathPoint(second));
+			second.y -= dropDepth;
+			blockPoints.Add(new PathPoint(second));
+			second.x -= stepLength;
+			blockPoints.Add(new PathPoint(second));
+			path.points = blockPoints;
 			path.RebuildMesh();
 		}
 	}
