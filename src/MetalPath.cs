@@ -47,16 +47,16 @@ public class MetalPath : GeneratedTrack {
 		for(int i = 1; i < gapAmount+1; i++){
 			// Gaps sit evenly along the span; with 2 gaps over 50 units they start at 16.7 and
 			// 33.3 units.
-			var treshold = totalGapLength/(gapAmount+1)*i;
-			gaps.Add(new FloatPair(treshold + startPathPoint.position.x, RandomExtensions.NextFloat(random, 5, 10)));
+			var gapOffset = totalGapLength/(gapAmount+1)*i;
+			gaps.Add(new FloatPair(gapOffset + startPathPoint.position.x, RandomExtensions.NextFloat(random, 5, 10)));
 		}
 		
 		for(int i = 0; i < gapAmount+1; i++){
 			PathSprite path = pooledTerrain(GeneralTerrainType.MetalPathTrack);
 			path.GetComponent<PlatformEffector2D>().enabled = true;
 
-			List<PathPoint> points3 = new List<PathPoint>();
-			points3.Add(new PathPoint(firstPath));
+			List<PathPoint> piecePoints = new List<PathPoint>();
+			piecePoints.Add(new PathPoint(firstPath));
 
 			if(gapAmount == 0){
 				firstPath.x += totalGapLength;
@@ -67,21 +67,21 @@ public class MetalPath : GeneratedTrack {
 				firstPath.x = endPoint.position.x;
 			}
 			
-			points3.Add(new PathPoint(firstPath));
+			piecePoints.Add(new PathPoint(firstPath));
 
-			var save = firstPath;
+			var pieceTopEnd = firstPath;
 
 			firstPath.y -= gapDepth;
-			points3.Add(new PathPoint(firstPath));
+			piecePoints.Add(new PathPoint(firstPath));
 			// Each piece is closed downward by gapDepth back to its start x to form a body.
-			firstPath.x = points3[0].position.x;
-			points3.Add(new PathPoint(firstPath));
+			firstPath.x = piecePoints[0].position.x;
+			piecePoints.Add(new PathPoint(firstPath));
 
-			path.points = points3;
+			path.points = piecePoints;
 			path.RebuildMesh();
 
 			// Restoring the top edge makes the next piece begin after the gap length.
-			firstPath = save;
+			firstPath = pieceTopEnd;
 
 			
 			if(i < gapAmount){
@@ -102,9 +102,9 @@ public class MetalPath : GeneratedTrack {
 			}
 		}
 
-		var rock1 = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
+		var rock = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.RockFormation));
 		RaycastHit2D hit = Physics2D.Raycast(new Vector2(points[0].x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		rock1.transform.position = hit.point + new Vector2(0,-3);
+		rock.transform.position = hit.point + new Vector2(0,-3);
 	}
 
 	public override void IterateInteractiveHit(int index, int count, RaycastHit2D hit) {
