@@ -9,8 +9,8 @@ public class EntryTrack : GeneratedTrack
 {
 	public override void Generate(){
 		var startPoint = startPathPoint.position;
-		var item = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Start));
-		item.transform.position = startPoint;
+		var startObject = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Start));
+		startObject.transform.position = startPoint;
 
 		var point = startPoint;
 		List<Vector2> points = new List<Vector2>();
@@ -28,21 +28,21 @@ public class EntryTrack : GeneratedTrack
 		BuildMainTrack(points, controlPointDistance:10f);
 
 		if(environment == TrackEnvironment.Desert){
-			var decoGrave2 = pooledResource(Resource.SandPlant);
-			decoGrave2.transform.position = RandomDecorativeSpawnSpot().position;
-			var decoGrave3 = pooledResource(Resource.SandPlant);
-			decoGrave3.transform.position = RandomDecorativeSpawnSpot().position;
+			var firstPlant = pooledResource(Resource.SandPlant);
+			firstPlant.transform.position = RandomDecorativeSpawnSpot().position;
+			var secondPlant = pooledResource(Resource.SandPlant);
+			secondPlant.transform.position = RandomDecorativeSpawnSpot().position;
 		}
 
 		List<CarControl> startCars = new List<CarControl>();
 		// Slot 3 is left empty in the car grid.
-		int itsu = 3;
+		int emptySlot = 3;
 		var engineClip = Resources.Load<AudioClip>("Audio/Engine/other-cars");
 		if(Game.singleton != null && Game.singleton.inGameUI.showTrackIntro){
 			// Cars are placed 2 units apart from 14 to 30 units ahead of the start, with the motor
 			// off at first.
 			for(int i = 9; i > 0; i--){
-				if(i == itsu){
+				if(i == emptySlot){
 					continue;
 				}
 
