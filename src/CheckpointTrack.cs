@@ -43,14 +43,14 @@ public class CheckpointTrack : GeneratedTrack{
 	}
 	public override void Generate(){
 		List<Vector2> points = new List<Vector2>();
-		float l = 45f;
+		float length = 45f;
 		Vector2 point = startPathPoint.position;
-		point.x += l;
+		point.x += length;
 		points.Add(point);
 		BuildMainTrack(points, controlPointDistance:10f);
 		checkpoint = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Checkpoint)).GetComponent<Checkpoint>();
 		// The checkpoint sits halfway along the 45 unit flat, at 22.5 units from the start.
-		point.x -= l/2f;
+		point.x -= length/2f;
 		checkpoint.transform.position = point;
 	}
 
