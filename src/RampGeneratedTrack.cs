@@ -44,14 +44,14 @@ public class RampGeneratedTrack : GeneratedTrack {
 			interactivePool.HandledEntry(handledX);
 		}
 
-		var start2 = point;
+		var pitBottom = point;
 
 		point.x += length/2;
 		point.y = startPoint.y;
 		points.Add(point);
 		afterGapPositionX = Mathf.FloorToInt(point.x);
 
-		var start3 = point;
+		var gapEnd = point;
 		var pathPoint2 = point;
 
 		point.x += 50;
@@ -100,15 +100,15 @@ public class RampGeneratedTrack : GeneratedTrack {
 
 		if(environment == TrackEnvironment.Desert){
 			var deco = pooledResource(Resource.JunkYard);
-			deco.transform.position = start2;
+			deco.transform.position = pitBottom;
 			deco.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 		}
 
 		GameObject flag = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Flag));
-		RaycastHit2D flagOn = Physics2D.Raycast(new Vector2(start3.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		RaycastHit2D flagHit = Physics2D.Raycast(new Vector2(gapEnd.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
 		float scale = RandomExtensions.NextFloat(random, 3, 4);
 		// The flag is placed 20 units on and 8 units below the ground found past the gap.
-		flag.transform.position = flagOn.point + new Vector2(20, -8);
+		flag.transform.position = flagHit.point + new Vector2(20, -8);
 		flag.transform.localScale = new Vector3(scale, scale, scale);
 	}
 
