@@ -24,14 +24,14 @@ public class BasicGeneratedTrack : GeneratedTrack {
 			else
 				dif = 5 + RandomExtensions.NextFloat(random, 5, 15) * difficulty;
 			
-			bool b = RandomExtensions.IsTrueWithProbability(random, .5);
+			bool goUp = RandomExtensions.IsTrueWithProbability(random, .5);
 			// Don't touch the edge ever
-			if (!b && Mathf.Abs(y - dif - (int)GameValues.TRACK_MIN_Y) < 100) {
-				b = true;
-			} else if (b && Mathf.Abs(y + dif - (int)GameValues.TRACK_MAX_Y) < 30) {
-				b = false;
+			if (!goUp && Mathf.Abs(y - dif - (int)GameValues.TRACK_MIN_Y) < 100) {
+				goUp = true;
+			} else if (goUp && Mathf.Abs(y + dif - (int)GameValues.TRACK_MAX_Y) < 30) {
+				goUp = false;
 			}
-			dif = y + dif * (b ? 1 : -1);
+			dif = y + dif * (goUp ? 1 : -1);
 			y = dif;
 			xOffset += xRange;
 			pathPoints.Add(new PathPoint(new Vector2(xOffset, dif), new Vector2(-xHandle, 0), new Vector2(xHandle, 0)));
