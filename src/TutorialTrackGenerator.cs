@@ -498,9 +498,9 @@ public class TutorialTrackGenerator : TrackGenerator {
 	}
 
 	// Mostly handles control enabled, but could be unified in the future
-	private void DisableControls(bool d) {
-		control.jumpEnabled = !d;
-		control.tiltEnabled = !d;
+	private void DisableControls(bool disable) {
+		control.jumpEnabled = !disable;
+		control.tiltEnabled = !disable;
 	}
 
 	// Called when tutorial step is changed
