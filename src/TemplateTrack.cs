@@ -50,8 +50,8 @@ public class TemplateTrack : GeneratedTrack
 
 		// Casts down from the track ceiling with no layer mask, so the coin lands on whatever
 		// collider is hit first.
-		var raycastHit2D = Physics2D.Raycast(new Vector2(coinLocation.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
-		coin.transform.position = raycastHit2D.point + new Vector2(0, 0.5f);
+		var groundHit = Physics2D.Raycast(new Vector2(coinLocation.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		coin.transform.position = groundHit.point + new Vector2(0, 0.5f);
 	}
 
 	public override PathSpriteType PathType()

@@ -20,7 +20,7 @@ public class TutorialCombatTrack : GeneratedTrack
 
 		// Finds the ground 16 units into the track, restricted to the ground layer within 500
 		// units.
-		var raycastHit2D = Physics2D.Raycast(new Vector2(startPathPoint.position.x + 16, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
+		var groundHit = Physics2D.Raycast(new Vector2(startPathPoint.position.x + 16, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
 		
 		var car = PoolSystem.resource(Resource.Car, null).GetComponent<CarControl>();
 		// The pooled car is driven by the computer, so player input is switched off.
@@ -28,9 +28,9 @@ public class TutorialCombatTrack : GeneratedTrack
 		
 		car.driver.sprite = ResourceSystem.singleton.driverSprites[(int)DriverSpriteResource.Vono];
 		
-		car.body.transform.position = raycastHit2D.point + new Vector2(0, 0.2f);
+		car.body.transform.position = groundHit.point + new Vector2(0, 0.2f);
 		// Tilts the car to match the slope under it so it does not spawn clipped into the ground.
-		car.body.transform.rotation = Quaternion.FromToRotation(Vector3.up, raycastHit2D.normal);
+		car.body.transform.rotation = Quaternion.FromToRotation(Vector3.up, groundHit.normal);
 
 		var computerControl = car.GetComponent<ComputerControl>();
 		computerControl.enabled = true;

@@ -50,11 +50,11 @@ public class TutorialFlipTrack : GeneratedTrack
 		BuildMainTrack(mainPathPoints, 10);
 
 		// Rock placed 20 units before the track end, on the ground layer only.
-		var raycastHit2D = Physics2D.Raycast(new Vector2(raceEndPos.x - 20, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
+		var groundHit = Physics2D.Raycast(new Vector2(raceEndPos.x - 20, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
 
 		obstacle = pooledResource(Resource.RockObstacle);
-		obstacle.transform.position = raycastHit2D.point;
-		obstacle.transform.rotation = Quaternion.FromToRotation(Vector3.up, raycastHit2D.normal);
+		obstacle.transform.position = groundHit.point;
+		obstacle.transform.rotation = Quaternion.FromToRotation(Vector3.up, groundHit.normal);
 		
 		obstacle.transform.parent = transform;
 		// Parented so it moves with this track, but kept hidden until something activates it.

@@ -20,12 +20,12 @@ public class TutorialObstacleTrack : GeneratedTrack
 		BuildMainTrack(mainPathPoints, 10);
 		
 		// The rock sits 1 unit before the end, on the ground layer only.
-		var raycastHit2D = Physics2D.Raycast(new Vector2(nextPoint.x - 1, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
+		var groundHit = Physics2D.Raycast(new Vector2(nextPoint.x - 1, (int)GameValues.TRACK_MAX_Y), Vector2.down, 500, (int)R.Layer.GroundMask);
 
 
 		obstacle = pooledResource(Resource.RockObstacle);
-		obstacle.transform.position = raycastHit2D.point;
-		obstacle.transform.rotation = Quaternion.FromToRotation(Vector3.up, raycastHit2D.normal);
+		obstacle.transform.position = groundHit.point;
+		obstacle.transform.rotation = Quaternion.FromToRotation(Vector3.up, groundHit.normal);
 		
 		obstacle.transform.parent = transform;
 		
