@@ -170,7 +170,7 @@ public static class TrackPartExtensions
                 go.AddComponent<FinishTrack>();
                 break;
             default:
-                go =(GameObject) GameObject.Instantiate(tp.Prefab());
+                go = GameObject.Instantiate(tp.Prefab());
                 go.name = tp + string.Empty;
                 break;
         }
