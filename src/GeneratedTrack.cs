@@ -374,15 +374,15 @@ public class GeneratedTrack : FullInspector.BaseBehavior
     public void AddCoinsInArc(Vector2 centerPosition, float radius, int numberOfCoins, float startAngle=0, float archAngle = 180)
     {
         float angleStep = archAngle/numberOfCoins;
-        float a = startAngle+(angleStep/2);
+        float angle = startAngle+(angleStep/2);
         while (numberOfCoins > 0)
         {
             GameObject coin = pooledResource(Resource.Coin);
-            coin.transform.position = new Vector2(centerPosition.x - (radius * Mathf.Cos(a * Mathf.Deg2Rad)),
-                centerPosition.y + (radius * Mathf.Sin(a * Mathf.Deg2Rad)));
+            coin.transform.position = new Vector2(centerPosition.x - (radius * Mathf.Cos(angle * Mathf.Deg2Rad)),
+                centerPosition.y + (radius * Mathf.Sin(angle * Mathf.Deg2Rad)));
             coin.transform.rotation = Quaternion.Euler(0, 0, 0);
             --numberOfCoins;
-            a += angleStep;
+            angle += angleStep;
 
         }
     }
