@@ -34,24 +34,24 @@ public class RampGeneratedTrack : GeneratedTrack {
 		gapBlock.transform.localScale = new Vector3(length, 0.4f, 1);
 		var assigned = interactivePool.PickEntry(Mathf.FloorToInt(blockCenter.x), Interactive.CoinsToJumpTo);
 		if(assigned != Interactive.None){
-			var i = 0;
+			var handledX = 0;
 			if(!RandomExtensions.IsTrueWithProbability(random, 0.5)){
 				// The coins sit 16 units above the gap, high enough to be reached by the jump.
-				i = AddCoinsAsGrid(blockCenter + Vector2.up*16, 6, 5);
+				handledX = AddCoinsAsGrid(blockCenter + Vector2.up*16, 6, 5);
 			}else{
-				i = AddCoinsInShape(blockCenter + Vector2.up*16, "..cc..\n.cccc.\ncccccc\ncccccc\n.cccc.\n..cc..\n");
+				handledX = AddCoinsInShape(blockCenter + Vector2.up*16, "..cc..\n.cccc.\ncccccc\ncccccc\n.cccc.\n..cc..\n");
 			}
-			interactivePool.HandledEntry(i);
+			interactivePool.HandledEntry(handledX);
 		}
 
-		var start2 = point;
+		var pitBottom = point;
 
 		point.x += length/2;
 		point.y = startPoint.y;
 		points.Add(point);
 		afterGapPositionX = Mathf.FloorToInt(point.x);
 
-		var start3 = point;
+		var gapEnd = point;
 		var pathPoint2 = point;
 
 		point.x += 50;
@@ -100,15 +100,15 @@ public class RampGeneratedTrack : GeneratedTrack {
 
 		if(environment == TrackEnvironment.Desert){
 			var deco = pooledResource(Resource.JunkYard);
-			deco.transform.position = start2;
+			deco.transform.position = pitBottom;
 			deco.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 		}
 
 		GameObject flag = pooledResource(environment.ResourceForEnvironment(GeneralResourceType.Flag));
-		RaycastHit2D flagOn = Physics2D.Raycast(new Vector2(start3.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
+		RaycastHit2D flagHit = Physics2D.Raycast(new Vector2(gapEnd.x, (int)GameValues.TRACK_MAX_Y), Vector2.down);
 		float scale = RandomExtensions.NextFloat(random, 3, 4);
 		// The flag is placed 20 units on and 8 units below the ground found past the gap.
-		flag.transform.position = flagOn.point + new Vector2(20, -8);
+		flag.transform.position = flagHit.point + new Vector2(20, -8);
 		flag.transform.localScale = new Vector3(scale, scale, scale);
 	}
 
@@ -125,15 +125,13 @@ public class RampGeneratedTrack : GeneratedTrack {
 			settings = settings.SetFlags(Interactive.EnemyToShoot);
 		}
 		
-		var i = interactivePool.PickEntry(x, settings);
-		if(i == Interactive.None){ return; }
+		var pick = interactivePool.PickEntry(x, settings);
+		if(pick == Interactive.None){ return; }
 		
-		interactivePool.HandledEntry(HandleInteractive(i, point));
+		interactivePool.HandledEntry(HandleInteractive(pick, point));
 	}
 
 	public override int HandleInteractive(Interactive interactive, IntVector2 position){
-		var obj = base.HandleInteractive(interactive, position);
-
-		return obj;
+		return base.HandleInteractive(interactive, position);
 	}
 }
