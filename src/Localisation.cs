@@ -128,7 +128,7 @@ public class Localisation : MonoBehaviour
 	{
 		string keyName = key.ToString();
 		// Unknown keys return the literal "missing" instead of throwing.
-		return (!Localisation.singleton.localisation.ContainsKey(keyName)) ? "missing" : ((string)Localisation.singleton.localisation[key.ToString()]);
+		return (!Localisation.singleton.localisation.ContainsKey(keyName)) ? "missing" : ((string)Localisation.singleton.localisation[keyName]);
 	}
 
 	public static string OrdinalForNumber(int number)
